@@ -1,0 +1,1634 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace App.Trading
+{
+    public partial class MainForm : Form
+    {
+        // 発注ロジック
+
+        private void HandleGridOrder(object sender, DataGridViewCellEventArgs e, int buy_or_sell)
+        {
+            if (OrderQuantity != 0)
+            {
+                if (sender is DataGridView)
+                {
+                    int column = e.ColumnIndex;
+                    int row = e.RowIndex;
+
+                    if (IsBuyMode)
+                    {
+                        // ダブルクリック時の発注ロジック
+                        if (column == 0)
+                        {
+                            // Without automatic registration only rows 0 to 20 can be clicked;
+                            // with it, any row is accepted.
+                            bool buy_hantei = false;
+                            if (AutoRegisterCheckBox.Checked == false)
+                            {
+                                if (row <= 20)
+                                {
+                                    buy_hantei = true;
+                                }
+                            }
+                            else
+                            {
+                                buy_hantei = true;
+                            }
+
+                            if (buy_hantei == true)
+                            {
+                                // Only column 0 in buy mode needs the status label to read "可". On
+                                // "不可" an error is shown, and any other label text does nothing.
+                                if (statusLabel.Text == "可")
+                                {
+                                    // The counter is advanced before confirmation, so a declined
+                                    // order still uses up a number.
+                                    OrderCounter++;
+
+                                    // Row -1 (the header) or a buy_or_sell value of 2 places an
+                                    // order with price 0, i.e. without a price of its own; other
+                                    // rows use that row's price.
+                                    if (buy_or_sell == 2 || row == -1)
+                                    {
+                                        double buy_price = 0;
+                                        string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                        double 気配売 = 0;
+                                        int 数量気配売 = 0;
+                                        if (AutoRegisterCheckBox.Checked == false)
+                                        {
+                                            // Row 10 is the fixed quote row. With automatic
+                                            // registration the row index is taken from
+                                            // BlueRow10Index instead, because the grid rows then
+                                            // move.
+                                            if (orderGrid.Rows[10].Cells[2].Value != null)
+                                                Double.TryParse(orderGrid.Rows[10].Cells[2].Value.ToString(), out 気配売);
+                                            if (orderGrid.Rows[10].Cells[1].Value != null)
+                                                int.TryParse(orderGrid.Rows[10].Cells[1].Value.ToString(), out 数量気配売);
+                                        }
+                                        else
+                                        {
+                                            if (orderGrid.Rows[BlueRow10Index].Cells[2].Value != null)
+                                                Double.TryParse(orderGrid.Rows[BlueRow10Index].Cells[2].Value.ToString(), out 気配売);
+                                            if (orderGrid.Rows[BlueRow10Index].Cells[1].Value != null)
+                                                int.TryParse(orderGrid.Rows[BlueRow10Index].Cells[1].Value.ToString(), out 数量気配売);
+                                        }
+
+                                        // The quoted quantity is only passed on when the row-10
+                                        // price is at LowerLimit. Otherwise 0 is passed.
+                                        if (気配売 == LowerLimit)
+                                        {
+                                            if (ConfirmOrder(false, IsBuyMode, OrderQuantity, buy_price) == true)
+                                            {
+                                                AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, true, 0, DateTime.Now, OrderQuantity, 数量気配売, buy_price, IsOrderBlocked());
+                                            }
+                                        }
+                                        else
+                                        {
+                                            if (ConfirmOrder(false, IsBuyMode, OrderQuantity, buy_price) == true)
+                                            {
+                                                AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, true, 0, DateTime.Now, OrderQuantity, 0, buy_price, IsOrderBlocked());
+                                            }
+                                        }
+                                    }
+                                    else
+                                    {
+                                        double buy_price = 0;
+                                        double.TryParse(orderGrid.Rows[row].Cells[2].Value.ToString(), out buy_price);
+
+                                        int 数量気配売 = 0;
+                                        if (orderGrid.Rows[row].Cells[1].Value != null)
+                                            int.TryParse(orderGrid.Rows[row].Cells[1].Value.ToString(), out 数量気配売);
+
+                                        // Clicking a row priced at LowerLimit takes the quantity
+                                        // from the row-10 quote rather than from the clicked row.
+                                        if (buy_price == LowerLimit)
+                                        {
+                                            if (AutoRegisterCheckBox.Checked == false)
+                                            {
+                                                if (orderGrid.Rows[10].Cells[1].Value != null)
+                                                    int.TryParse(orderGrid.Rows[10].Cells[1].Value.ToString(), out 数量気配売);
+                                            }
+                                            else
+                                            {
+                                                if (orderGrid.Rows[BlueRow10Index].Cells[1].Value != null)
+                                                    int.TryParse(orderGrid.Rows[BlueRow10Index].Cells[1].Value.ToString(), out 数量気配売);
+                                            }
+                                        }
+                                        string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                        if (ConfirmOrder(false, IsBuyMode, OrderQuantity, buy_price) == true)
+                                        {
+                                            AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, true, 0, DateTime.Now, OrderQuantity, 数量気配売, buy_price, IsOrderBlocked());
+                                        }
+                                    }
+                                }
+                                else if (statusLabel.Text == "不可")
+                                {
+                                    MessageBox.Show("新規売り建て不可銘柄です。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                }
+                            }
+                        }
+                        // ダブルクリック時の発注ロジック
+                        else if (column == 4)
+                        {
+                            bool sell_hantei = false;
+                            if (AutoRegisterCheckBox.Checked == false)
+                            {
+                                if (row <= 20)
+                                {
+                                    sell_hantei = true;
+                                }
+                            }
+                            else
+                            {
+                                sell_hantei = true;
+                            }
+
+                            if (sell_hantei == true)
+                            {
+                                OrderCounter++;
+
+                                if (buy_or_sell == 1 || row == -1)
+                                {
+                                    // 2000000000 marks an order without a price of its own on this
+                                    // side; ProcessTimedOrders treats it like UpperLimit.
+                                    double sell_price = 2000000000;
+                                    string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+
+                                    double 気配買 = 0;
+                                    int 数量気配買 = 0;
+                                    if (AutoRegisterCheckBox.Checked == false)
+                                    {
+                                        // Row 11 is the other fixed quote row, replaced by
+                                        // PinkRow11Index under automatic registration.
+                                        if (orderGrid.Rows[11].Cells[2].Value != null)
+                                            Double.TryParse(orderGrid.Rows[11].Cells[2].Value.ToString(), out 気配買);
+                                        if (orderGrid.Rows[11].Cells[3].Value != null)
+                                            int.TryParse(orderGrid.Rows[11].Cells[3].Value.ToString(), out 数量気配買);
+                                    }
+                                    else
+                                    {
+                                        if (orderGrid.Rows[PinkRow11Index].Cells[2].Value != null)
+                                            Double.TryParse(orderGrid.Rows[PinkRow11Index].Cells[2].Value.ToString(), out 気配買);
+                                        if (orderGrid.Rows[PinkRow11Index].Cells[3].Value != null)
+                                            int.TryParse(orderGrid.Rows[PinkRow11Index].Cells[3].Value.ToString(), out 数量気配買);
+                                    }
+
+                                    // The quoted quantity is passed only when the row-11 price is
+                                    // at UpperLimit.
+                                    if (気配買 == UpperLimit)
+                                    {
+                                        if (ConfirmOrder(true, IsBuyMode, OrderQuantity, sell_price) == true)
+                                        {
+                                            AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, true, 0, DateTime.Now, OrderQuantity, 数量気配買, sell_price, IsOrderBlocked());
+                                        }
+                                    }
+                                    else
+                                    {
+                                        if (ConfirmOrder(true, IsBuyMode, OrderQuantity, sell_price) == true)
+                                        {
+                                            AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, true, 0, DateTime.Now, OrderQuantity, 0, sell_price, IsOrderBlocked());
+                                        }
+                                    }
+                                }
+                                else
+                                {
+                                    double sell_price = 0;
+                                    double.TryParse(orderGrid.Rows[row].Cells[2].Value.ToString(), out sell_price);
+
+                                    int 数量気配買 = 0;
+                                    if (orderGrid.Rows[row].Cells[3].Value != null)
+                                        int.TryParse(orderGrid.Rows[row].Cells[3].Value.ToString(), out 数量気配買);
+
+                                    // Clicking a row priced at UpperLimit takes the quantity from
+                                    // the row-11 quote.
+                                    if (sell_price == UpperLimit)
+                                    {
+                                        if (AutoRegisterCheckBox.Checked == false)
+                                        {
+                                            if (orderGrid.Rows[11].Cells[3].Value != null)
+                                                int.TryParse(orderGrid.Rows[11].Cells[3].Value.ToString(), out 数量気配買);
+                                        }
+                                        else
+                                        {
+                                            if (orderGrid.Rows[PinkRow11Index].Cells[3].Value != null)
+                                                int.TryParse(orderGrid.Rows[PinkRow11Index].Cells[3].Value.ToString(), out 数量気配買);
+                                        }
+                                    }
+                                    string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                    if (ConfirmOrder(true, IsBuyMode, OrderQuantity, sell_price) == true)
+                                    {
+                                        AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, true, 0, DateTime.Now, OrderQuantity, 数量気配買, sell_price, IsOrderBlocked());
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                    // ×　決済
+                    // ダブルクリック時の発注ロジック
+
+                    else if (IsSellMode)
+                    {
+                        // Closing walks Trades in list order and hands OrderQuantity out across
+                        // matching trades until it is used up.
+                        string 銘柄code = CurrentSymbol;
+
+                        if (column == 0)
+                        {
+                            bool cal_hantei = false;
+                            if (AutoRegisterCheckBox.Checked == false)
+                            {
+                                if (row <= 20)
+                                {
+                                    cal_hantei = true;
+                                }
+                            }
+                            else
+                            {
+                                cal_hantei = true;
+                            }
+
+                            if (cal_hantei == true)
+                            {
+                                bool sales_contractio_flag = false;
+
+                                // 残量計算用
+                                long remaining_quantity = OrderQuantity;
+
+                                bool flg = false;
+                                bool flg2 = false;
+                                // 返済注文部分
+                                foreach (MetricRecord ew_order in this.Trades)
+                                {
+                                    // Column 0 closes only active trades of the symbol; column 4
+                                    // closes the inactive ones.
+                                    if ((銘柄code == ew_order.Name) && (ew_order.IsActive == true))
+                                    {
+                                        bool sales_position_flag = false;
+                                        bool isempty_flag = false;
+                                        bool flg3 = true;
+                                        // A trade is eligible when some holding that references it
+                                        // (Level equals its Id) leaves a nonzero Limit, when
+                                        // Holdings is empty, or when no holding references it at
+                                        // all.
+                                        foreach (EventRecord ew_position in Holdings)
+                                        {
+                                            isempty_flag = true;
+
+                                            if (ew_order.Id == ew_position.Level)
+                                            {
+                                                // この注文が約定済み且つ残量が0より上
+                                                if (ew_order.Limit != 0)
+                                                {
+                                                    sales_contractio_flag = true;
+                                                    sales_position_flag = true;
+                                                }
+                                                flg3 = false;
+                                            }
+                                        }
+
+                                        // An empty Holdings list leaves isempty_flag false, so
+                                        // every matching trade counts as closable.
+                                        if (isempty_flag == false)
+                                        {
+                                            sales_contractio_flag = true;
+                                            sales_position_flag = true;
+                                        }
+                                        if (flg3 == true)
+                                        {
+                                            sales_contractio_flag = true;
+                                            sales_position_flag = true;
+                                        }
+
+                                        if (sales_position_flag == true)
+                                        {
+                                            double sell_price = 0;
+                                            int 数量気配買 = 0;
+                                            if (buy_or_sell == 2 || row == -1)
+                                            {
+                                                sell_price = 0;
+
+                                                double 気配買 = 0;
+                                                int 数量気配 = 0;
+                                                if (AutoRegisterCheckBox.Checked == false)
+                                                {
+                                                    if (orderGrid.Rows[10].Cells[2].Value != null)
+                                                    {
+                                                        Double.TryParse(orderGrid.Rows[10].Cells[2].Value.ToString(), out 気配買);
+                                                    }
+                                                    if (orderGrid.Rows[10].Cells[1].Value != null)
+                                                        int.TryParse(orderGrid.Rows[10].Cells[1].Value.ToString(), out 数量気配);
+                                                }
+                                                else
+                                                {
+                                                    if (orderGrid.Rows[BlueRow10Index].Cells[2].Value != null)
+                                                        Double.TryParse(orderGrid.Rows[BlueRow10Index].Cells[2].Value.ToString(), out 気配買);
+                                                    if (orderGrid.Rows[BlueRow10Index].Cells[1].Value != null)
+                                                        int.TryParse(orderGrid.Rows[BlueRow10Index].Cells[1].Value.ToString(), out 数量気配);
+                                                }
+
+                                                if (気配買 == LowerLimit)
+                                                {
+                                                    数量気配買 = 数量気配;
+                                                }
+                                            }
+                                            else
+                                            {
+                                                double.TryParse(orderGrid.Rows[row].Cells[2].Value.ToString(), out sell_price);
+
+                                                if (orderGrid.Rows[row].Cells[1].Value != null)
+                                                    int.TryParse(orderGrid.Rows[row].Cells[1].Value.ToString(), out 数量気配買);
+
+                                                if (sell_price == LowerLimit)
+                                                {
+                                                    if (AutoRegisterCheckBox.Checked == false)
+                                                    {
+                                                        if (orderGrid.Rows[10].Cells[1].Value != null)
+                                                            int.TryParse(orderGrid.Rows[10].Cells[1].Value.ToString(), out 数量気配買);
+                                                    }
+                                                    else
+                                                    {
+                                                        if (orderGrid.Rows[BlueRow10Index].Cells[1].Value != null)
+                                                            int.TryParse(orderGrid.Rows[BlueRow10Index].Cells[1].Value.ToString(), out 数量気配買);
+                                                    }
+                                                }
+                                            }
+
+                                            //送信宣言ステータスの更新
+                                            if (flg == false)
+                                            {
+                                                flg2 = ConfirmOrder(false, false, remaining_quantity, sell_price);
+                                                flg = true;
+                                            }
+
+                                            if (flg2 == true)
+                                            {
+                                                if (remaining_quantity > 0)
+                                                {
+                                                    // 注文の残量が０以上
+                                                    if ((ew_order.Limit - remaining_quantity) >= 0)
+                                                    {
+                                                        // 約定の残量 - この残量
+                                                        ew_order.Limit -= remaining_quantity;
+
+                                                        OrderCounter++;
+                                                        string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                                        // リストと発注
+                                                        AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, false, ew_order.Id, DateTime.Now, remaining_quantity, 数量気配買, sell_price, IsOrderBlocked());
+                                                        // Setting 0 makes the later trades add nothing,
+                                                        // since remaining_quantity > 0 now fails.
+                                                        remaining_quantity = 0;
+                                                    }
+                                                    else if ((ew_order.Limit - remaining_quantity) < 0)
+                                                    {
+                                                        // 注文の残量
+                                                        remaining_quantity -= ew_order.Limit;
+
+                                                        OrderCounter++;
+                                                        string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                                        // リストと発注
+                                                        AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, false, ew_order.Id, DateTime.Now, ew_order.Limit, 数量気配買, sell_price, IsOrderBlocked());
+                                                        // The trade's remaining Limit is fully closed, and
+                                                        // the rest of the quantity carries over to the next
+                                                        // trade.
+                                                        ew_order.Limit = 0;
+                                                    }
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                                // The error appears only when no trade of the symbol on this side
+                                // was eligible.
+                                if (sales_contractio_flag == false)
+                                {
+                                    MessageBox.Show("返済する買い注文がありません。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                }
+                            }
+                        }
+                        else if (column == 4)
+                        {
+                            bool cal_hantei = false;
+                            if (AutoRegisterCheckBox.Checked == false)
+                            {
+                                if (row <= 20)
+                                {
+                                    cal_hantei = true;
+                                }
+                            }
+                            else
+                            {
+                                cal_hantei = true;
+                            }
+
+                            if (cal_hantei == true)
+                            {
+                                bool sales_contractio_flag = false;
+                                // 残量計算用
+                                long remaining_quantity = OrderQuantity;
+
+                                bool flg = false;
+                                bool flg2 = false;
+                                // 返済注文部分
+                                foreach (MetricRecord ew_order in this.Trades)
+                                {
+                                    if ((銘柄code == ew_order.Name) && (ew_order.IsActive == false))
+                                    {
+                                        bool sales_position_flag = false;
+                                        bool isempty_flag = false;
+                                        bool flg3 = true;
+                                        foreach (EventRecord ew_position in Holdings)
+                                        {
+                                            isempty_flag = true;
+
+                                            if (ew_order.Id == ew_position.Level)
+                                            {
+                                                // この注文が約定済み且つ残量が0より上
+                                                if (ew_order.Limit != 0)
+                                                {
+                                                    sales_contractio_flag = true;
+                                                    sales_position_flag = true;
+                                                }
+                                                flg3 = false;
+                                            }
+                                        }
+
+                                        if (isempty_flag == false)
+                                        {
+                                            sales_contractio_flag = true;
+                                            sales_position_flag = true;
+                                        }
+                                        if (flg3 == true)
+                                        {
+                                            sales_contractio_flag = true;
+                                            sales_position_flag = true;
+                                        }
+
+                                        if (sales_position_flag == true)
+                                        {
+                                            double buy_price = 0;
+                                            int 数量気配売 = 0;
+                                            if (buy_or_sell == 1 || row == -1)
+                                            {
+                                                buy_price = 2000000000;
+
+                                                double 気配売 = 0;
+                                                int 数量気配 = 0;
+                                                if (AutoRegisterCheckBox.Checked == false)
+                                                {
+                                                    // Without automatic registration, row 10 is read
+                                                    // only when its column-3 cell has a value.
+                                                    if (orderGrid.Rows[10].Cells[3].Value != null)
+                                                    {
+                                                        if (orderGrid.Rows[10].Cells[2].Value != null)
+                                                        {
+                                                            Double.TryParse(orderGrid.Rows[10].Cells[2].Value.ToString(), out 気配売);
+                                                        }
+                                                        if (orderGrid.Rows[10].Cells[3].Value != null)
+                                                            int.TryParse(orderGrid.Rows[10].Cells[3].Value.ToString(), out 数量気配);
+                                                    }
+                                                }
+                                                else
+                                                {
+                                                    if (orderGrid.Rows[BlueRow10Index].Cells[2].Value != null)
+                                                        Double.TryParse(orderGrid.Rows[BlueRow10Index].Cells[2].Value.ToString(), out 気配売);
+                                                    if (orderGrid.Rows[BlueRow10Index].Cells[3].Value != null)
+                                                        int.TryParse(orderGrid.Rows[BlueRow10Index].Cells[3].Value.ToString(), out 数量気配);
+                                                }
+                                                // The quoted quantity is kept only when that quote
+                                                // sits at UpperLimit.
+                                                if (気配売 == UpperLimit)
+                                                {
+                                                    数量気配売 = 数量気配;
+                                                }
+                                            }
+                                            else
+                                            {
+                                                double.TryParse(orderGrid.Rows[row].Cells[2].Value.ToString(), out buy_price);
+
+                                                if (orderGrid.Rows[row].Cells[3].Value != null)
+                                                    int.TryParse(orderGrid.Rows[row].Cells[3].Value.ToString(), out 数量気配売);
+
+                                                if (buy_price == UpperLimit)
+                                                {
+                                                    if (AutoRegisterCheckBox.Checked == false)
+                                                    {
+                                                        if (orderGrid.Rows[11].Cells[3].Value != null)
+                                                            int.TryParse(orderGrid.Rows[11].Cells[3].Value.ToString(), out 数量気配売);
+                                                    }
+                                                    else
+                                                    {
+                                                        if (orderGrid.Rows[PinkRow11Index].Cells[3].Value != null)
+                                                            int.TryParse(orderGrid.Rows[PinkRow11Index].Cells[3].Value.ToString(), out 数量気配売);
+                                                    }
+                                                }
+                                            }
+
+                                            //送信宣言ステータスの更新
+                                            if (flg == false)
+                                            {
+                                                flg2 = ConfirmOrder(true, false, remaining_quantity, buy_price);
+                                                flg = true;
+                                            }
+
+                                            if (flg2 == true)
+                                            {
+                                                if (remaining_quantity > 0)
+                                                {
+                                                    // 注文の残量が０以上
+                                                    if ((ew_order.Limit - remaining_quantity) >= 0)
+                                                    {
+                                                        // 約定の残量 - この残量
+                                                        ew_order.Limit -= remaining_quantity;
+
+                                                        OrderCounter++;
+                                                        string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                                        // リストと発注
+                                                        AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, false, ew_order.Id, DateTime.Now, remaining_quantity, 数量気配売, buy_price, IsOrderBlocked());
+                                                        remaining_quantity = 0;
+                                                    }
+                                                    else if ((ew_order.Limit - remaining_quantity) < 0)
+                                                    {
+                                                        // 注文の残量
+                                                        remaining_quantity -= ew_order.Limit;
+
+                                                        OrderCounter++;
+                                                        string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                                        // リストと発注
+                                                        AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, false, ew_order.Id, DateTime.Now, ew_order.Limit, 数量気配売, buy_price, IsOrderBlocked());
+                                                        ew_order.Limit = 0;
+                                                    }
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                                if (sales_contractio_flag == false)
+                                {
+                                    MessageBox.Show("返済する売り注文がありません。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads the row-10 price, or the BlueRow10Index row under automatic registration. It
+        /// returns 0 when the cell is empty or unparsable, and callers use 0 to mean no price.
+        /// </summary>
+        private double ReadBuyPrice()
+        {
+            double check_kehai = 0;
+            if (AutoRegisterCheckBox.Checked == false)
+            {
+                if (orderGrid.Rows[10].Cells[2].Value != null)
+                    Double.TryParse(orderGrid.Rows[10].Cells[2].Value.ToString(), out check_kehai);
+            }
+            else
+            {
+                if (orderGrid.Rows[BlueRow10Index].Cells[2].Value != null)
+                    Double.TryParse(orderGrid.Rows[BlueRow10Index].Cells[2].Value.ToString(), out check_kehai);
+            }
+
+            return check_kehai;
+        }
+
+        /// <summary>
+        /// Reads the row-10 quantity from column 1. The count is an int but is returned as a
+        /// double.
+        /// </summary>
+        private double ReadBuyQuantity()
+        {
+
+            int check_kehai = 0;
+            if (AutoRegisterCheckBox.Checked == false)
+            {
+                if (orderGrid.Rows[10].Cells[1].Value != null)
+                    int.TryParse(orderGrid.Rows[10].Cells[1].Value.ToString(), out check_kehai);
+            }
+            else
+            {
+                if (orderGrid.Rows[BlueRow10Index].Cells[1].Value != null)
+                    int.TryParse(orderGrid.Rows[BlueRow10Index].Cells[1].Value.ToString(), out check_kehai);
+            }
+
+            return check_kehai;
+        }
+
+        /// <summary>
+        /// Reads the row-11 price from column 2, or the PinkRow11Index row under automatic
+        /// registration, with 0 for empty or unparsable.
+        /// </summary>
+        private double ReadSellPrice()
+        {
+
+            double check_kehai = 0;
+            if (AutoRegisterCheckBox.Checked == false)
+            {
+                if (orderGrid.Rows[11].Cells[2].Value != null)
+                    Double.TryParse(orderGrid.Rows[11].Cells[2].Value.ToString(), out check_kehai);
+            }
+            else
+            {
+                if (orderGrid.Rows[PinkRow11Index].Cells[2].Value != null)
+                    Double.TryParse(orderGrid.Rows[PinkRow11Index].Cells[2].Value.ToString(), out check_kehai);
+            }
+
+            return check_kehai;
+        }
+
+        /// <summary>
+        /// Reads the row-11 quantity from column 3, with 0 for empty or unparsable.
+        /// </summary>
+        private double ReadSellQuantity()
+        {
+
+            int check_kehai = 0;
+            if (AutoRegisterCheckBox.Checked == false)
+            {
+                if (orderGrid.Rows[11].Cells[3].Value != null)
+                    int.TryParse(orderGrid.Rows[11].Cells[3].Value.ToString(), out check_kehai);
+            }
+            else
+            {
+                if (orderGrid.Rows[PinkRow11Index].Cells[3].Value != null)
+                    int.TryParse(orderGrid.Rows[PinkRow11Index].Cells[3].Value.ToString(), out check_kehai);
+            }
+
+            return check_kehai;
+        }
+
+        /// <summary>
+        /// Returns true while the current session's auction price for CurrentSymbol is still 0:
+        /// Coefficient in the morning window (9:00 to 11:30) and Exponent in the afternoon window
+        /// (12:30 to 15:00). Outside both windows it always returns false, and a symbol with no
+        /// entry in Quotes counts as 0.
+        /// </summary>
+        private bool IsEntryBlocked()
+        {
+            double kazei = 0;
+            double kazei_saigo = 0;
+
+            // If several quotes share the title, the last one in the list wins.
+            foreach (ReportSettings ef in Quotes)
+            {
+                if (ef.Title == CurrentSymbol)
+                {
+                    kazei = ef.Coefficient;
+                    kazei_saigo = ef.Exponent;
+                }
+            }
+            // Minutes since midnight, so 540 is 9:00, 690 is 11:30, 750 is 12:30 and 900 is 15:00;
+            // 10:15 gives 10*60+15 = 615, inside the morning window.
+            int intTime = System.DateTime.Now.Hour * 60 + DateTime.Now.Minute;
+            if (540 <= intTime && intTime < 690)
+            {
+                // 寄付が取れたか否かを判別
+                if (kazei == 0)
+                {
+                    return true;
+                }
+            }
+            else if (750 <= intTime && intTime < 900)
+            {
+                if (kazei_saigo == 0)
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Runs only on a weekday in a session window with a nonzero LastPrice. It only acts if
+        /// CreatedAt was stamped by ApplyQuote, and it resets CreatedAt to the 2000-01-01 marker
+        /// afterwards, so one stamp drives one pass.
+        /// </summary>
+        public void QueueSellRules()
+        {
+            System.DateTime dtNow = System.DateTime.Now;
+            int intTime = dtNow.Hour * 60 + dtNow.Minute;
+            //9:00前、11:30~12:30、15:00以降、土日は外に出す
+            if (intTime < 540 || (690 <= intTime && intTime < 750) || (900 <= intTime)
+                || (dtNow.DayOfWeek == DayOfWeek.Saturday) || (dtNow.DayOfWeek == DayOfWeek.Sunday))
+            {
+                // 処理をしない
+                return;
+            }
+            if (LastPrice == 0)
+            {
+                return;
+            }
+            if (LastPrice != 0)
+            {
+                // 2000-01-01 is the "not set" marker; a symbol missing from Quotes leaves it
+                // unchanged, so nothing is queued.
+                System.DateTime kensa_kazei = new System.DateTime(2000, 1, 1);
+                System.DateTime hikaku = new System.DateTime(2000, 1, 1);
+                foreach (ReportSettings ef in Quotes)
+                {
+                    if (ef.Title == CurrentSymbol)
+                    {
+                        kensa_kazei = ef.CreatedAt;
+                    }
+                }
+                foreach (EventRecord ew in Holdings)
+                {
+                    //送信ならやらない
+                    if (QueueScheduledOrder(ew))
+                    {
+                        continue;
+                    }
+                    if (ew.IsEnabled == true)
+                    {
+                        if (kensa_kazei != hikaku)
+                        {
+                            // Enabled holdings priced at or above UpperLimit and the others at or
+                            // below it are all reset to exactly UpperLimit.
+                            if (ew.Score >= UpperLimit)
+                            {
+                                //送信宣言ステータスの更新
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                PendingUpdates.Add(cls_status);
+                            }
+                        }
+                    }
+                    else if (ew.IsEnabled == false)
+                    {
+                        if (kensa_kazei != hikaku)
+                        {
+                            if (ew.Score <= UpperLimit)
+                            {
+                                //送信宣言ステータスの更新
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                PendingUpdates.Add(cls_status);
+                            }
+                        }
+                    }
+                }
+                // The reset comes after the loop so every holding sees the same stamp in this
+                // pass.
+                foreach (ReportSettings ef in Quotes)
+                {
+                    if (ef.Title == CurrentSymbol)
+                    {
+                        ef.CreatedAt = hikaku;
+                    }
+                }
+
+                //リストと発注
+                ProcessUpdates();
+            }
+        }
+
+        /// <summary>
+        /// Mirror of QueueSellRules for LowerLimit, driven by UpdatedAt instead of CreatedAt.
+        /// </summary>
+        public void QueueBuyRules()
+        {
+            System.DateTime dtNow = System.DateTime.Now;
+            int intTime = dtNow.Hour * 60 + dtNow.Minute;
+            //9:00前、11:30~12:30、15:00以降、土日は外に出す
+            if (intTime < 540 || (690 <= intTime && intTime < 750) || (900 <= intTime)
+                || (dtNow.DayOfWeek == DayOfWeek.Saturday) || (dtNow.DayOfWeek == DayOfWeek.Sunday))
+            {
+                // 処理をしない
+                return;
+            }
+            if (LastPrice == 0)
+            {
+                return;
+            }
+            if (LastPrice != 0)
+            {
+                System.DateTime kensa_kikyu = new System.DateTime(2000, 1, 1);
+                System.DateTime hikaku = new System.DateTime(2000, 1, 1);
+                foreach (ReportSettings ef in Quotes)
+                {
+                    if (ef.Title == this.CurrentSymbol)
+                    {
+                        kensa_kikyu = ef.UpdatedAt;
+                    }
+                }
+                foreach (EventRecord ew in Holdings)
+                {
+                    //送信ならやらない
+                    if (QueueScheduledOrder(ew))
+                    {
+                        continue;
+                    }
+                    if (ew.IsEnabled == true)
+                    {
+                        if (kensa_kikyu != hikaku)
+                        {
+                            // Enabled holdings at or above LowerLimit and the others at or below
+                            // it are reset to LowerLimit.
+                            if (ew.Score >= LowerLimit)
+                            {
+                                //送信宣言ステータスの更新
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                PendingUpdates.Add(cls_status);
+                            }
+                        }
+                    }
+                    else if (ew.IsEnabled == false)
+                    {
+                        if (kensa_kikyu != hikaku)
+                        {
+                            if (ew.Score <= LowerLimit)
+                            {
+                                //送信宣言ステータスの更新
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                PendingUpdates.Add(cls_status);
+                            }
+                        }
+                    }
+                }
+                foreach (ReportSettings ef in Quotes)
+                {
+                    if (ef.Title == this.CurrentSymbol)
+                    {
+                        ef.UpdatedAt = hikaku;
+                    }
+                }
+
+                //リストと発注
+                ProcessUpdates();
+            }
+        }
+
+        /// <summary>
+        /// Tracks when the quoted prices leave the limit prices. While the row-11 price sits at
+        /// UpperLimit, IsCached stays set. On the first quote where it no longer does, CreatedAt is
+        /// stamped and QueueSellRules runs once. IsStrict and UpdatedAt do the same for the row-10
+        /// price and LowerLimit.
+        /// </summary>
+        private void ApplyQuote(string[] quote, string symbol)
+        {
+            // During a session whose auction price has not arrived, the flags are not updated at
+            // all, so a limit state seen then is not recorded.
+            if (IsEntryBlocked())
+            {
+                return;
+            }
+            foreach (ReportSettings ef in Quotes)
+            {
+                // Matching here uses Contains rather than equality, unlike the other loops. Only
+                // the first matching entry is handled because both paths return.
+                if (ef.Title.Contains(symbol))
+                {
+                    if (ReadSellPrice() == UpperLimit)
+                    {
+                        ef.IsCached = true;
+                    }
+                    else
+                    {
+                        if (ef.IsCached)
+                        {
+                            // The stamp must be set before QueueSellRules runs, because that
+                            // method ignores holdings while CreatedAt still holds the marker.
+                            ef.CreatedAt = DateTime.Now;
+                            QueueSellRules();
+                        }
+                        ef.IsCached = false;
+                    }
+                    // Returning here skips the IsStrict reset below, so the flag survives until a
+                    // quote arrives with the row-10 price off LowerLimit.
+                    if (ReadBuyPrice() == LowerLimit)
+                    {
+                        ef.IsStrict = true;
+                        return;
+                    }
+                    if (ef.IsStrict)
+                    {
+                        ef.UpdatedAt = DateTime.Now;
+                        QueueBuyRules();
+                    }
+                    ef.IsStrict = false;
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Re-prices every holding not governed by an auction price, using the EndDate/StartDate
+        /// markers and the IsAscending/IsSorted flags of the current symbol. All four are cleared
+        /// after the pass, so each setting is used once.
+        /// </summary>
+        public void RequeueOrders()
+        {
+            if (IsOrderBlocked())
+            {
+                return;
+            }
+            if (IsEntryBlocked())
+            {
+                return;
+            }
+            if (LastPrice != 0)
+            {
+                System.DateTime start_time = new System.DateTime(2000, 1, 1);
+                System.DateTime end_time = new System.DateTime(2000, 1, 1);
+                System.DateTime hikaku = new System.DateTime(2000, 1, 1);
+                bool upper_flag = false;
+                bool lower_flag = false;
+                foreach (ReportSettings ef in Quotes)
+                {
+                    if (ef.Title == CurrentSymbol)
+                    {
+                        end_time = ef.EndDate;
+                        start_time = ef.StartDate;
+                        upper_flag = ef.IsAscending;
+                        lower_flag = ef.IsSorted;
+                    }
+                }
+                foreach (EventRecord ew in Holdings)
+                {
+                    //送信ならやらない
+                    if (QueueScheduledOrder(ew))
+                    {
+                        continue;
+                    }
+                    if (ew.IsEnabled == true)
+                    {
+                        // EndDate takes precedence. StartDate is only looked at when EndDate still
+                        // holds the 2000-01-01 marker.
+                        if (end_time != hikaku)
+                        {
+                            // Enabled holdings go to UpperLimit when IsAscending is set and Score
+                            // is at least UpperLimit. Otherwise they go to LastPrice when Score is
+                            // at or above it, e.g. Score 1520 with LastPrice 1500 gives 1500.
+                            if (upper_flag && ew.Score >= UpperLimit)
+                            {
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                PendingUpdates.Add(cls_status);
+                            }
+                            else if (ew.Score >= LastPrice)
+                            {
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LastPrice);
+                                PendingUpdates.Add(cls_status);
+                            }
+                        }
+                        else if (start_time != hikaku)
+                        {
+                            if (lower_flag && ew.Score <= LowerLimit)
+                            {
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                PendingUpdates.Add(cls_status);
+                            }
+                            else if (ew.Score >= LastPrice)
+                            {
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LastPrice);
+                                PendingUpdates.Add(cls_status);
+                            }
+                        }
+                    }
+                    else if (ew.IsEnabled == false)
+                    {
+                        // The other side uses the opposite comparisons, so each order is only ever
+                        // pulled toward the current price, never away from it.
+                        if (end_time != hikaku)
+                        {
+                            if (upper_flag && ew.Score <= UpperLimit)
+                            {
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                PendingUpdates.Add(cls_status);
+                            }
+                            else if (ew.Score <= LastPrice)
+                            {
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LastPrice);
+                                PendingUpdates.Add(cls_status);
+                            }
+                        }
+                        else if (start_time != hikaku)
+                        {
+                            if (lower_flag && ew.Score <= LowerLimit)
+                            {
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                PendingUpdates.Add(cls_status);
+                            }
+                            else if (ew.Score <= LastPrice)
+                            {
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LastPrice);
+                                PendingUpdates.Add(cls_status);
+                            }
+                        }
+                    }
+                }
+                foreach (ReportSettings ef in Quotes)
+                {
+                    if (ef.Title == CurrentSymbol)
+                    {
+                        ef.EndDate = hikaku;
+                        ef.StartDate = hikaku;
+                        ef.IsAscending = false;
+                        ef.IsSorted = false;
+                    }
+                }
+
+                //リストと発注
+                ProcessUpdates();
+            }
+        }
+
+        /// <summary>
+        /// Only runs the auction-price check for each holding and sends whatever was queued; it
+        /// does no limit or last-price re-pricing of its own.
+        /// </summary>
+        public void RefreshOrders()
+        {
+            if (LastPrice != 0)
+            {
+                foreach (EventRecord ew in Holdings)
+                {
+                    QueueScheduledOrder(ew);
+                }
+
+                //リストと発注
+                ProcessUpdates();
+            }
+        }
+
+        /// <summary>
+        /// Returns true when this holding is still governed by the auction price for the current
+        /// session, so callers skip their own re-pricing for it. It also queues an update at the
+        /// auction price when that price is on the order's side of Score, and clears the holding's
+        /// flag when it is not.
+        /// </summary>
+        public bool QueueScheduledOrder(EventRecord ew)
+        {
+            bool queued = false;
+            double kazei = 0;
+            double kazei_saigo = 0;
+
+            foreach (ReportSettings ef in Quotes)
+            {
+                if (ef.Title == CurrentSymbol)
+                {
+                    kazei = ef.Coefficient;
+                    kazei_saigo = ef.Exponent;
+                }
+            }
+            int intTime = System.DateTime.Now.Hour * 60 + DateTime.Now.Minute;
+            // Only the morning flag IsDirty and Coefficient are used before 11:30, and only the
+            // afternoon flag IsReadOnly and Exponent after 12:30. At lunch, before 9:00 or after
+            // 15:00 this returns false and changes nothing.
+            if (540 <= intTime && intTime < 690)
+            {
+                // An auction price of 0 means it has not arrived yet, so the flag is left set and
+                // the holding stays held back by the check below.
+                if (ew.IsDirty && kazei != 0)
+                {
+                    if (ew.IsEnabled)
+                    {
+                        // Enabled holdings move to the auction price when it is at or below Score,
+                        // e.g. auction 1500 and Score 1510. Otherwise the flag is dropped and the
+                        // holding goes back to normal re-pricing on later passes.
+                        if (kazei <= ew.Score)
+                        {
+                            CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, kazei);
+                            PendingUpdates.Add(cls_status);
+                            queued = true;
+                        }
+                        else
+                        {
+                            ew.IsDirty = false;
+                        }
+                    }
+                    else if (kazei >= ew.Score)
+                    {
+                        CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, kazei);
+                        PendingUpdates.Add(cls_status);
+                        queued = true;
+                    }
+                    else
+                    {
+                        ew.IsDirty = false;
+                    }
+                }
+                // Checked after the block above, so a flag that was just cleared releases the
+                // holding in this same call, and a flag still waiting on a 0 auction price keeps
+                // it held.
+                if (ew.IsDirty)
+                {
+                    queued = true;
+                }
+            }
+            else if (750 <= intTime && intTime < 900)
+            {
+                if (ew.IsReadOnly && kazei_saigo != 0)
+                {
+                    if (ew.IsEnabled)
+                    {
+                        if (kazei_saigo <= ew.Score)
+                        {
+                            CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, kazei_saigo);
+                            PendingUpdates.Add(cls_status);
+                            queued = true;
+                        }
+                        else
+                        {
+                            ew.IsReadOnly = false;
+                        }
+                    }
+                    else if (kazei_saigo >= ew.Score)
+                    {
+                        CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, kazei_saigo);
+                        PendingUpdates.Add(cls_status);
+                        queued = true;
+                    }
+                    else
+                    {
+                        ew.IsReadOnly = false;
+                    }
+                }
+                // Same release rule as the morning branch, using the afternoon flag.
+                if (ew.IsReadOnly)
+                {
+                    queued = true;
+                }
+            }
+
+            // Several updates for one holding can be queued in one pass, because callers that get
+            // false here may add their own.
+            return queued;
+        }
+
+        /// <summary>
+        /// When the row-11 price is at UpperLimit, every holding that is not enabled is reset to
+        /// UpperLimit. Otherwise, when the row-10 price is at LowerLimit, every enabled holding is
+        /// reset to LowerLimit. The UpperLimit case wins if both hold.
+        /// </summary>
+        private void QueueMarketPriceOrders()
+        {
+            System.DateTime dtNow = System.DateTime.Now;
+            int intTime = dtNow.Hour * 60 + dtNow.Minute;
+            //9:00前、11:30~12:30、15:00以降、土日は外に出す
+            if (intTime < 540 || (690 <= intTime && intTime < 750) || (900 <= intTime)
+                || (dtNow.DayOfWeek == DayOfWeek.Saturday) || (dtNow.DayOfWeek == DayOfWeek.Sunday))
+            {
+                // 処理をしない
+                return;
+            }
+            if (LastPrice == 0)
+            {
+                return;
+            }
+            if (IsEntryBlocked())
+            {
+                return;
+            }
+            double kehai_buy = ReadBuyPrice();
+            if (ReadSellPrice() == UpperLimit)
+            {
+                // This loop does not consult QueueScheduledOrder or DelayMs, so it applies even to
+                // holdings held back elsewhere.
+                foreach (EventRecord ew in Holdings)
+                {
+                    if (ew.IsEnabled == false)
+                    {
+                        CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                        PendingUpdates.Add(cls_status);
+                    }
+                }
+            }
+            else if (kehai_buy == LowerLimit)
+            {
+                foreach (EventRecord ew in Holdings)
+                {
+                    if (ew.IsEnabled == true)
+                    {
+                        CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                        PendingUpdates.Add(cls_status);
+                    }
+                }
+            }
+
+            //リストと発注
+            ProcessUpdates();
+        }
+
+        /// <summary>
+        /// Runs the limit-price pass first, then re-prices enabled holdings whose Score is above
+        /// LastPrice and other holdings whose Score is below it, once DelayMs has passed since
+        /// their Timestamp. Any exception is discarded, so the caller carries on.
+        /// </summary>
+        public void ProcessTimedOrders()
+        {
+            try
+            {
+                QueueMarketPriceOrders();
+                // The limit-price pass above still runs when orders are blocked; only the
+                // per-holding re-pricing is stopped.
+                if (IsOrderBlocked())
+                {
+                    return;
+                }
+
+                if (LastPrice != 0)
+                {
+                    foreach (EventRecord ew in Holdings)
+                    {
+                        //送信ならやらない
+                        if (QueueScheduledOrder(ew))
+                        {
+                            continue;
+                        }
+                        if (ew.IsEnabled == true)
+                        {
+                            // DelayMs acts as a minimum wait after the holding's Timestamp, e.g.
+                            // Timestamp 10:00:00.000 with DelayMs 500 waits until 10:00:00.500.
+                            if (DateTime.Now >= ew.Timestamp.AddMilliseconds(DelayMs))
+                            {
+                                if (ew.Score > LastPrice)
+                                {
+                                    if (ew.IsLocked)
+                                    {
+                                        // A locked enabled holding may get two updates in one
+                                        // pass: LowerLimit when LastPrice has reached LowerLimit,
+                                        // then its own price below.
+                                        if (ew.Score > LowerLimit && LastPrice == LowerLimit)
+                                        {
+                                            CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                            PendingUpdates.Add(cls_status);
+                                        }
+                                        //送信宣言ステータスの更新
+                                        if (ew.Score == 2000000000 || ew.Score == UpperLimit)
+                                        {
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                            PendingUpdates.Add(cls_status1);
+                                        }
+                                        else
+                                        {
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, ew.Score);
+                                            PendingUpdates.Add(cls_status1);
+                                        }
+                                    }
+                                    else
+                                    {
+                                        // An unlocked enabled holding follows the row-10 price,
+                                        // but only down to it: for example, Score 1510 with row-10
+                                        // price 1500 queues 1500, while a row-10 price of 1520
+                                        // queues nothing. A price of 0 means the cell was empty or
+                                        // unparsable and is ignored.
+                                        double price = ReadBuyPrice();
+                                        if (price != 0)
+                                        {
+                                            if (price <= ew.Score)
+                                            {
+                                                //送信宣言ステータスの更新
+                                                CounterSample cls_status2 = new CounterSample(ew.Id, ew.Offset, ew.Length, price);
+                                                PendingUpdates.Add(cls_status2);
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        else if (ew.IsEnabled == false)
+                        {
+                            if (DateTime.Now >= ew.Timestamp.AddMilliseconds(DelayMs))
+                            {
+                                if (ew.Score < LastPrice)
+                                {
+                                    if (ew.IsLocked)
+                                    {
+                                        if (ew.Score < UpperLimit && LastPrice == UpperLimit)
+                                        {
+                                            CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                            PendingUpdates.Add(cls_status);
+                                        }
+                                        //送信宣言ステータスの更新
+                                        if (ew.Score == 0 || ew.Score == LowerLimit)
+                                        {
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                            PendingUpdates.Add(cls_status1);
+                                        }
+                                        else
+                                        {
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, ew.Score);
+                                            PendingUpdates.Add(cls_status1);
+                                        }
+                                    }
+                                    else
+                                    {
+                                        // An unlocked holding that is not enabled follows the
+                                        // row-11 price, but only upward to it.
+                                        double price = ReadSellPrice();
+                                        if (price != 0)
+                                        {
+                                            if (price >= ew.Score)
+                                            {
+                                                //送信宣言ステータスの更新
+                                                CounterSample cls_status2 = new CounterSample(ew.Id, ew.Offset, ew.Length, price);
+                                                PendingUpdates.Add(cls_status2);
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                    //リストと発注
+                    ProcessUpdates();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+        /// <summary>
+        /// 発注中の注文の訂正
+        /// </summary>
+        /// <param name="SecurityBasedataSeq"></param>
+        public void ProcessOrdersBefore(long SecurityBasedataSeq)
+        {
+            try
+            {
+                QueueMarketPriceOrders();
+                if (IsOrderBlocked())
+                {
+                    return;
+                }
+
+                if (LastPrice != 0)
+                {
+                    foreach (EventRecord ew in Holdings)
+                    {
+                        //送信ならやらない
+                        if (QueueScheduledOrder(ew))
+                        {
+                            continue;
+                        }
+                        if (ew.IsEnabled == true)
+                        {
+                            if (DateTime.Now >= ew.Timestamp.AddMilliseconds(DelayMs))
+                            {
+                                if (ew.Score > LastPrice)
+                                {
+                                    if (ew.IsLocked)
+                                    {
+                                        if (ew.Score > LowerLimit && LastPrice == LowerLimit)
+                                        {
+                                            CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                            PendingUpdates.Add(cls_status);
+                                        }
+                                        //送信宣言ステータスの更新
+                                        if (ew.Score == 2000000000 || ew.Score == UpperLimit)
+                                        {
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                            PendingUpdates.Add(cls_status1);
+                                        }
+                                        else
+                                        {
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, ew.Score);
+                                            PendingUpdates.Add(cls_status1);
+                                        }
+                                    }
+                                    else
+                                    {
+                                        double price = ReadBuyPrice();
+                                        if (price != 0 && price <= ew.Score)
+                                        {
+                                            CounterSample cls_status2 = new CounterSample(ew.Id, ew.Offset, ew.Length, price);
+                                            PendingUpdates.Add(cls_status2);
+                                        }
+                                    }
+                                }
+                                else if (ew.Score == LastPrice || (ew.Score == 2000000000 && LastPrice == UpperLimit))
+                                {
+                                    // When the holding's Offset is at or past SecurityBasedataSeq,
+                                    // the update carries SecurityBasedataSeq with length and price
+                                    // 0. Otherwise the holding is re-sent unchanged with its own
+                                    // Offset, Length and Score.
+                                    if (ew.Offset >= SecurityBasedataSeq)
+                                    {
+                                        CounterSample cls_status = new CounterSample(ew.Id, SecurityBasedataSeq, 0, 0);
+                                        PendingUpdates.Add(cls_status);
+                                    }
+                                    else if (ew.Offset < SecurityBasedataSeq)
+                                    {
+                                        //送信宣言ステータスの更新
+                                        CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, ew.Score);
+                                        PendingUpdates.Add(cls_status1);
+                                    }
+                                }
+                            }
+                        }
+                        else if (ew.IsEnabled == false)
+                        {
+                            if (DateTime.Now >= ew.Timestamp.AddMilliseconds(DelayMs))
+                            {
+                                if (ew.Score < LastPrice)
+                                {
+                                    if (ew.IsLocked)
+                                    {
+                                        if (ew.Score < UpperLimit && LastPrice == UpperLimit)
+                                        {
+                                            CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                            PendingUpdates.Add(cls_status);
+                                        }
+
+                                        //送信宣言ステータスの更新
+                                        if (ew.Score == 0 || ew.Score == LowerLimit)
+                                        {
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                            PendingUpdates.Add(cls_status1);
+                                        }
+                                        else
+                                        {
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, ew.Score);
+                                            PendingUpdates.Add(cls_status1);
+                                        }
+                                    }
+                                    else
+                                    {
+                                        double price = ReadSellPrice();
+                                        if (price != 0 && price >= ew.Score)
+                                        {
+                                            CounterSample cls_status2 = new CounterSample(ew.Id, ew.Offset, ew.Length, price);
+                                            PendingUpdates.Add(cls_status2);
+                                        }
+                                    }
+                                }
+                                else if (ew.Score == LastPrice || (ew.Score == 0 && LastPrice == LowerLimit))
+                                {
+                                    if (ew.Offset >= SecurityBasedataSeq)
+                                    {
+                                        CounterSample cls_status = new CounterSample(ew.Id, SecurityBasedataSeq, 0, 0);
+                                        PendingUpdates.Add(cls_status);
+                                    }
+                                    else if (ew.Offset < SecurityBasedataSeq)
+                                    {
+                                        //送信宣言ステータスの更新
+                                        CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, ew.Score);
+                                        PendingUpdates.Add(cls_status1);
+                                    }
+                                }
+                                else if (LastPrice == UpperLimit)
+                                {
+                                    CounterSample cls_status1 = new CounterSample(ew.Id, SecurityBasedataSeq, 0, UpperLimit);
+                                    PendingUpdates.Add(cls_status1);
+                                }
+                            }
+                        }
+                    }
+
+                    //リストと発注
+                    ProcessUpdates();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Refreshes LastPrice and positions first so the re-pricing below sees current values. For
+        /// each free holding past DelayMs, the enabled ones move to the row-10 price when they sit
+        /// at or above it, and the others to the row-11 price when they sit at or below it.
+        /// </summary>
+        private void RunScheduledChecks()
+        {
+            try
+            {
+                ReadLastPrice();
+                RecalculatePositions();
+
+                if (LastPrice != 0 && !IsOrderBlocked())
+                {
+                    foreach (EventRecord ew in Holdings)
+                    {
+                        // QueueScheduledOrder is evaluated first, so its auction updates are
+                        // queued even for holdings whose DelayMs has not passed.
+                        if (!QueueScheduledOrder(ew) && DateTime.Now >= ew.Timestamp.AddMilliseconds(DelayMs))
+                        {
+                            if (ew.IsEnabled == true)
+                            {
+                                double kehai_buy = ReadBuyPrice();
+                                double kehai_sell = ReadSellPrice();
+                                // No update is made when the two quoted prices are equal, when the
+                                // row-11 price is UpperLimit, or when the row-10 price is 0 (empty
+                                // or unparsable cell).
+                                if (ew.Score >= kehai_buy && kehai_buy != kehai_sell && kehai_sell != UpperLimit && kehai_buy != 0)
+                                {
+                                    CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, kehai_buy);
+                                    PendingUpdates.Add(cls_status);
+                                }
+                            }
+                            else if (ew.IsEnabled == false)
+                            {
+                                double kehai_sell = ReadSellPrice();
+                                double kehai_buy = ReadBuyPrice();
+                                // The mirror check excludes a row-11 price at LowerLimit or 0.
+                                if (ew.Score <= kehai_sell && kehai_sell != kehai_buy && kehai_sell != LowerLimit && kehai_sell != 0)
+                                {
+                                    CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, kehai_sell);
+                                    PendingUpdates.Add(cls_status);
+                                }
+                            }
+                        }
+                    }
+                }
+
+                //リストと発注
+                ProcessUpdates();
+                RollSessionAndClearGrid();
+                FillGridQuantities();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// The two mode buttons toggle each other, so exactly one mode is set and its button is
+        /// disabled to show the selection.
+        /// </summary>
+        private void OnBuyModeClick(object sender, EventArgs e)
+        {
+            buyModeButton.Enabled = false;
+            sellModeButton.Enabled = true;
+
+            IsBuyMode = true;
+            IsSellMode = false;
+        }
+
+        private void OnSellModeClick(object sender, EventArgs e)
+        {
+            sellModeButton.Enabled = false;
+            buyModeButton.Enabled = true;
+
+            IsBuyMode = false;
+            IsSellMode = true;
+        }
+
+        /// <summary>
+        /// The disabled lot button marks the chosen multiplier; with a BaseQuantity of 100, lot 3
+        /// gives 300.
+        /// </summary>
+        private void OnLot1Click(object sender, EventArgs e)
+        {
+            Lot1Button.Enabled = false;
+            Lot2Button.Enabled = true;
+            Lot3Button.Enabled = true;
+            Lot4Button.Enabled = true;
+            Lot5Button.Enabled = true;
+
+            // OrderQuantity stays 0 until one of these is pressed, and HandleGridOrder ignores
+            // clicks until then.
+            OrderQuantity = BaseQuantity * 1;
+        }
+
+        private void OnLot2Click(object sender, EventArgs e)
+        {
+            Lot1Button.Enabled = true;
+            Lot2Button.Enabled = false;
+            Lot3Button.Enabled = true;
+            Lot4Button.Enabled = true;
+            Lot5Button.Enabled = true;
+
+            OrderQuantity = BaseQuantity * 2;
+        }
+
+        private void OnLot3Click(object sender, EventArgs e)
+        {
+            Lot1Button.Enabled = true;
+            Lot2Button.Enabled = true;
+            Lot3Button.Enabled = false;
+            Lot4Button.Enabled = true;
+            Lot5Button.Enabled = true;
+
+            OrderQuantity = BaseQuantity * 3;
+        }
+
+        private void OnLot4Click(object sender, EventArgs e)
+        {
+            Lot1Button.Enabled = true;
+            Lot2Button.Enabled = true;
+            Lot3Button.Enabled = true;
+            Lot4Button.Enabled = false;
+            Lot5Button.Enabled = true;
+
+            OrderQuantity = BaseQuantity * 4;
+        }
+
+        private void OnLot5Click(object sender, EventArgs e)
+        {
+            Lot1Button.Enabled = true;
+            Lot2Button.Enabled = true;
+            Lot3Button.Enabled = true;
+            Lot4Button.Enabled = true;
+            Lot5Button.Enabled = false;
+
+            OrderQuantity = BaseQuantity * 5;
+        }
+    }
+}

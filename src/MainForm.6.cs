@@ -1,0 +1,9 @@
+using System.Windows.Forms;
+
+
+namespace App.Trading
+{
+    public partial class MainForm : Form
+    {
+    }
+}

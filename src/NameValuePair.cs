@@ -1,0 +1,17 @@
+namespace App.Trading
+{
+    /// <summary>
+    /// Simple key/value pair. Neither part is checked, so null or duplicate keys are kept as given.
+    /// </summary>
+    public class NameValuePair
+    {
+        public string Key;
+        public string Value;
+
+        public NameValuePair(string key, string value)
+        {
+            this.Key = key;
+            this.Value = value;
+        }
+    }
+}
