@@ -250,9 +250,13 @@ namespace App.Trading
                     {
                         if (s.Peak == 0L)
                         {
-                            // A Peak of 0 marks a reduction, not a fill. The holding stays until
-                            // the final sweep removes it once Offset reaches 0 or below.
+                            // A Peak of 0 marks a reduction, not a fill. A holding that it brings
+                            // to 0 or below is removed after the loop, with the filled ones.
                             t.Offset -= s.Total;
+                            if (t.Offset <= 0L)
+                            {
+                                list4.Add(t.Id);
+                            }
                         }
                         else if (t.IsHidden)
                         {
@@ -348,8 +352,9 @@ namespace App.Trading
                     }
                 }
             }
-            // Every queued report has been applied by now, so the queue is emptied. Filled
-            // holdings are removed only afterwards, because Holdings was being enumerated above.
+            // Every queued report has been applied by now, so the queue is emptied. Filled and
+            // used-up holdings are removed only afterwards, because Holdings was being enumerated
+            // above.
             PendingUpdates.Clear();
             using (List<int>.Enumerator enumerator4 = list4.GetEnumerator())
             {
@@ -360,8 +365,6 @@ namespace App.Trading
                 }
             }
             list4.Clear();
-            // This drops holdings whose open quantity a reduction has brought to 0 or below.
-            Holdings.RemoveAll(p => p.Offset <= 0L);
         }
 
         private void OnRefreshTick(object sender, EventArgs e)
@@ -441,6 +444,17 @@ namespace App.Trading
         {
             // The refresh button only calls ll.
             ll();
+        }
+
+        /// <summary>
+        /// Redraws the board of the code shown from the stored quotes and brings the marked rows
+        /// into view.
+        /// </summary>
+        private void ll()
+        {
+            LoadSnapshot(CodeLabel.Text);
+            RefreshDisplay();
+            ScrollToMarkedRow(this, EventArgs.Empty);
         }
 
         private void OnGridCellClick2(object sender, DataGridViewCellEventArgs e)
@@ -1115,6 +1129,15 @@ namespace App.Trading
             catch (Exception)
             {
             }
+        }
+        /// <summary>
+        /// The fixed layout: rows 0 to 20, blank, above the new-row placeholder.
+        /// </summary>
+        private void ResetBoard()
+        {
+            orderGrid.Rows.Clear();
+            orderGrid.Rows.Add(21);
+            ApplyStaticRowColors();
         }
         private void OnFormLoadNoop(object sender, EventArgs e)
         {

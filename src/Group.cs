@@ -8,9 +8,9 @@ namespace App.Trading
     public class Group
     {
         public string Name;
-        public List<PriceTier> Items;
+        public List<GroupItem> Items;
 
-        public Group(string name, List<PriceTier> items)
+        public Group(string name, List<GroupItem> items)
         {
             this.Name = name;
             // The list reference is stored as passed, so later changes made through the caller's

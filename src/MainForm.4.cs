@@ -107,7 +107,7 @@ namespace App.Trading
 				int.TryParse(BidQty10Text, out array2[19]);
 				// Only fully visible rows are touched, so rows scrolled out of view keep whatever
 				// they showed last.
-				int num = orderGrid.DisplayedRowCount(fullyVisible: true);
+				int num = orderGrid.DisplayedRowCount(includePartialRow: false);
 				int rowIndex = orderGrid.FirstDisplayedCell.RowIndex;
 				int num2 = rowIndex + num - 1;
 				for (int i = rowIndex; i <= num2; i++)
@@ -191,7 +191,7 @@ namespace App.Trading
 			{
 				double num = Convert.ToDouble(AskPrice1Text);
 				double num2 = Convert.ToDouble(BidPrice1Text);
-				int num3 = orderGrid.DisplayedRowCount(fullyVisible: true);
+				int num3 = orderGrid.DisplayedRowCount(includePartialRow: false);
 				int rowIndex = orderGrid.FirstDisplayedCell.RowIndex;
 				int num4 = rowIndex + num3 - 1;
 				for (int i = rowIndex; i <= num4; i++)
@@ -244,7 +244,7 @@ namespace App.Trading
 			{
 				double num = Convert.ToDouble(AskPrice1Text);
 				double num2 = Convert.ToDouble(BidPrice1Text);
-				int num3 = orderGrid.DisplayedRowCount(fullyVisible: true);
+				int num3 = orderGrid.DisplayedRowCount(includePartialRow: false);
 				int rowIndex = orderGrid.FirstDisplayedCell.RowIndex;
 				int num4 = rowIndex + num3 - 1;
 				for (int i = rowIndex; i <= num4; i++)
@@ -1109,6 +1109,16 @@ namespace App.Trading
 			ReleaseResources();
 		}
 
+		private void ReleaseResources()
+		{
+			startTimer.Stop();
+			monitorTimer.Stop();
+			foreach (DdeClient client in DdeClients)
+			{
+				client.Dispose();
+			}
+		}
+
 		private void OnHeaderPaint(object sender, PaintEventArgs e)
 		{
 		}
@@ -1399,6 +1409,41 @@ namespace App.Trading
 					DelayMs = Convert.ToInt32(GetSettingValue(item, "delay"));
 				}
 			}
+		}
+
+		/// <summary>
+		/// The entry's value when its key is the one asked for, else "".
+		/// </summary>
+		public string GetSettingValue(SettingEntry entry, string key)
+		{
+			if (entry.Key == key)
+			{
+				return entry.Value;
+			}
+			return "";
+		}
+
+		/// <summary>
+		/// Writes "key,value" into save\save.ini, in place of that key's line or after the others.
+		/// </summary>
+		public void SaveSetting(string key, string value)
+		{
+			string path = Directory.GetCurrentDirectory() + "\\save\\save.ini";
+			List<string> lines = new List<string>();
+			if (File.Exists(path))
+			{
+				lines.AddRange(File.ReadAllLines(path));
+			}
+			int index = lines.FindIndex(line => line.Split(',')[0] == key);
+			if (index >= 0)
+			{
+				lines[index] = key + "," + value;
+			}
+			else
+			{
+				lines.Add(key + "," + value);
+			}
+			File.WriteAllLines(path, lines);
 		}
 	}
 }

@@ -126,12 +126,75 @@ public partial class MainForm:System.Windows.Forms.Form{
         public MessageQueue Feed;
         public double BasePrice = 0; // 前日比
         private List<ReportSettings> Quotes = new List<ReportSettings>();
-        private List<NameValuePair> IssueNames = new List<NameValuePair>();
+        private List<SettingEntry> IssueNames = new List<SettingEntry>();
         private List<Group> AlertRules = new List<Group>();
         private List<GroupItem> ActiveLevels = new List<GroupItem>();
         private string CurrentSymbol = "";
         private DateTime SpecialBuyEndedAt = new DateTime();
         private DateTime SpecialSellEndedAt = new DateTime(); 
+        public List<EventRecord> Holdings = new List<EventRecord>(); // 注文
+        public List<MetricRecord> Trades = new List<MetricRecord>(); // 建玉
+        public List<SummaryRecord> History = new List<SummaryRecord>(); // 約定
+        private List<CounterSample> PendingUpdates = new List<CounterSample>();
+        public List<string> RecentEntries = new List<string>(); // 履歴
+        private List<string> WarningSymbols = new List<string>();
+        private List<PortfolioForm> OpenDetailWindows = new List<PortfolioForm>();
+        private List<SubForm> SubForms = new List<SubForm>();
+        private List<DdeClient> DdeClients = new List<DdeClient>();
+        private string[] SpecialCodes = new string[100]; // topix100
+        private int OrderCounter = 0;
+        private int TradeCount = 0;
+        public int DelayMs = 0; // 発注遅延(ms)
+        private int DragSourceRow = 0;
+        private int DragSourceColumn = 0;
+        private int DropRow = 0;
+        private int DropColumn = 0;
+        private int BlueRow1Index = 0;
+        private int BlueRow2Index = 0;
+        private int BlueRow3Index = 0;
+        private int BlueRow4Index = 0;
+        private int BlueRow5Index = 0;
+        private int BlueRow6Index = 0;
+        private int BlueRow7Index = 0;
+        private int BlueRow8Index = 0;
+        private int BlueRow9Index = 0;
+        private int BlueRow10Index = 0;
+        private int PinkRow11Index = 0;
+        private int PinkRow12Index = 0;
+        private int PinkRow13Index = 0;
+        private int PinkRow14Index = 0;
+        private int PinkRow15Index = 0;
+        private int PinkRow16Index = 0;
+        private int PinkRow17Index = 0;
+        private int PinkRow18Index = 0;
+        private int PinkRow19Index = 0;
+        private int PinkRow20Index = 0;
+        private long OrderQuantity = 0; // 発注株数
+        private double DragPrice = 0;
+        private double ChangePercent = 0; // 騰落率
+        private Rectangle DragBounds = Rectangle.Empty;
+        private DateTime LongSessionStart = new DateTime();
+        private DateTime ShortSessionStart = new DateTime();
+        private bool IsBuyMode = false; // 新規
+        private bool IsSellMode = false; // 返済
+        private bool LongRefreshDue = false;
+        private bool ShortRefreshDue = false;
+        private bool DragFromSellSide = false;
+        public bool KeepSession = false; // force_recording
+        public bool SessionActive = false; // force_recording2
+        private bool ClosingRequested = false;
+        public bool SecondaryOpened = false; // 設定画面
+        private bool hasOpenTrade = false;
+        private bool tradingStopped = false;
+        private bool ignoreSession = false;
+        private bool isEntered = false;
+        private bool highlightEnabled = true;
+        private object pendingEntry;
+        private string FileEncodingName = "shift_jis";
+        private string WarningFilePath = System.IO.Directory.GetCurrentDirectory() + "\\data\\warning.txt";
+        private string CodeDigit1;
+        private string CodeDigit2;
+        private string CodeDigit3;
         /// <summary>
         /// Loads one issue's board from the feed by polling over DDE. IsLoading and the disabled
         /// button keep a second click from starting another load while this one is still blocking
@@ -342,7 +405,7 @@ if(itemParts[1] == "銘柄名称"){
 // Entries are matched with Contains rather than equality, so a code that appears inside another
 // Title also matches that entry.
 foreach(ReportSettings settings in this.Quotes){if(settings.Title.Contains(code)){settings.Caption = valueParts[1];}}
-if(CurrentSymbol.Contains(code)){NameValuePair issueName = new NameValuePair(code, valueParts[1]);this.IssueNames.Add(issueName);NameLabel.Text = valueParts[1];RefreshHistory();}
+if(CurrentSymbol.Contains(code)){SettingEntry issueName = new SettingEntry(code, valueParts[1]);this.IssueNames.Add(issueName);NameLabel.Text = valueParts[1];RefreshHistory();}
 }else
 if(itemParts[1] == "前日終値"){
 foreach(ReportSettings settings in this.Quotes){
