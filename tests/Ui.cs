@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -23,7 +24,7 @@ namespace App.Trading.Tests
         public static List<string> Messages = new List<string>();
         public static string Folder;
 
-        public static void Run(Action<MainForm> body)
+        public static void Run(Action<MainForm> body, Action beforeStart = null)
         {
             Exception failure = null;
             Thread thread = new Thread(() =>
@@ -31,6 +32,10 @@ namespace App.Trading.Tests
                 try
                 {
                     Prepare();
+                    if (beforeStart != null)
+                    {
+                        beforeStart();
+                    }
                     Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
                     using (System.Windows.Forms.Timer answering = new System.Windows.Forms.Timer())
                     {
@@ -162,6 +167,26 @@ namespace App.Trading.Tests
             Find<TextBox>(form, "CodeTextBox").Text = code;
             Click(form, "SearchButton");
             Pump(200);
+        }
+
+        /// <summary>
+        /// Raises a control's event as the window does, through its protected On... method.
+        /// </summary>
+        public static void Raise(Control control, string method, EventArgs e)
+        {
+            control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
+        }
+
+        /// <summary>
+        /// Raises the grid's CellDoubleClick as Windows does, for the header too (row -1); Mono's
+        /// grid raises it for cells only.
+        /// </summary>
+        public static void DoubleClick(MainForm form, int row, int column)
+        {
+            DataGridView grid = Grid(form);
+            object key = typeof(DataGridView).GetField("CellDoubleClickEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            EventHandlerList events = (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(grid);
+            ((DataGridViewCellEventHandler)events[key]).Invoke(grid, new DataGridViewCellEventArgs(column, row));
         }
 
         public static DataGridView Grid(MainForm form)

@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+
+namespace App.Trading.Tests
+{
+    public class SearchTests
+    {
+        [Fact]
+        public void SearchShowsTheBoardOfTheIssue()
+        {
+            Ui.Run(form =>
+            {
+                Ui.Search(form, " 7203 ");
+                Assert.Equal("7203", Ui.Find<Label>(form, "CodeLabel").Text);
+                Assert.Equal("トヨタ自動車", Ui.Find<Label>(form, "NameLabel").Text);
+                Assert.Equal("2850", Ui.Find<Label>(form, "CurrentPriceLabel").Text);
+                Assert.True(Ui.WaitFor(() => Ui.Find<Label>(form, "QuoteLabel").Text == "35"));
+                Assert.Equal("12345600", Ui.Find<Label>(form, "AverageLabel").Text);
+                Assert.Equal("3315", Ui.Find<Label>(form, "ThresholdLowLabel").Text);
+                Assert.Equal("2315", Ui.Find<Label>(form, "LowerLimitLabel").Text);
+                Assert.Equal("100株", Ui.Find<Button>(form, "Lot1Button").Text);
+                Assert.Equal(new[] { "2855", "6100" }, new[] { Ui.Cell(form, 1, 2), Ui.Cell(form, 1, 1) });
+                Assert.Equal(new[] { "2850.5", "1200" }, new[] { Ui.Cell(form, 10, 2), Ui.Cell(form, 10, 1) });
+                Assert.Equal(new[] { "2850", "1500" }, new[] { Ui.Cell(form, 11, 2), Ui.Cell(form, 11, 3) });
+                Assert.Equal(new[] { "2845.5", "2400" }, new[] { Ui.Cell(form, 20, 2), Ui.Cell(form, 20, 3) });
+                Assert.Equal(new List<string> { "7203 トヨタ自動車" }, form.RecentEntries);
+            });
+        }
+
+        [Fact]
+        public void ServerChangesReachTheBoardAndSpecialQuotesMarkTheHeader()
+        {
+            Ui.Run(form =>
+            {
+                Ui.Search(form, "7203");
+                Ui.Serve("7203", "最良売気配数量１", "900");
+                Assert.True(Ui.WaitFor(() => Ui.Cell(form, 10, 1) == "900"));
+                Assert.Equal(Color.Yellow, Ui.Grid(form).Rows[10].Cells[1].Style.BackColor);
+                Assert.True(Ui.WaitFor(() => Ui.Grid(form).Rows[10].Cells[1].Style.BackColor == Color.SkyBlue));
+
+                Ui.Serve("7203", "特別売気配フラグ", "S");
+                Assert.True(Ui.WaitFor(() => Ui.Grid(form).Columns[1].HeaderText == "特売り"));
+            });
+        }
+
+        [Fact]
+        public void ManualReadFetchesMissingValuesAndRefreshRedrawsTheBoard()
+        {
+            Ui.Run(form =>
+            {
+                Ui.Search(form, "7203");
+                Ui.Get<List<ReportSettings>>(form, "Quotes")[0].Scale = 0;
+                Ui.Click(form, "LoadButton");
+                Assert.Equal("2862", Ui.Find<Label>(form, "HighLabel2").Text);
+
+                Ui.Grid(form).Rows[1].Cells[2].Value = "";
+                Ui.Click(form, "RefreshButton");
+                Assert.Equal("2855", Ui.Cell(form, 1, 2));
+            });
+        }
+
+        [Fact]
+        public void EmptyOrUnservedCodesLeaveTheBoardAsItWas()
+        {
+            Ui.Run(form =>
+            {
+                Ui.Search(form, " ");
+                Assert.Equal("", Ui.Find<Label>(form, "CodeLabel").Text);
+                Assert.Null(Ui.Cell(form, 10, 2));
+
+                Ui.Search(form, "7203");
+                Ui.Search(form, "9999");
+                Ui.Pump(600);
+                Assert.Equal("7203", Ui.Find<Label>(form, "CodeLabel").Text);
+                Assert.Equal("2850.5", Ui.Cell(form, 10, 2));
+                Assert.Empty(Ui.Messages);
+            });
+        }
+
+        [Fact]
+        public void WarnedCodeOpensOnlyWhenConfirmed()
+        {
+            Ui.Run(form =>
+            {
+                Ui.Search(form, "7203");
+                Assert.Equal("", Ui.Find<Label>(form, "CodeLabel").Text);
+                Assert.Contains("7203は警告ファイルに記載されています。開きますか？", Ui.Messages);
+
+                Ui.Answer = DialogResult.Yes;
+                Ui.Search(form, "7203");
+                Assert.Equal("7203", Ui.Find<Label>(form, "CodeLabel").Text);
+            }, () => File.WriteAllText(Path.Combine("data", "warning.txt"), "7203\n"));
+        }
+    }
+}
