@@ -235,9 +235,9 @@ namespace App.Trading
         }
 
         /// <summary>
-        /// Applies queued fill reports to Holdings. A report with Peak 0 only shrinks the open
-        /// quantity. An IsHidden holding opens a new trade. Any other holding closes part or all of
-        /// the trade whose Id equals its Level.
+        /// Applies queued fill reports to Holdings. A report with Peak 0 only shrinks the quantity
+        /// ahead of the holding (Offset). An IsHidden holding opens a new trade. Any other holding
+        /// closes part or all of the trade whose Id equals its Level.
         /// </summary>
         private void ProcessUpdates()
         {
@@ -250,13 +250,9 @@ namespace App.Trading
                     {
                         if (s.Peak == 0L)
                         {
-                            // A Peak of 0 marks a reduction, not a fill. A holding that it brings
-                            // to 0 or below is removed after the loop, with the filled ones.
+                            // A Peak of 0 marks a reduction, not a fill: less quantity is left
+                            // ahead of the holding, which stays until it fills.
                             t.Offset -= s.Total;
-                            if (t.Offset <= 0L)
-                            {
-                                list4.Add(t.Id);
-                            }
                         }
                         else if (t.IsHidden)
                         {
@@ -352,9 +348,8 @@ namespace App.Trading
                     }
                 }
             }
-            // Every queued report has been applied by now, so the queue is emptied. Filled and
-            // used-up holdings are removed only afterwards, because Holdings was being enumerated
-            // above.
+            // Every queued report has been applied by now, so the queue is emptied. Filled
+            // holdings are removed only afterwards, because Holdings was being enumerated above.
             PendingUpdates.Clear();
             using (List<int>.Enumerator enumerator4 = list4.GetEnumerator())
             {
@@ -574,6 +569,10 @@ namespace App.Trading
             AlertRules.Clear();
             RecentEntries.Clear();
             Quotes.Clear();
+            foreach (DdeClient client in DdeClients)
+            {
+                client.Dispose();
+            }
             DdeClients.Clear();
         }
         /// <summary>

@@ -1086,6 +1086,7 @@ namespace App.Trading
 			holdingsTab.TabIndex = 0;
 			holdingsTab.Text = "持ち株";
 			holdingsTab.UseVisualStyleBackColor = true;
+			holdingsGrid.AllowUserToAddRows = false;
 			holdingsGrid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 			holdingsGrid.Columns.AddRange(holdingCodeColumn, holdingNameColumn, holdingSideColumn, holdingOrderTimeColumn, holdingFillTimeColumn, holdingSharesColumn, holdingOrderPriceColumn, holdingFillPriceColumn);
 			holdingsGrid.Dock = DockStyle.Fill;
@@ -1125,6 +1126,7 @@ namespace App.Trading
 			executionsTab.TabIndex = 1;
 			executionsTab.Text = "約定状況";
 			executionsTab.UseVisualStyleBackColor = true;
+			executionsGrid.AllowUserToAddRows = false;
 			executionsGrid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 			executionsGrid.Columns.AddRange(executionNameCodeColumn, executionSideColumn, executionNewCloseColumn, executionOrderTimeColumn, executionFillTimeColumn, executionOrderSharesColumn, executionFilledSharesColumn, executionOrderPriceColumn, executionFillPriceColumn, executionProfitColumn, executionProfitWithInterestColumn);
 			executionsGrid.Dock = DockStyle.Fill;
@@ -1178,6 +1180,7 @@ namespace App.Trading
 			ordersTab.TabIndex = 2;
 			ordersTab.Text = "注文状況";
 			ordersTab.UseVisualStyleBackColor = true;
+			ordersGrid.AllowUserToAddRows = false;
 			ordersGrid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 			ordersGrid.Columns.AddRange(orderCodeColumn, orderNameColumn, orderSideColumn, orderNewCloseColumn, orderTimeColumn, orderSharesColumn, orderPriceColumn);
 			ordersGrid.Dock = DockStyle.Fill;

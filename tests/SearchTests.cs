@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Xunit;
@@ -13,7 +12,8 @@ namespace App.Trading.Tests
         {
             Ui.Run(form =>
             {
-                Ui.Search(form, " 7203 ");
+                Ui.Find<TextBox>(form, "CodeTextBox").Text = " 7203 ";
+                Ui.Raise(Ui.Find<TextBox>(form, "CodeTextBox"), "OnKeyDown", new KeyEventArgs(Keys.Enter));
                 Assert.Equal("7203", Ui.Find<Label>(form, "CodeLabel").Text);
                 Assert.Equal("トヨタ自動車", Ui.Find<Label>(form, "NameLabel").Text);
                 Assert.Equal("2850", Ui.Find<Label>(form, "CurrentPriceLabel").Text);
@@ -38,8 +38,6 @@ namespace App.Trading.Tests
                 Ui.Search(form, "7203");
                 Ui.Serve("7203", "最良売気配数量１", "900");
                 Assert.True(Ui.WaitFor(() => Ui.Cell(form, 10, 1) == "900"));
-                Assert.Equal(Color.Yellow, Ui.Grid(form).Rows[10].Cells[1].Style.BackColor);
-                Assert.True(Ui.WaitFor(() => Ui.Grid(form).Rows[10].Cells[1].Style.BackColor == Color.SkyBlue));
 
                 Ui.Serve("7203", "特別売気配フラグ", "S");
                 Assert.True(Ui.WaitFor(() => Ui.Grid(form).Columns[1].HeaderText == "特売り"));

@@ -214,7 +214,9 @@ namespace App.Trading.Tests
                     lines[i] = item + "," + value;
                 }
             }
-            File.WriteAllLines(path, lines);
+            // Written beside it and swapped in, so that the server never reads half a file.
+            File.WriteAllLines(path + ".new", lines);
+            File.Replace(path + ".new", path, null);
         }
     }
 }

@@ -15,7 +15,8 @@ namespace NDde.Client
         private const int PollMilliseconds = 250;
         private readonly string path;
         private readonly Dictionary<string, string> advised = new Dictionary<string, string>();
-        private Timer poll;
+        private Thread poll;
+        private bool disposed;
 
         public event EventHandler<DdeAdviseEventArgs> Advise;
 
@@ -61,7 +62,11 @@ namespace NDde.Client
                 advised[item] = value;
                 if (poll == null)
                 {
-                    poll = new Timer(Poll, null, PollMilliseconds, PollMilliseconds);
+                    // A thread of its own: pool threads may all be busy (a beep under Mono with no
+                    // sound card holds one).
+                    poll = new Thread(Poll);
+                    poll.IsBackground = true;
+                    poll.Start();
                 }
             }
         }
@@ -70,46 +75,50 @@ namespace NDde.Client
         {
             lock (advised)
             {
-                if (poll != null)
-                {
-                    poll.Dispose();
-                    poll = null;
-                }
+                disposed = true;
                 advised.Clear();
             }
         }
 
-        private void Poll(object state)
+        private void Poll()
         {
-            Dictionary<string, string> items;
-            try
+            while (true)
             {
-                items = ReadItems();
-            }
-            catch (Exception e) when (e is IOException || e is DdeException)
-            {
-                // The file is being written or was taken away: the next poll reads it again.
-                return;
-            }
-            List<DdeAdviseEventArgs> changes = new List<DdeAdviseEventArgs>();
-            lock (advised)
-            {
-                foreach (string item in new List<string>(advised.Keys))
+                Thread.Sleep(PollMilliseconds);
+                Dictionary<string, string> items;
+                try
                 {
-                    string value;
-                    if (items.TryGetValue(item, out value) && value != advised[item])
+                    items = ReadItems();
+                }
+                catch (Exception e) when (e is IOException || e is DdeException)
+                {
+                    // The file is being written or was taken away: the next poll reads it again.
+                    continue;
+                }
+                List<DdeAdviseEventArgs> changes = new List<DdeAdviseEventArgs>();
+                lock (advised)
+                {
+                    if (disposed)
                     {
-                        advised[item] = value;
-                        changes.Add(new DdeAdviseEventArgs(item, value));
+                        return;
+                    }
+                    foreach (string item in new List<string>(advised.Keys))
+                    {
+                        string value;
+                        if (items.TryGetValue(item, out value) && value != advised[item])
+                        {
+                            advised[item] = value;
+                            changes.Add(new DdeAdviseEventArgs(item, value));
+                        }
                     }
                 }
-            }
-            EventHandler<DdeAdviseEventArgs> handler = Advise;
-            foreach (DdeAdviseEventArgs change in changes)
-            {
-                if (handler != null)
+                EventHandler<DdeAdviseEventArgs> handler = Advise;
+                foreach (DdeAdviseEventArgs change in changes)
                 {
-                    handler(this, change);
+                    if (handler != null)
+                    {
+                        handler(this, change);
+                    }
                 }
             }
         }
