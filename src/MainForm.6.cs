@@ -88,9 +88,9 @@ namespace App.Trading
             foreach (DataGridViewColumn column in orderGrid.Columns)
             {
                 column.Width = 64;
+                column.ReadOnly = true;
             }
             orderGrid.RowHeadersVisible = false;
-            orderGrid.EditMode = DataGridViewEditMode.EditProgrammatically;
             orderGrid.AllowDrop = true;
             orderGrid.CellDoubleClick += OnGridCellClick2;
             orderGrid.CellClick += OnPriceGridCellSelect;

@@ -49,6 +49,8 @@ namespace App.Trading.Tests
                 EventRecord order = form.Holdings.Single();
                 Assert.Equal(new object[] { 2849.0, 200L, 3900L, true, true }, new object[] { order.Score, order.Length, order.Offset, order.IsEnabled, order.IsHidden });
                 Assert.True(Ui.WaitFor(() => Ui.Cell(form, 13, 4) == "200"));
+                Ui.Grid(form).CurrentCell = Ui.Grid(form).Rows[13].Cells[4];
+                Assert.False(Ui.Grid(form).BeginEdit(true));
 
                 Ui.Find<CheckBox>(form, "ConfirmCheckBox").Checked = true;
                 Ui.DoubleClick(form, -1, 4);
