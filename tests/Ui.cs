@@ -154,11 +154,6 @@ namespace App.Trading.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
         }
 
-        public static void Set(object owner, string name, object value)
-        {
-            owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).SetValue(owner, value);
-        }
-
         /// <summary>
         /// Searches a code as a user does: types it and presses search.
         /// </summary>
