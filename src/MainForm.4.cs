@@ -1357,8 +1357,7 @@ namespace App.Trading
 		}
 
 		/// <summary>
-		/// OpenDetailWindows must hold at least one window whenever the history is saved, or
-		/// indexing [0] throws.
+		/// The history is saved through the details window, which is opened first when none is.
 		/// </summary>
 		private void StopSession()
 		{
@@ -1368,12 +1367,14 @@ namespace App.Trading
 				ClosingRequested = true;
 				if (!KeepSession && SessionActive)
 				{
+					OnOpenDetailsClick(this, EventArgs.Empty);
 					OpenDetailWindows[0].SaveTradeHistoryAndClear();
 				}
 			}
 			else if (SessionActive)
 			{
 				ClearButton.PerformClick();
+				OnOpenDetailsClick(this, EventArgs.Empty);
 				OpenDetailWindows[0].SaveTradeHistoryAndClear();
 			}
 		}

@@ -96,20 +96,16 @@ namespace App.Trading.Tests
             Ui.Run(form =>
             {
                 FillOneBuy(form);
-                Form details = OpenDetails(form);
-                Ui.Find<TextBox>(details, "textBox1").Text = NewCsv("results.csv");
                 form.Close();
-                details.Close();
                 Assert.Contains(",未決済[100]単位", File.ReadAllText(Path.Combine("save", "posision.csv"), Encoding.GetEncoding("shift_jis")));
+                Assert.StartsWith("トヨタ自動車7203,買,新規,", File.ReadAllLines(Path.Combine(Ui.Folder, "results.csv"), Encoding.GetEncoding("shift_jis"))[1]);
 
                 MainForm next = Ui.Start();
                 Assert.Equal("7203", next.Trades.Single().Name);
                 Assert.Equal(2850.5, next.Trades[0].Weight);
                 Assert.True(Ui.WaitFor(() => Ui.Find<Label>(next, "CodeLabel").Text == "7203"));
                 Assert.Equal("", File.ReadAllText(Path.Combine("save", "posision.csv")));
-                // Recording at exit needs the details window open.
-                OpenDetails(next);
-            }, () => File.WriteAllText(Path.Combine("save", "save.ini"), "delay,500\nforce_recording,false\nforce_recording2,true\ncsv_file_name,\ninterest,0\n"));
+            }, () => File.WriteAllText(Path.Combine("save", "save.ini"), "delay,500\nforce_recording,false\nforce_recording2,true\ncsv_file_name," + NewCsv("results.csv") + "\ninterest,0\n"));
         }
 
         [Fact]

@@ -49,9 +49,10 @@ namespace App.Trading.Tests
                         }
                         finally
                         {
-                            foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                            // Closing the board may open the details window to record.
+                            while (Application.OpenForms.Count > 0)
                             {
-                                open.Close();
+                                Application.OpenForms[0].Close();
                             }
                         }
                     }
