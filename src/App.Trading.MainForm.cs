@@ -308,9 +308,9 @@ namespace App.Trading
                                             str2 = q.Caption;
                                         }
                                     }
-                                    // A buy that closes a short gains when the fill price is above
+                                    // A buy that closes a short loses when the fill price is above
                                     // the entry Weight. For example, entry 1000 and fill 1010 give
-                                    // 10 per share, and with Length 100 that is 1000. A sell that
+                                    // -10 per share, and with Length 100 that is -1000. A sell that
                                     // closes a long uses the opposite sign.
                                     if (!t.IsEnabled)
                                     {
@@ -376,12 +376,12 @@ namespace App.Trading
             long q = 0;
 
 
-            // If a cell cannot be read, the exception is swallowed and s and q stay 0.
+            // A missing price or quantity cell leaves s and q both at 0.
             try
             {
                 if (!x)
                 {
-                    if (orderGrid.Rows[trialday].Cells[2].Value != null)
+                    if (orderGrid.Rows[trialday].Cells[2].Value != null && orderGrid.Rows[trialday].Cells[1].Value != null)
                     {
                         double.TryParse(orderGrid.Rows[trialday].Cells[2].Value.ToString(), out s);
                         long.TryParse(orderGrid.Rows[trialday].Cells[1].Value.ToString(), out q);
@@ -389,7 +389,7 @@ namespace App.Trading
                 }
                 else if (x)
                 {
-                    if (orderGrid.Rows[trialday].Cells[2].Value != null)
+                    if (orderGrid.Rows[trialday].Cells[2].Value != null && orderGrid.Rows[trialday].Cells[3].Value != null)
                     {
                         double.TryParse(orderGrid.Rows[trialday].Cells[2].Value.ToString(), out s);
                         long.TryParse(orderGrid.Rows[trialday].Cells[3].Value.ToString(), out q);
@@ -683,7 +683,7 @@ namespace App.Trading
                         {
                             flag = true;
                         }
-                        if ((flag && (this.DropColumn == 4)) && (this.orderGrid.Rows[this.DragSourceRow].Cells[0].Value != null))
+                        if ((flag && (this.DropColumn == 4)) && (this.orderGrid.Rows[this.DragSourceRow].Cells[4].Value != null))
                         {
                             double num = 0;
                             double.TryParse(this.orderGrid.Rows[this.DropRow].Cells[2].Value.ToString(), out num);

@@ -453,31 +453,36 @@ namespace App.Trading
                         }
                         else
                         {
-                            // Auto-register mode places each depth at the row for its price. The
-                            // Ask/Bid texts must parse as numbers here; a FormatException jumps to
-                            // the outer catch and skips everything below, so lot buttons, name and
-                            // special-quote headers keep their old values.
-                            MarkRow(Convert.ToDouble(AskPrice10Text), quote.Columns.ToString(), false, ActiveLevels, "m20");
-                            MarkRow(Convert.ToDouble(AskPrice9Text), quote.Rows.ToString(), false, ActiveLevels, "m10");
-                            MarkRow(Convert.ToDouble(AskPrice8Text), quote.PaddingLeft.ToString(), false, ActiveLevels, "00");
-                            MarkRow(Convert.ToDouble(AskPrice7Text), quote.PaddingTop.ToString(), false, ActiveLevels, "10");
-                            MarkRow(Convert.ToDouble(AskPrice6Text), quote.Spacing.ToString(), false, ActiveLevels, "20");
-                            MarkRow(Convert.ToDouble(AskPrice5Text), quote.Gap.ToString(), false, ActiveLevels, "30");
-                            MarkRow(Convert.ToDouble(AskPrice4Text), quote.MinWidth.ToString(), false, ActiveLevels, "40");
-                            MarkRow(Convert.ToDouble(AskPrice3Text), quote.MinHeight.ToString(), false, ActiveLevels, "50");
-                            MarkRow(Convert.ToDouble(AskPrice2Text), quote.MaxWidth.ToString(), false, ActiveLevels, "60");
-                            MarkRow(Convert.ToDouble(AskPrice1Text), quote.MaxHeight.ToString(), false, ActiveLevels, "70");
+                            // Auto-register mode places each depth at the row for its price. A
+                            // price text that is not a number ends the marking there; the lot
+                            // buttons, name and special-quote headers below still follow the quote.
+                            try
+                            {
+                                MarkRow(Convert.ToDouble(AskPrice10Text), quote.Columns.ToString(), false, ActiveLevels, "m20");
+                                MarkRow(Convert.ToDouble(AskPrice9Text), quote.Rows.ToString(), false, ActiveLevels, "m10");
+                                MarkRow(Convert.ToDouble(AskPrice8Text), quote.PaddingLeft.ToString(), false, ActiveLevels, "00");
+                                MarkRow(Convert.ToDouble(AskPrice7Text), quote.PaddingTop.ToString(), false, ActiveLevels, "10");
+                                MarkRow(Convert.ToDouble(AskPrice6Text), quote.Spacing.ToString(), false, ActiveLevels, "20");
+                                MarkRow(Convert.ToDouble(AskPrice5Text), quote.Gap.ToString(), false, ActiveLevels, "30");
+                                MarkRow(Convert.ToDouble(AskPrice4Text), quote.MinWidth.ToString(), false, ActiveLevels, "40");
+                                MarkRow(Convert.ToDouble(AskPrice3Text), quote.MinHeight.ToString(), false, ActiveLevels, "50");
+                                MarkRow(Convert.ToDouble(AskPrice2Text), quote.MaxWidth.ToString(), false, ActiveLevels, "60");
+                                MarkRow(Convert.ToDouble(AskPrice1Text), quote.MaxHeight.ToString(), false, ActiveLevels, "70");
 
-                            MarkRow(Convert.ToDouble(BidPrice1Text), quote.Precision.ToString(), true, ActiveLevels, "82");
-                            MarkRow(Convert.ToDouble(BidPrice2Text), quote.Digits.ToString(), true, ActiveLevels, "92");
-                            MarkRow(Convert.ToDouble(BidPrice3Text), quote.Limit.ToString(), true, ActiveLevels, "102");
-                            MarkRow(Convert.ToDouble(BidPrice4Text), quote.Quota.ToString(), true, ActiveLevels, "112");
-                            MarkRow(Convert.ToDouble(BidPrice5Text), quote.Retries.ToString(), true, ActiveLevels, "122");
-                            MarkRow(Convert.ToDouble(BidPrice6Text), quote.Timeout.ToString(), true, ActiveLevels, "132");
-                            MarkRow(Convert.ToDouble(BidPrice7Text), quote.Interval.ToString(), true, ActiveLevels, "142");
-                            MarkRow(Convert.ToDouble(BidPrice8Text), quote.Batch.ToString(), true, ActiveLevels, "152");
-                            MarkRow(Convert.ToDouble(BidPrice9Text), quote.Window.ToString(), true, ActiveLevels, "162");
-                            MarkRow(Convert.ToDouble(BidPrice10Text), quote.Depth.ToString(), true, ActiveLevels, "172");
+                                MarkRow(Convert.ToDouble(BidPrice1Text), quote.Precision.ToString(), true, ActiveLevels, "82");
+                                MarkRow(Convert.ToDouble(BidPrice2Text), quote.Digits.ToString(), true, ActiveLevels, "92");
+                                MarkRow(Convert.ToDouble(BidPrice3Text), quote.Limit.ToString(), true, ActiveLevels, "102");
+                                MarkRow(Convert.ToDouble(BidPrice4Text), quote.Quota.ToString(), true, ActiveLevels, "112");
+                                MarkRow(Convert.ToDouble(BidPrice5Text), quote.Retries.ToString(), true, ActiveLevels, "122");
+                                MarkRow(Convert.ToDouble(BidPrice6Text), quote.Timeout.ToString(), true, ActiveLevels, "132");
+                                MarkRow(Convert.ToDouble(BidPrice7Text), quote.Interval.ToString(), true, ActiveLevels, "142");
+                                MarkRow(Convert.ToDouble(BidPrice8Text), quote.Batch.ToString(), true, ActiveLevels, "152");
+                                MarkRow(Convert.ToDouble(BidPrice9Text), quote.Window.ToString(), true, ActiveLevels, "162");
+                                MarkRow(Convert.ToDouble(BidPrice10Text), quote.Depth.ToString(), true, ActiveLevels, "172");
+                            }
+                            catch (FormatException)
+                            {
+                            }
                         }
 
                         HoldingLabel.Text = quote.Revision.ToString();
@@ -745,7 +750,7 @@ namespace App.Trading
             // 100 elements or the indexer throws. The match is a substring match.
             for (int i = 0; i < 100; i++)
             {
-                if (symbol.Contains(SpecialCodes[i]))
+                if (SpecialCodes[i] != null && symbol.Contains(SpecialCodes[i]))
                 {
                     isSpecial = 1;
                     break;
@@ -756,7 +761,7 @@ namespace App.Trading
             {
                 if (price <= 1000)
                 {
-                    result = Math.Round(price, 2, MidpointRounding.AwayFromZero);
+                    result = Math.Round(price, 1, MidpointRounding.AwayFromZero);
                 }
                 else if (price > 1000 && price <= 3000)
                 {

@@ -977,7 +977,7 @@ namespace App.Trading
                         }
                         else if (start_time != hikaku)
                         {
-                            if (lower_flag && ew.Score <= LowerLimit)
+                            if (lower_flag && ew.Score >= LowerLimit)
                             {
                                 CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
                                 PendingUpdates.Add(cls_status);

@@ -394,8 +394,8 @@ namespace App.Trading
 			}
 			else if (num2 < 500000.0)
 			{
-				array2[0] = num + 50000.0;
-				array2[1] = num - 50000.0;
+				array2[0] = num + 70000.0;
+				array2[1] = num - 70000.0;
 			}
 			else if (num2 < 700000.0)
 			{
@@ -1016,11 +1016,12 @@ namespace App.Trading
 					if (existing.Name == board.Name)
 					{
 						flag = false;
+						existing.Items = board.Items;
 					}
 				}
-				// The board is added when its name is already registered, or when the list is
-				// empty.
-				if (!flag)
+				// The board is added when its name is not registered yet; a registered name takes
+				// the new board's rows.
+				if (flag)
 				{
 					AlertRules.Add(board);
 				}

@@ -246,7 +246,7 @@ double[] limits = ComputeLimits(settings.Left - settings.Top, symbol);
 this.UpperLimit = limits[0];
 this.LowerLimit = limits[1];
 // 売り
-if(settings.Nu == 0.0){
+if(settings.Threshold == 0.0){
 // Ask levels are requested only while the current price is below limits[0]. Bid levels further
 // down are requested only while it is above limits[1].
 if(settings.Left < limits[0]){
@@ -255,47 +255,47 @@ data = client.Request("最良売気配値１０", 1, 3000);text = Encoding.Defau
 // A level's quantity is requested only once its price is nonzero, so an empty level costs no
 // second request.
 if(settings.Columns == 0){if(settings.Threshold != 0.0){data = client.Request("最良売気配数量１０", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Columns);}}
-if(settings.Mu == 0.0){
+if(settings.Tolerance == 0.0){
 if(settings.Left < limits[0]){
 data = client.Request("最良売気配値９", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Tolerance);}
 }
 if(settings.Rows == 0){if(settings.Tolerance != 0.0){data = client.Request("最良売気配数量９", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Rows);}}
-if(settings.Lambda == 0.0){
+if(settings.Weight == 0.0){
 if(settings.Left < limits[0]){
 data = client.Request("最良売気配値８", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Weight);}
 }
 if(settings.PaddingLeft == 0){if(settings.Weight != 0.0){data = client.Request("最良売気配数量８", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.PaddingLeft);}}
-if(settings.Kappa == 0.0){
+if(settings.Bias == 0.0){
 if(settings.Left < limits[0]){
 data = client.Request("最良売気配値７", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Bias);}
 }
 if(settings.PaddingTop == 0){if(settings.Bias != 0.0){data = client.Request("最良売気配数量７", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.PaddingTop);}}
-if(settings.Theta == 0.0){
+if(settings.Gain == 0.0){
 if(settings.Left < limits[0]){
 data = client.Request("最良売気配値６", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Gain);}
 }
 if(settings.Spacing == 0){if(settings.Gain != 0.0){data = client.Request("最良売気配数量６", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Spacing);}}
-if(settings.Eta == 0.0){
+if(settings.Decay == 0.0){
 if(settings.Left < limits[0]){
 data = client.Request("最良売気配値５", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Decay);}
 }
 if(settings.Gap == 0){if(settings.Decay != 0.0){data = client.Request("最良売気配数量５", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Gap);}}
-if(settings.Zeta == 0.0){
+if(settings.Floor == 0.0){
 if(settings.Left < limits[0]){
 data = client.Request("最良売気配値４", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Floor);}
 }
 if(settings.MinWidth == 0){if(settings.Floor != 0.0){data = client.Request("最良売気配数量４", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.MinWidth);}}
-if(settings.Epsilon == 0.0){
+if(settings.Ceiling == 0.0){
 if(settings.Left < limits[0]){
 data = client.Request("最良売気配値３", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Ceiling);}
 }
 if(settings.MinHeight == 0){if(settings.Ceiling != 0.0){data = client.Request("最良売気配数量３", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.MinHeight);}}
-if(settings.Delta == 0.0){
+if(settings.Alpha == 0.0){
 if(settings.Left < limits[0]){
 data = client.Request("最良売気配値２", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Alpha);}
 }
 if(settings.MaxWidth == 0){if(settings.Alpha != 0.0){data = client.Request("最良売気配数量２", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.MaxWidth);}}
-if(settings.Gamma == 0.0){
+if(settings.Beta == 0.0){
 if(settings.Left < limits[0]){
 data = client.Request("最良売気配値１", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Beta);}
 }
@@ -435,15 +435,17 @@ LowerLimit = compareLimits[1];
 // With auto-register on, a board group is built between the two limits for the code shown in
 // CodeLabel.
 Group group = BuildBoard(compareLimits[0], compareLimits[1], CodeLabel.Text.ToString());
-// Groups are compared by Name to decide whether this one is already registered.
+// Groups are compared by Name to decide whether this one is already registered; a registered
+// group takes the new rows.
 bool notFound = true;
 foreach(Group existing in AlertRules){
 if(existing.Name == group.Name){
 notFound = false;
+existing.Items = group.Items;
 break;
 }
 }
-if(notFound == false){
+if(notFound == true){
 AlertRules.Add(group);
 }else{if(this.AlertRules.Count==0){this.AlertRules.Add(group);}}
 // Whatever group was built becomes the active level set, whether or not it was added to
@@ -549,9 +551,9 @@ if(itemParts[1] == "特別売気配フラグ"){
 foreach(ReportSettings settings in this.Quotes){if(settings.Title.Contains(code)){
 settings.Footer = NormalizeNumber(valueParts[1]);
 // "S" marks a special sell quote. When a non-"S" flag arrives after "S", StartDate records when
-// the quote ended. RequeueOrders runs on every non-"S" message for the sell side.
+// the quote ended and RequeueOrders runs, as on the buy side.
 if(NormalizeNumber(valueParts[1]).Replace("\0","") == "S"){settings.IsEnabled = true;break;}
-else{if(settings.IsEnabled == true){settings.StartDate = System.DateTime.Now;}RequeueOrders();settings.IsEnabled = false;break;}
+else{if(settings.IsEnabled == true){settings.StartDate = System.DateTime.Now;RequeueOrders();}settings.IsEnabled = false;break;}
 }}
 
 if(CurrentSymbol.Contains(code)){

@@ -23,9 +23,9 @@ namespace App.Trading
         public string Dequeue()
         {
             string message = null;
-            if (Pending.Count > 0)
+            lock (((ICollection)Pending).SyncRoot)
             {
-                lock (((ICollection)Pending).SyncRoot)
+                if (Pending.Count > 0)
                 {
                     message = Pending.Dequeue();
                 }

@@ -536,9 +536,7 @@ namespace App.Trading
 							// profit columns.
 							if (item.Spread != -1000000000.0)
 							{
-								// This formula has no (Order + 1) factor. Example: Median 1000,
-								// Capacity 100, rate 0.005, Spread 3000 gives 2995 for any Order.
-								value = ((int)(item.Spread - (int)(item.Median * item.Capacity * Convert.ToDouble(interestTextBox.Text) * 0.01))).ToString();
+								value = ((int)(item.Spread - (int)(item.Median * item.Capacity * Convert.ToDouble(interestTextBox.Text) * (item.Order + 1) * 0.01))).ToString();
 								s = item.Spread.ToString();
 								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.Size + "," + num + "," + text2 + "," + item.Median + "," + s + "," + value);
 							}

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -37,6 +39,28 @@ namespace App.Trading.Tests
                 Assert.Equal(22, grid.Rows.Count);
                 Assert.Equal("2850.5", Ui.Cell(form, 10, 2));
             });
+        }
+
+        [Fact]
+        public void FixedLadderIsKeptOncePerIssueWithItsLatestRows()
+        {
+            Ui.Run(form =>
+            {
+                CheckBox ladder = Ui.Find<CheckBox>(form, "AutoRegisterCheckBox");
+                List<Group> boards = Ui.Get<List<Group>>(form, "AlertRules");
+                Ui.Search(form, "7203");
+                ladder.Checked = true;
+                ladder.Checked = false;
+                ladder.Checked = true;
+                Ui.Serve("7203", "前日終値", "2816");
+                Assert.True(Ui.WaitFor(() => Ui.Find<Label>(form, "HighLabel").Text == "2816"));
+                Assert.Equal(3316, boards.Single().Items[0].Price);
+
+                ladder.Checked = false;
+                Ui.Search(form, "6758");
+                ladder.Checked = true;
+                Assert.Equal(new[] { "7203", "6758" }, boards.Select(board => board.Name));
+            }, () => File.Copy(Path.Combine("rss", "7203.txt"), Path.Combine("rss", "6758.txt")));
         }
 
         [Fact]

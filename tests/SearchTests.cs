@@ -41,6 +41,11 @@ namespace App.Trading.Tests
 
                 Ui.Serve("7203", "特別売気配フラグ", "S");
                 Assert.True(Ui.WaitFor(() => Ui.Grid(form).Columns[1].HeaderText == "特売り"));
+
+                // A base price of 400000 has daily limits 70000 apart from it.
+                Ui.Serve("7203", "前日終値", "400000");
+                Assert.True(Ui.WaitFor(() => Ui.Find<Label>(form, "ThresholdLowLabel").Text == "470000"));
+                Assert.Equal("330000", Ui.Find<Label>(form, "LowerLimitLabel").Text);
             });
         }
 
@@ -50,9 +55,12 @@ namespace App.Trading.Tests
             Ui.Run(form =>
             {
                 Ui.Search(form, "7203");
-                Ui.Get<List<ReportSettings>>(form, "Quotes")[0].Scale = 0;
+                ReportSettings quote = Ui.Get<List<ReportSettings>>(form, "Quotes")[0];
+                quote.Scale = 0;
+                quote.Beta = 0;
                 Ui.Click(form, "LoadButton");
                 Assert.Equal("2862", Ui.Find<Label>(form, "HighLabel2").Text);
+                Assert.Equal(2850.5, quote.Beta);
 
                 Ui.Grid(form).Rows[1].Cells[2].Value = "";
                 Ui.Click(form, "RefreshButton");
