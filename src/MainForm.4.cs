@@ -1025,10 +1025,6 @@ namespace App.Trading
 				{
 					AlertRules.Add(board);
 				}
-				else if (AlertRules.Count == 0)
-				{
-					AlertRules.Add(board);
-				}
 				ActiveLevels = board.Items;
 				LoadSnapshot(board.Name);
 				RefreshDisplay();

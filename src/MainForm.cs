@@ -447,7 +447,7 @@ break;
 }
 if(notFound == true){
 AlertRules.Add(group);
-}else{if(this.AlertRules.Count==0){this.AlertRules.Add(group);}}
+}
 // Whatever group was built becomes the active level set, whether or not it was added to
 // AlertRules.
 ActiveLevels = group.Items;
