@@ -261,10 +261,10 @@ namespace App.Trading
                             string str = "";
                             foreach (ReportSettings q in Quotes)
                             {
-                                if (t.Name == q.Title)
+                                if (t.Name == q.Code)
                                 {
-                                    num2 = q.Revision;
-                                    str = q.Caption;
+                                    num2 = q.UnitShares;
+                                    str = q.Name;
                                 }
                             }
                             // The trade starts with Size and Limit both set to the filled Length.
@@ -302,10 +302,10 @@ namespace App.Trading
                                     string str2 = "";
                                     foreach (ReportSettings q in Quotes)
                                     {
-                                        if (t.Name == q.Title)
+                                        if (t.Name == q.Code)
                                         {
-                                            num5 = q.Revision;
-                                            str2 = q.Caption;
+                                            num5 = q.UnitShares;
+                                            str2 = q.Name;
                                         }
                                     }
                                     // A buy that closes a short loses when the fill price is above
@@ -489,12 +489,12 @@ namespace App.Trading
         {
             foreach (ReportSettings q in Quotes)
             {
-                if (q.Title == CurrentSymbol)
+                if (q.Code == CurrentSymbol)
                 {
-                    double buyOrderPrice = q.Beta;
-                    double sellOrderPrice = q.Gamma;
-                    int buyOrderCount = q.MaxHeight;
-                    int sellOrderCount = q.Precision;
+                    double buyOrderPrice = q.AskPrice1;
+                    double sellOrderPrice = q.BidPrice1;
+                    int buyOrderCount = q.AskQuantity1;
+                    int sellOrderCount = q.BidQuantity1;
                     if (sellOrderPrice == UpperLimit)
                     {
                         if (sellOrderCount == 0)

@@ -22,7 +22,7 @@ namespace App.Trading
 
                 foreach (ReportSettings quote in Quotes)
                 {
-                    if (quote.Title.Contains(symbol))
+                    if (quote.Code.Contains(symbol))
                     {
                         // A failed parse leaves quantity at 0, so an unreadable value stores 0 in
                         // the field.
@@ -32,106 +32,106 @@ namespace App.Trading
                         // to MarkRow.
                         if (level == "m20")
                         {
-                            quote.Columns = quantity;
+                            quote.AskQuantity10 = quantity;
                             break;
                         }
                         else if (level == "m10")
                         {
-                            quote.Rows = quantity;
+                            quote.AskQuantity9 = quantity;
                             break;
                         }
                         else if (level == "00")
                         {
-                            quote.PaddingLeft = quantity;
+                            quote.AskQuantity8 = quantity;
                             break;
                         }
                         else if (level == "10")
                         {
-                            quote.PaddingTop = quantity;
+                            quote.AskQuantity7 = quantity;
                             break;
                         }
                         else if (level == "20")
                         {
-                            quote.Spacing = quantity;
+                            quote.AskQuantity6 = quantity;
                             break;
                         }
                         else if (level == "30")
                         {
-                            quote.Gap = quantity;
+                            quote.AskQuantity5 = quantity;
                             break;
                         }
                         else if (level == "40")
                         {
-                            quote.MinWidth = quantity;
+                            quote.AskQuantity4 = quantity;
                             break;
                         }
                         else if (level == "50")
                         {
-                            quote.MinHeight = quantity;
+                            quote.AskQuantity3 = quantity;
                             break;
                         }
                         else if (level == "60")
                         {
-                            quote.MaxWidth = quantity;
+                            quote.AskQuantity2 = quantity;
                             break;
                         }
                         else if (level == "70")
                         {
-                            quote.MaxHeight = quantity;
+                            quote.AskQuantity1 = quantity;
                             break;
                         }
                         else if (level == "82")
                         {
-                            quote.Precision = quantity;
+                            quote.BidQuantity1 = quantity;
                             break;
                         }
                         else if (level == "92")
                         {
-                            quote.Digits = quantity;
+                            quote.BidQuantity2 = quantity;
                             break;
                         }
                         else if (level == "102")
                         {
-                            quote.Limit = quantity;
+                            quote.BidQuantity3 = quantity;
                             break;
                         }
                         else if (level == "112")
                         {
-                            quote.Quota = quantity;
+                            quote.BidQuantity4 = quantity;
                             break;
                         }
                         else if (level == "122")
                         {
-                            quote.Retries = quantity;
+                            quote.BidQuantity5 = quantity;
                             break;
                         }
                         else if (level == "132")
                         {
-                            quote.Timeout = quantity;
+                            quote.BidQuantity6 = quantity;
                             break;
                         }
                         else if (level == "142")
                         {
-                            quote.Interval = quantity;
+                            quote.BidQuantity7 = quantity;
                             break;
                         }
                         else if (level == "152")
                         {
-                            quote.Batch = quantity;
+                            quote.BidQuantity8 = quantity;
                             break;
                         }
                         else if (level == "162")
                         {
-                            quote.Window = quantity;
+                            quote.BidQuantity9 = quantity;
                             break;
                         }
                         else if (level == "172")
                         {
-                            quote.Depth = quantity;
+                            quote.BidQuantity10 = quantity;
                             break;
                         }
                         // Reached only when level matches none of the codes. Either way only the
-                        // first quote whose Title contains symbol is updated.
+                        // first quote whose Code contains symbol is updated.
                         break;
                     }
                 }
@@ -171,7 +171,7 @@ namespace App.Trading
         }
 
         /// <summary>
-        /// Stores board price index 1 to 20 into the matching field of each quote whose Title
+        /// Stores board price index 1 to 20 into the matching field of each quote whose Code
         /// contains symbol. Unlike ApplyOrderValue, there is no break after a match, so every
         /// matching quote gets the price. An out-of-range index stops the loop.
         /// </summary>
@@ -182,89 +182,89 @@ namespace App.Trading
                 double price;
                 foreach (ReportSettings quote in Quotes)
                 {
-                    if (quote.Title.Contains(symbol))
+                    if (quote.Code.Contains(symbol))
                     {
                         // A failed parse stores 0.
                         Double.TryParse(NormalizeNumber(values[1]), out price);
                         if (index == 1)
                         {
-                            quote.Threshold = price;
+                            quote.AskPrice10 = price;
                         }
                         else if (index == 2)
                         {
-                            quote.Tolerance = price;
+                            quote.AskPrice9 = price;
                         }
                         else if (index == 3)
                         {
-                            quote.Weight = price;
+                            quote.AskPrice8 = price;
                         }
                         else if (index == 4)
                         {
-                            quote.Bias = price;
+                            quote.AskPrice7 = price;
                         }
                         else if (index == 5)
                         {
-                            quote.Gain = price;
+                            quote.AskPrice6 = price;
                         }
                         else if (index == 6)
                         {
-                            quote.Decay = price;
+                            quote.AskPrice5 = price;
                         }
                         else if (index == 7)
                         {
-                            quote.Floor = price;
+                            quote.AskPrice4 = price;
                         }
                         else if (index == 8)
                         {
-                            quote.Ceiling = price;
+                            quote.AskPrice3 = price;
                         }
                         else if (index == 9)
                         {
-                            quote.Alpha = price;
+                            quote.AskPrice2 = price;
                         }
                         else if (index == 10)
                         {
-                            quote.Beta = price;
+                            quote.AskPrice1 = price;
                         }
                         else if (index == 11)
                         {
-                            quote.Gamma = price;
+                            quote.BidPrice1 = price;
                         }
                         else if (index == 12)
                         {
-                            quote.Delta = price;
+                            quote.BidPrice2 = price;
                         }
                         else if (index == 13)
                         {
-                            quote.Epsilon = price;
+                            quote.BidPrice3 = price;
                         }
                         else if (index == 14)
                         {
-                            quote.Zeta = price;
+                            quote.BidPrice4 = price;
                         }
                         else if (index == 15)
                         {
-                            quote.Eta = price;
+                            quote.BidPrice5 = price;
                         }
                         else if (index == 16)
                         {
-                            quote.Theta = price;
+                            quote.BidPrice6 = price;
                         }
                         else if (index == 17)
                         {
-                            quote.Kappa = price;
+                            quote.BidPrice7 = price;
                         }
                         else if (index == 18)
                         {
-                            quote.Lambda = price;
+                            quote.BidPrice8 = price;
                         }
                         else if (index == 19)
                         {
-                            quote.Mu = price;
+                            quote.BidPrice9 = price;
                         }
                         else if (index == 20)
                         {
-                            quote.Nu = price;
+                            quote.BidPrice10 = price;
                         }
                         else
                         {
@@ -320,35 +320,35 @@ namespace App.Trading
         }
 
         /// <summary>
-        /// Matches Title exactly, while the other lookups use Contains. Ask price 10 maps to
-        /// Threshold and bid price 10 to Nu, in the same order as the grid rows 1-20.
+        /// Matches Code exactly, while the other lookups use Contains. Ask price 10 maps to
+        /// AskPrice10 and bid price 10 to BidPrice10, in the same order as the grid rows 1-20.
         /// </summary>
         public void LoadSnapshot(string symbol)
         {
             foreach (ReportSettings quote in Quotes)
             {
-                if (quote.Title == symbol)
+                if (quote.Code == symbol)
                 {
-                    AskPrice10Text = quote.Threshold.ToString();
-                    AskPrice9Text = quote.Tolerance.ToString();
-                    AskPrice8Text = quote.Weight.ToString();
-                    AskPrice7Text = quote.Bias.ToString();
-                    AskPrice6Text = quote.Gain.ToString();
-                    AskPrice5Text = quote.Decay.ToString();
-                    AskPrice4Text = quote.Floor.ToString();
-                    AskPrice3Text = quote.Ceiling.ToString();
-                    AskPrice2Text = quote.Alpha.ToString();
-                    AskPrice1Text = quote.Beta.ToString();
-                    BidPrice1Text = quote.Gamma.ToString();
-                    BidPrice2Text = quote.Delta.ToString();
-                    BidPrice3Text = quote.Epsilon.ToString();
-                    BidPrice4Text = quote.Zeta.ToString();
-                    BidPrice5Text = quote.Eta.ToString();
-                    BidPrice6Text = quote.Theta.ToString();
-                    BidPrice7Text = quote.Kappa.ToString();
-                    BidPrice8Text = quote.Lambda.ToString();
-                    BidPrice9Text = quote.Mu.ToString();
-                    BidPrice10Text = quote.Nu.ToString();
+                    AskPrice10Text = quote.AskPrice10.ToString();
+                    AskPrice9Text = quote.AskPrice9.ToString();
+                    AskPrice8Text = quote.AskPrice8.ToString();
+                    AskPrice7Text = quote.AskPrice7.ToString();
+                    AskPrice6Text = quote.AskPrice6.ToString();
+                    AskPrice5Text = quote.AskPrice5.ToString();
+                    AskPrice4Text = quote.AskPrice4.ToString();
+                    AskPrice3Text = quote.AskPrice3.ToString();
+                    AskPrice2Text = quote.AskPrice2.ToString();
+                    AskPrice1Text = quote.AskPrice1.ToString();
+                    BidPrice1Text = quote.BidPrice1.ToString();
+                    BidPrice2Text = quote.BidPrice2.ToString();
+                    BidPrice3Text = quote.BidPrice3.ToString();
+                    BidPrice4Text = quote.BidPrice4.ToString();
+                    BidPrice5Text = quote.BidPrice5.ToString();
+                    BidPrice6Text = quote.BidPrice6.ToString();
+                    BidPrice7Text = quote.BidPrice7.ToString();
+                    BidPrice8Text = quote.BidPrice8.ToString();
+                    BidPrice9Text = quote.BidPrice9.ToString();
+                    BidPrice10Text = quote.BidPrice10.ToString();
                     break;
                 }
             }
@@ -358,11 +358,11 @@ namespace App.Trading
         {
             foreach (ReportSettings quote in Quotes)
             {
-                // The first Title contained in CurrentSymbol wins, so lookup order depends on the
+                // The first Code contained in CurrentSymbol wins, so lookup order depends on the
                 // order of Quotes.
-                if (CurrentSymbol.Contains(quote.Title))
+                if (CurrentSymbol.Contains(quote.Code))
                 {
-                    LastPrice = quote.Left;
+                    LastPrice = quote.CurrentPrice;
                     break;
                 }
             }
@@ -374,82 +374,82 @@ namespace App.Trading
             {
                 foreach (ReportSettings quote in Quotes)
                 {
-                    if (CurrentSymbol.Contains(quote.Title))
+                    if (CurrentSymbol.Contains(quote.Code))
                     {
-                        CodeLabel.Text = quote.Title;
-                        CurrentPriceLabel.Text = quote.Left.ToString();
-                        LastPrice = quote.Left;
-                        BasePrice = quote.Top;
-                        // The block is skipped when Left is 0 or Top equals -100000000, leaving
+                        CodeLabel.Text = quote.Code;
+                        CurrentPriceLabel.Text = quote.CurrentPrice.ToString();
+                        LastPrice = quote.CurrentPrice;
+                        BasePrice = quote.Change;
+                        // The block is skipped when CurrentPrice is 0 or Change equals -100000000, leaving
                         // the change rate and limit labels as they were.
                         if ((LastPrice != 0) && (BasePrice != -100000000))
                         {
-                            // BasePrice2 is Left minus Top, e.g. Left 1000 and Top 50 give 950;
-                            // that value, not Left, is what ComputeLimits receives.
+                            // BasePrice2 is CurrentPrice minus Change, e.g. CurrentPrice 1000 and Change 50 give 950;
+                            // that value, not CurrentPrice, is what ComputeLimits receives.
                             BasePrice2 = LastPrice - BasePrice;
-                            // Change rate is Top as a percent of Left, rounded half away from zero
-                            // to 2 places, e.g. Top 50 and Left 1000 give 5. The LastPrice != 0
+                            // Change rate is Change as a percent of CurrentPrice, rounded half away from zero
+                            // to 2 places, e.g. Change 50 and CurrentPrice 1000 give 5. The LastPrice != 0
                             // guard avoids dividing by zero.
                             ChangePercent = Math.Round((BasePrice / LastPrice) * 100, 2, MidpointRounding.AwayFromZero);
                             PercentLabel.Text = ChangePercent.ToString();
-                            double[] limits = ComputeLimits(BasePrice2, quote.Title);
+                            double[] limits = ComputeLimits(BasePrice2, quote.Code);
                             UpperLimit = limits[0];
                             LowerLimit = limits[1];
                             ThresholdLowLabel.Text = limits[0].ToString();
                             LowerLimitLabel.Text = limits[1].ToString();
                         }
-                        AverageLabel.Text = quote.MinSize.ToString();
-                        HighLabel.Text = quote.Shift.ToString();
-                        HighLabel2.Text = quote.Scale.ToString();
-                        LowLabel.Text = quote.Margin.ToString();
+                        AverageLabel.Text = quote.Volume.ToString();
+                        HighLabel.Text = quote.PreviousClose.ToString();
+                        HighLabel2.Text = quote.High.ToString();
+                        LowLabel.Text = quote.Low.ToString();
 
                         if (!(AutoRegisterCheckBox.Checked))
                         {
                             // Manual mode writes fixed rows: ask depths go to column 1 rows 1-10,
                             // prices to column 2 rows 1-20, bid depths to column 3 rows 11-20.
                             // ApplyOrderValue and ApplyRecordRate write to the same cells.
-                            orderGrid.Rows[1].Cells[1].Value = quote.Columns;
-                            orderGrid.Rows[2].Cells[1].Value = quote.Rows;
-                            orderGrid.Rows[3].Cells[1].Value = quote.PaddingLeft;
-                            orderGrid.Rows[4].Cells[1].Value = quote.PaddingTop;
-                            orderGrid.Rows[5].Cells[1].Value = quote.Spacing;
-                            orderGrid.Rows[6].Cells[1].Value = quote.Gap;
-                            orderGrid.Rows[7].Cells[1].Value = quote.MinWidth;
-                            orderGrid.Rows[8].Cells[1].Value = quote.MinHeight;
-                            orderGrid.Rows[9].Cells[1].Value = quote.MaxWidth;
-                            orderGrid.Rows[10].Cells[1].Value = quote.MaxHeight;
+                            orderGrid.Rows[1].Cells[1].Value = quote.AskQuantity10;
+                            orderGrid.Rows[2].Cells[1].Value = quote.AskQuantity9;
+                            orderGrid.Rows[3].Cells[1].Value = quote.AskQuantity8;
+                            orderGrid.Rows[4].Cells[1].Value = quote.AskQuantity7;
+                            orderGrid.Rows[5].Cells[1].Value = quote.AskQuantity6;
+                            orderGrid.Rows[6].Cells[1].Value = quote.AskQuantity5;
+                            orderGrid.Rows[7].Cells[1].Value = quote.AskQuantity4;
+                            orderGrid.Rows[8].Cells[1].Value = quote.AskQuantity3;
+                            orderGrid.Rows[9].Cells[1].Value = quote.AskQuantity2;
+                            orderGrid.Rows[10].Cells[1].Value = quote.AskQuantity1;
 
-                            orderGrid.Rows[1].Cells[2].Value = quote.Threshold;
-                            orderGrid.Rows[2].Cells[2].Value = quote.Tolerance;
-                            orderGrid.Rows[3].Cells[2].Value = quote.Weight;
-                            orderGrid.Rows[4].Cells[2].Value = quote.Bias;
-                            orderGrid.Rows[5].Cells[2].Value = quote.Gain;
-                            orderGrid.Rows[6].Cells[2].Value = quote.Decay;
-                            orderGrid.Rows[7].Cells[2].Value = quote.Floor;
-                            orderGrid.Rows[8].Cells[2].Value = quote.Ceiling;
-                            orderGrid.Rows[9].Cells[2].Value = quote.Alpha;
-                            orderGrid.Rows[10].Cells[2].Value = quote.Beta;
-                            orderGrid.Rows[11].Cells[2].Value = quote.Gamma;
-                            orderGrid.Rows[12].Cells[2].Value = quote.Delta;
-                            orderGrid.Rows[13].Cells[2].Value = quote.Epsilon;
-                            orderGrid.Rows[14].Cells[2].Value = quote.Zeta;
-                            orderGrid.Rows[15].Cells[2].Value = quote.Eta;
-                            orderGrid.Rows[16].Cells[2].Value = quote.Theta;
-                            orderGrid.Rows[17].Cells[2].Value = quote.Kappa;
-                            orderGrid.Rows[18].Cells[2].Value = quote.Lambda;
-                            orderGrid.Rows[19].Cells[2].Value = quote.Mu;
-                            orderGrid.Rows[20].Cells[2].Value = quote.Nu;
+                            orderGrid.Rows[1].Cells[2].Value = quote.AskPrice10;
+                            orderGrid.Rows[2].Cells[2].Value = quote.AskPrice9;
+                            orderGrid.Rows[3].Cells[2].Value = quote.AskPrice8;
+                            orderGrid.Rows[4].Cells[2].Value = quote.AskPrice7;
+                            orderGrid.Rows[5].Cells[2].Value = quote.AskPrice6;
+                            orderGrid.Rows[6].Cells[2].Value = quote.AskPrice5;
+                            orderGrid.Rows[7].Cells[2].Value = quote.AskPrice4;
+                            orderGrid.Rows[8].Cells[2].Value = quote.AskPrice3;
+                            orderGrid.Rows[9].Cells[2].Value = quote.AskPrice2;
+                            orderGrid.Rows[10].Cells[2].Value = quote.AskPrice1;
+                            orderGrid.Rows[11].Cells[2].Value = quote.BidPrice1;
+                            orderGrid.Rows[12].Cells[2].Value = quote.BidPrice2;
+                            orderGrid.Rows[13].Cells[2].Value = quote.BidPrice3;
+                            orderGrid.Rows[14].Cells[2].Value = quote.BidPrice4;
+                            orderGrid.Rows[15].Cells[2].Value = quote.BidPrice5;
+                            orderGrid.Rows[16].Cells[2].Value = quote.BidPrice6;
+                            orderGrid.Rows[17].Cells[2].Value = quote.BidPrice7;
+                            orderGrid.Rows[18].Cells[2].Value = quote.BidPrice8;
+                            orderGrid.Rows[19].Cells[2].Value = quote.BidPrice9;
+                            orderGrid.Rows[20].Cells[2].Value = quote.BidPrice10;
 
-                            orderGrid.Rows[11].Cells[3].Value = quote.Precision;
-                            orderGrid.Rows[12].Cells[3].Value = quote.Digits;
-                            orderGrid.Rows[13].Cells[3].Value = quote.Limit;
-                            orderGrid.Rows[14].Cells[3].Value = quote.Quota;
-                            orderGrid.Rows[15].Cells[3].Value = quote.Retries;
-                            orderGrid.Rows[16].Cells[3].Value = quote.Timeout;
-                            orderGrid.Rows[17].Cells[3].Value = quote.Interval;
-                            orderGrid.Rows[18].Cells[3].Value = quote.Batch;
-                            orderGrid.Rows[19].Cells[3].Value = quote.Window;
-                            orderGrid.Rows[20].Cells[3].Value = quote.Depth;
+                            orderGrid.Rows[11].Cells[3].Value = quote.BidQuantity1;
+                            orderGrid.Rows[12].Cells[3].Value = quote.BidQuantity2;
+                            orderGrid.Rows[13].Cells[3].Value = quote.BidQuantity3;
+                            orderGrid.Rows[14].Cells[3].Value = quote.BidQuantity4;
+                            orderGrid.Rows[15].Cells[3].Value = quote.BidQuantity5;
+                            orderGrid.Rows[16].Cells[3].Value = quote.BidQuantity6;
+                            orderGrid.Rows[17].Cells[3].Value = quote.BidQuantity7;
+                            orderGrid.Rows[18].Cells[3].Value = quote.BidQuantity8;
+                            orderGrid.Rows[19].Cells[3].Value = quote.BidQuantity9;
+                            orderGrid.Rows[20].Cells[3].Value = quote.BidQuantity10;
                         }
                         else
                         {
@@ -458,53 +458,53 @@ namespace App.Trading
                             // buttons, name and special-quote headers below still follow the quote.
                             try
                             {
-                                MarkRow(Convert.ToDouble(AskPrice10Text), quote.Columns.ToString(), false, ActiveLevels, "m20");
-                                MarkRow(Convert.ToDouble(AskPrice9Text), quote.Rows.ToString(), false, ActiveLevels, "m10");
-                                MarkRow(Convert.ToDouble(AskPrice8Text), quote.PaddingLeft.ToString(), false, ActiveLevels, "00");
-                                MarkRow(Convert.ToDouble(AskPrice7Text), quote.PaddingTop.ToString(), false, ActiveLevels, "10");
-                                MarkRow(Convert.ToDouble(AskPrice6Text), quote.Spacing.ToString(), false, ActiveLevels, "20");
-                                MarkRow(Convert.ToDouble(AskPrice5Text), quote.Gap.ToString(), false, ActiveLevels, "30");
-                                MarkRow(Convert.ToDouble(AskPrice4Text), quote.MinWidth.ToString(), false, ActiveLevels, "40");
-                                MarkRow(Convert.ToDouble(AskPrice3Text), quote.MinHeight.ToString(), false, ActiveLevels, "50");
-                                MarkRow(Convert.ToDouble(AskPrice2Text), quote.MaxWidth.ToString(), false, ActiveLevels, "60");
-                                MarkRow(Convert.ToDouble(AskPrice1Text), quote.MaxHeight.ToString(), false, ActiveLevels, "70");
+                                MarkRow(Convert.ToDouble(AskPrice10Text), quote.AskQuantity10.ToString(), false, ActiveLevels, "m20");
+                                MarkRow(Convert.ToDouble(AskPrice9Text), quote.AskQuantity9.ToString(), false, ActiveLevels, "m10");
+                                MarkRow(Convert.ToDouble(AskPrice8Text), quote.AskQuantity8.ToString(), false, ActiveLevels, "00");
+                                MarkRow(Convert.ToDouble(AskPrice7Text), quote.AskQuantity7.ToString(), false, ActiveLevels, "10");
+                                MarkRow(Convert.ToDouble(AskPrice6Text), quote.AskQuantity6.ToString(), false, ActiveLevels, "20");
+                                MarkRow(Convert.ToDouble(AskPrice5Text), quote.AskQuantity5.ToString(), false, ActiveLevels, "30");
+                                MarkRow(Convert.ToDouble(AskPrice4Text), quote.AskQuantity4.ToString(), false, ActiveLevels, "40");
+                                MarkRow(Convert.ToDouble(AskPrice3Text), quote.AskQuantity3.ToString(), false, ActiveLevels, "50");
+                                MarkRow(Convert.ToDouble(AskPrice2Text), quote.AskQuantity2.ToString(), false, ActiveLevels, "60");
+                                MarkRow(Convert.ToDouble(AskPrice1Text), quote.AskQuantity1.ToString(), false, ActiveLevels, "70");
 
-                                MarkRow(Convert.ToDouble(BidPrice1Text), quote.Precision.ToString(), true, ActiveLevels, "82");
-                                MarkRow(Convert.ToDouble(BidPrice2Text), quote.Digits.ToString(), true, ActiveLevels, "92");
-                                MarkRow(Convert.ToDouble(BidPrice3Text), quote.Limit.ToString(), true, ActiveLevels, "102");
-                                MarkRow(Convert.ToDouble(BidPrice4Text), quote.Quota.ToString(), true, ActiveLevels, "112");
-                                MarkRow(Convert.ToDouble(BidPrice5Text), quote.Retries.ToString(), true, ActiveLevels, "122");
-                                MarkRow(Convert.ToDouble(BidPrice6Text), quote.Timeout.ToString(), true, ActiveLevels, "132");
-                                MarkRow(Convert.ToDouble(BidPrice7Text), quote.Interval.ToString(), true, ActiveLevels, "142");
-                                MarkRow(Convert.ToDouble(BidPrice8Text), quote.Batch.ToString(), true, ActiveLevels, "152");
-                                MarkRow(Convert.ToDouble(BidPrice9Text), quote.Window.ToString(), true, ActiveLevels, "162");
-                                MarkRow(Convert.ToDouble(BidPrice10Text), quote.Depth.ToString(), true, ActiveLevels, "172");
+                                MarkRow(Convert.ToDouble(BidPrice1Text), quote.BidQuantity1.ToString(), true, ActiveLevels, "82");
+                                MarkRow(Convert.ToDouble(BidPrice2Text), quote.BidQuantity2.ToString(), true, ActiveLevels, "92");
+                                MarkRow(Convert.ToDouble(BidPrice3Text), quote.BidQuantity3.ToString(), true, ActiveLevels, "102");
+                                MarkRow(Convert.ToDouble(BidPrice4Text), quote.BidQuantity4.ToString(), true, ActiveLevels, "112");
+                                MarkRow(Convert.ToDouble(BidPrice5Text), quote.BidQuantity5.ToString(), true, ActiveLevels, "122");
+                                MarkRow(Convert.ToDouble(BidPrice6Text), quote.BidQuantity6.ToString(), true, ActiveLevels, "132");
+                                MarkRow(Convert.ToDouble(BidPrice7Text), quote.BidQuantity7.ToString(), true, ActiveLevels, "142");
+                                MarkRow(Convert.ToDouble(BidPrice8Text), quote.BidQuantity8.ToString(), true, ActiveLevels, "152");
+                                MarkRow(Convert.ToDouble(BidPrice9Text), quote.BidQuantity9.ToString(), true, ActiveLevels, "162");
+                                MarkRow(Convert.ToDouble(BidPrice10Text), quote.BidQuantity10.ToString(), true, ActiveLevels, "172");
                             }
                             catch (FormatException)
                             {
                             }
                         }
 
-                        HoldingLabel.Text = quote.Revision.ToString();
-                        // Lot buttons show 1 to 5 times the lot size, e.g. Revision 100 gives 100株
+                        HoldingLabel.Text = quote.UnitShares.ToString();
+                        // Lot buttons show 1 to 5 times the lot size, e.g. UnitShares 100 gives 100株
                         // to 500株.
-                        Lot1Button.Text = quote.Revision + "株";
-                        Lot2Button.Text = (quote.Revision * 2) + "株";
-                        Lot3Button.Text = (quote.Revision * 3) + "株";
-                        Lot4Button.Text = (quote.Revision * 4) + "株";
-                        Lot5Button.Text = (quote.Revision * 5) + "株";
-                        MarketCapLabel.Text = quote.Coefficient.ToString();
-                        AfternoonOpenLabel.Text = quote.Exponent.ToString();
+                        Lot1Button.Text = quote.UnitShares + "株";
+                        Lot2Button.Text = (quote.UnitShares * 2) + "株";
+                        Lot3Button.Text = (quote.UnitShares * 3) + "株";
+                        Lot4Button.Text = (quote.UnitShares * 4) + "株";
+                        Lot5Button.Text = (quote.UnitShares * 5) + "株";
+                        MarketCapLabel.Text = quote.OpenPrice.ToString();
+                        AfternoonOpenLabel.Text = quote.AfternoonOpenPrice.ToString();
                         //発注を連続に行った時、指定された単元分の株数を送る
-                        BaseQuantity = quote.Revision;
+                        BaseQuantity = quote.UnitShares;
                         // Must run after BaseQuantity is set, so the selected lot multiple uses
                         // this stock's lot size.
                         UpdateQuantity();
-                        NameLabel.Text = quote.Caption;
+                        NameLabel.Text = quote.Name;
 
                         // NUL characters are stripped before comparing, so a field padded with
                         // "\0" still counts as "S".
-                        if (quote.Format.Replace("\0", "") == "S")
+                        if (quote.SpecialBuyFlag.Replace("\0", "") == "S")
                         {
                             orderGrid.Columns[3].HeaderText = "特買い";
                             orderGrid.Columns[3].HeaderCell.Style.ForeColor = Color.Red;
@@ -516,7 +516,7 @@ namespace App.Trading
                             orderGrid.Columns[3].HeaderCell.Style.ForeColor = Color.Black;
                             HasSpecialBuy = false;
                         }
-                        if (quote.Footer.Replace("\0", "") == "S")
+                        if (quote.SpecialSellFlag.Replace("\0", "") == "S")
                         {
                             orderGrid.Columns[1].HeaderText = "特売り";
                             orderGrid.Columns[1].HeaderCell.Style.ForeColor = Color.Red;
@@ -981,7 +981,7 @@ namespace App.Trading
 
 
         /// <summary>
-        /// Takes Coefficient and Exponent from every quote whose Title equals CurrentSymbol, with
+        /// Takes OpenPrice and AfternoonOpenPrice from every quote whose Code equals CurrentSymbol, with
         /// no break, so the last match wins. A value of 0, or no match at all, sets the matching
         /// flag on the record.
         /// </summary>
@@ -996,10 +996,10 @@ namespace App.Trading
 
             foreach (ReportSettings quote in Quotes)
             {
-                if (quote.Title == (CurrentSymbol))
+                if (quote.Code == (CurrentSymbol))
                 {
-                    marketCap = quote.Coefficient;
-                    afternoonOpen = quote.Exponent;
+                    marketCap = quote.OpenPrice;
+                    afternoonOpen = quote.AfternoonOpenPrice;
                 }
             }
 

@@ -665,7 +665,7 @@ namespace App.Trading
 
         /// <summary>
         /// Returns true while the current session's auction price for CurrentSymbol is still 0:
-        /// Coefficient in the morning window (9:00 to 11:30) and Exponent in the afternoon window
+        /// OpenPrice in the morning window (9:00 to 11:30) and AfternoonOpenPrice in the afternoon window
         /// (12:30 to 15:00). Outside both windows it always returns false, and a symbol with no
         /// entry in Quotes counts as 0.
         /// </summary>
@@ -677,10 +677,10 @@ namespace App.Trading
             // If several quotes share the title, the last one in the list wins.
             foreach (ReportSettings ef in Quotes)
             {
-                if (ef.Title == CurrentSymbol)
+                if (ef.Code == CurrentSymbol)
                 {
-                    kazei = ef.Coefficient;
-                    kazei_saigo = ef.Exponent;
+                    kazei = ef.OpenPrice;
+                    kazei_saigo = ef.AfternoonOpenPrice;
                 }
             }
             // Minutes since midnight, so 540 is 9:00, 690 is 11:30, 750 is 12:30 and 900 is 15:00;
@@ -707,7 +707,7 @@ namespace App.Trading
 
         /// <summary>
         /// Runs only on a weekday in a session window with a nonzero LastPrice. It only acts if
-        /// CreatedAt was stamped by ApplyQuote, and it resets CreatedAt to the 2000-01-01 marker
+        /// UpperLimitLeftAt was stamped by ApplyQuote, and it resets UpperLimitLeftAt to the 2000-01-01 marker
         /// afterwards, so one stamp drives one pass.
         /// </summary>
         public void QueueSellRules()
@@ -733,9 +733,9 @@ namespace App.Trading
                 System.DateTime hikaku = new System.DateTime(2000, 1, 1);
                 foreach (ReportSettings ef in Quotes)
                 {
-                    if (ef.Title == CurrentSymbol)
+                    if (ef.Code == CurrentSymbol)
                     {
-                        kensa_kazei = ef.CreatedAt;
+                        kensa_kazei = ef.UpperLimitLeftAt;
                     }
                 }
                 foreach (EventRecord ew in Holdings)
@@ -776,9 +776,9 @@ namespace App.Trading
                 // pass.
                 foreach (ReportSettings ef in Quotes)
                 {
-                    if (ef.Title == CurrentSymbol)
+                    if (ef.Code == CurrentSymbol)
                     {
-                        ef.CreatedAt = hikaku;
+                        ef.UpperLimitLeftAt = hikaku;
                     }
                 }
 
@@ -788,7 +788,7 @@ namespace App.Trading
         }
 
         /// <summary>
-        /// Mirror of QueueSellRules for LowerLimit, driven by UpdatedAt instead of CreatedAt.
+        /// Mirror of QueueSellRules for LowerLimit, driven by LowerLimitLeftAt instead of UpperLimitLeftAt.
         /// </summary>
         public void QueueBuyRules()
         {
@@ -811,9 +811,9 @@ namespace App.Trading
                 System.DateTime hikaku = new System.DateTime(2000, 1, 1);
                 foreach (ReportSettings ef in Quotes)
                 {
-                    if (ef.Title == this.CurrentSymbol)
+                    if (ef.Code == this.CurrentSymbol)
                     {
-                        kensa_kikyu = ef.UpdatedAt;
+                        kensa_kikyu = ef.LowerLimitLeftAt;
                     }
                 }
                 foreach (EventRecord ew in Holdings)
@@ -852,9 +852,9 @@ namespace App.Trading
                 }
                 foreach (ReportSettings ef in Quotes)
                 {
-                    if (ef.Title == this.CurrentSymbol)
+                    if (ef.Code == this.CurrentSymbol)
                     {
-                        ef.UpdatedAt = hikaku;
+                        ef.LowerLimitLeftAt = hikaku;
                     }
                 }
 
@@ -865,8 +865,8 @@ namespace App.Trading
 
         /// <summary>
         /// Tracks when the quoted prices leave the limit prices. While the row-11 price sits at
-        /// UpperLimit, IsCached stays set. On the first quote where it no longer does, CreatedAt is
-        /// stamped and QueueSellRules runs once. IsStrict and UpdatedAt do the same for the row-10
+        /// UpperLimit, AtUpperLimit stays set. On the first quote where it no longer does, UpperLimitLeftAt is
+        /// stamped and QueueSellRules runs once. AtLowerLimit and LowerLimitLeftAt do the same for the row-10
         /// price and LowerLimit.
         /// </summary>
         private void ApplyQuote(string[] quote, string symbol)
@@ -881,44 +881,44 @@ namespace App.Trading
             {
                 // Matching here uses Contains rather than equality, unlike the other loops. Only
                 // the first matching entry is handled because both paths return.
-                if (ef.Title.Contains(symbol))
+                if (ef.Code.Contains(symbol))
                 {
                     if (ReadSellPrice() == UpperLimit)
                     {
-                        ef.IsCached = true;
+                        ef.AtUpperLimit = true;
                     }
                     else
                     {
-                        if (ef.IsCached)
+                        if (ef.AtUpperLimit)
                         {
                             // The stamp must be set before QueueSellRules runs, because that
-                            // method ignores holdings while CreatedAt still holds the marker.
-                            ef.CreatedAt = DateTime.Now;
+                            // method ignores holdings while UpperLimitLeftAt still holds the marker.
+                            ef.UpperLimitLeftAt = DateTime.Now;
                             QueueSellRules();
                         }
-                        ef.IsCached = false;
+                        ef.AtUpperLimit = false;
                     }
-                    // Returning here skips the IsStrict reset below, so the flag survives until a
+                    // Returning here skips the AtLowerLimit reset below, so the flag survives until a
                     // quote arrives with the row-10 price off LowerLimit.
                     if (ReadBuyPrice() == LowerLimit)
                     {
-                        ef.IsStrict = true;
+                        ef.AtLowerLimit = true;
                         return;
                     }
-                    if (ef.IsStrict)
+                    if (ef.AtLowerLimit)
                     {
-                        ef.UpdatedAt = DateTime.Now;
+                        ef.LowerLimitLeftAt = DateTime.Now;
                         QueueBuyRules();
                     }
-                    ef.IsStrict = false;
+                    ef.AtLowerLimit = false;
                     return;
                 }
             }
         }
 
         /// <summary>
-        /// Re-prices every holding not governed by an auction price, using the EndDate/StartDate
-        /// markers and the IsAscending/IsSorted flags of the current symbol. All four are cleared
+        /// Re-prices every holding not governed by an auction price, using the SpecialBuyEndedAt/SpecialSellEndedAt
+        /// markers and the SpecialBuyAtUpperLimit/SpecialSellAtLowerLimit flags of the current symbol. All four are cleared
         /// after the pass, so each setting is used once.
         /// </summary>
         public void RequeueOrders()
@@ -940,12 +940,12 @@ namespace App.Trading
                 bool lower_flag = false;
                 foreach (ReportSettings ef in Quotes)
                 {
-                    if (ef.Title == CurrentSymbol)
+                    if (ef.Code == CurrentSymbol)
                     {
-                        end_time = ef.EndDate;
-                        start_time = ef.StartDate;
-                        upper_flag = ef.IsAscending;
-                        lower_flag = ef.IsSorted;
+                        end_time = ef.SpecialBuyEndedAt;
+                        start_time = ef.SpecialSellEndedAt;
+                        upper_flag = ef.SpecialBuyAtUpperLimit;
+                        lower_flag = ef.SpecialSellAtLowerLimit;
                     }
                 }
                 foreach (EventRecord ew in Holdings)
@@ -957,11 +957,11 @@ namespace App.Trading
                     }
                     if (ew.IsEnabled == true)
                     {
-                        // EndDate takes precedence. StartDate is only looked at when EndDate still
+                        // SpecialBuyEndedAt takes precedence. SpecialSellEndedAt is only looked at when SpecialBuyEndedAt still
                         // holds the 2000-01-01 marker.
                         if (end_time != hikaku)
                         {
-                            // Enabled holdings go to UpperLimit when IsAscending is set and Score
+                            // Enabled holdings go to UpperLimit when SpecialBuyAtUpperLimit is set and Score
                             // is at least UpperLimit. Otherwise they go to LastPrice when Score is
                             // at or above it, e.g. Score 1520 with LastPrice 1500 gives 1500.
                             if (upper_flag && ew.Score >= UpperLimit)
@@ -1023,12 +1023,12 @@ namespace App.Trading
                 }
                 foreach (ReportSettings ef in Quotes)
                 {
-                    if (ef.Title == CurrentSymbol)
+                    if (ef.Code == CurrentSymbol)
                     {
-                        ef.EndDate = hikaku;
-                        ef.StartDate = hikaku;
-                        ef.IsAscending = false;
-                        ef.IsSorted = false;
+                        ef.SpecialBuyEndedAt = hikaku;
+                        ef.SpecialSellEndedAt = hikaku;
+                        ef.SpecialBuyAtUpperLimit = false;
+                        ef.SpecialSellAtLowerLimit = false;
                     }
                 }
 
@@ -1069,15 +1069,15 @@ namespace App.Trading
 
             foreach (ReportSettings ef in Quotes)
             {
-                if (ef.Title == CurrentSymbol)
+                if (ef.Code == CurrentSymbol)
                 {
-                    kazei = ef.Coefficient;
-                    kazei_saigo = ef.Exponent;
+                    kazei = ef.OpenPrice;
+                    kazei_saigo = ef.AfternoonOpenPrice;
                 }
             }
             int intTime = System.DateTime.Now.Hour * 60 + DateTime.Now.Minute;
-            // Only the morning flag IsDirty and Coefficient are used before 11:30, and only the
-            // afternoon flag IsReadOnly and Exponent after 12:30. At lunch, before 9:00 or after
+            // Only the morning flag IsDirty and OpenPrice are used before 11:30, and only the
+            // afternoon flag IsReadOnly and AfternoonOpenPrice after 12:30. At lunch, before 9:00 or after
             // 15:00 this returns false and changes nothing.
             if (540 <= intTime && intTime < 690)
             {

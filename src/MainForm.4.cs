@@ -977,15 +977,15 @@ namespace App.Trading
 			}
 			foreach (ReportSettings item2 in Quotes)
 			{
-				if (item2.Title.Contains(CodeLabel.Text))
+				if (item2.Code.Contains(CodeLabel.Text))
 				{
-					if (item2.Top == -100000000.0)
+					if (item2.Change == -100000000.0)
 					{
 						QuoteLabel.Text = "-";
 					}
 					else
 					{
-						QuoteLabel.Text = item2.Top.ToString();
+						QuoteLabel.Text = item2.Change.ToString();
 					}
 				}
 			}

@@ -205,153 +205,153 @@ if(this.IsLoading == false){
 this.IsLoading = true;
 this.LoadButton.Enabled = false;
 this.LoadButton.Text = "読込中・・・";
-// Only the first entry whose Title equals the symbol exactly is loaded, because of the break
+// Only the first entry whose Code equals the symbol exactly is loaded, because of the break
 // below. The DDE service is "RSS" and the topic is the symbol itself.
-foreach(ReportSettings settings in this.Quotes){if(settings.Title == symbol){using(DdeClient client = new DdeClient("RSS", symbol)){
+foreach(ReportSettings settings in this.Quotes){if(settings.Code == symbol){using(DdeClient client = new DdeClient("RSS", symbol)){
 // Every request uses format 1 (CF_TEXT) with a 3000 ms timeout. The reply is decoded with the
 // system ANSI code page, and NULs are stripped because the text arrives with its terminator. Each
 // field is fetched only while it is still zero, so values already pushed by the feed are not
 // overwritten. Any failure ends the block, and fields read before it keep their values.
 try{client.Connect();byte[] data;string text;
 // 前準備
-if(settings.Caption == ""){data = client.Request("銘柄名称", 1, 3000);settings.Caption = Encoding.Default.GetString(data);settings.Caption=settings.Caption.Replace("\0", "");}
+if(settings.Name == ""){data = client.Request("銘柄名称", 1, 3000);settings.Name = Encoding.Default.GetString(data);settings.Name=settings.Name.Replace("\0", "");}
 // 現在値
-if(settings.Left == 0.0){data = client.Request("現在値", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Left);}
+if(settings.CurrentPrice == 0.0){data = client.Request("現在値", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.CurrentPrice);}
 // 前日比
-if(settings.Top == 0.0 || settings.Top == -100000000){data = client.Request("前日比", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Top);}
+if(settings.Change == 0.0 || settings.Change == -100000000){data = client.Request("前日比", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Change);}
 // 出来高
-if(settings.MinSize == 0){data = client.Request("出来高", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");long.TryParse(NormalizeNumber(text), out settings.MinSize);}
+if(settings.Volume == 0){data = client.Request("出来高", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");long.TryParse(NormalizeNumber(text), out settings.Volume);}
 // 高値
-if(settings.Scale == 0.0){data = client.Request("高値", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Scale);}
+if(settings.High == 0.0){data = client.Request("高値", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.High);}
 // 安値
-if(settings.Margin == 0.0){data = client.Request("安値", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Margin);}
+if(settings.Low == 0.0){data = client.Request("安値", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Low);}
 // 始値
-if(settings.Coefficient == 0.0){data = client.Request("始値", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Coefficient); RefreshOrders();}
+if(settings.OpenPrice == 0.0){data = client.Request("始値", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.OpenPrice); RefreshOrders();}
 // 後場始値
-if(settings.Exponent == 0.0){data = client.Request("後場始値", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Exponent); RefreshOrders();}
+if(settings.AfternoonOpenPrice == 0.0){data = client.Request("後場始値", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.AfternoonOpenPrice); RefreshOrders();}
 // 単位株数
-if(settings.Revision == 0){data = client.Request("単位株数", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Revision);}
+if(settings.UnitShares == 0){data = client.Request("単位株数", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.UnitShares);}
 // 前日終値
-if(settings.Shift == 0.0){data = client.Request("前日終値", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Shift);}
+if(settings.PreviousClose == 0.0){data = client.Request("前日終値", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.PreviousClose);}
 // フラグ
-data = client.Request("特別買気配フラグ", 1, 3000);settings.Format=Encoding.Default.GetString(data);settings.Format=settings.Format.Replace("\0", "");
+data = client.Request("特別買気配フラグ", 1, 3000);settings.SpecialBuyFlag=Encoding.Default.GetString(data);settings.SpecialBuyFlag=settings.SpecialBuyFlag.Replace("\0", "");
 // The two special-quote flags are read on every load, with no zero check, because a blank flag is
 // also a valid current state.
-data = client.Request("特別売気配フラグ", 1, 3000);settings.Footer=Encoding.Default.GetString(data);settings.Footer=settings.Footer.Replace("\0", "");
+data = client.Request("特別売気配フラグ", 1, 3000);settings.SpecialSellFlag=Encoding.Default.GetString(data);settings.SpecialSellFlag=settings.SpecialSellFlag.Replace("\0", "");
 // 前回取得した現在値がある場合のみ
-if(settings.Left != 0.0 && settings.Top != 0.0 && settings.Top != -100000000){
+if(settings.CurrentPrice != 0.0 && settings.Change != 0.0 && settings.Change != -100000000){
 // ベース価格を取得
-double[] limits = ComputeLimits(settings.Left - settings.Top, symbol);
+double[] limits = ComputeLimits(settings.CurrentPrice - settings.Change, symbol);
 // ベース値を保存
 this.UpperLimit = limits[0];
 this.LowerLimit = limits[1];
 // 売り
-if(settings.Threshold == 0.0){
+if(settings.AskPrice10 == 0.0){
 // Ask levels are requested only while the current price is below limits[0]. Bid levels further
 // down are requested only while it is above limits[1].
-if(settings.Left < limits[0]){
-data = client.Request("最良売気配値１０", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Threshold);}
+if(settings.CurrentPrice < limits[0]){
+data = client.Request("最良売気配値１０", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.AskPrice10);}
 }
 // A level's quantity is requested only once its price is nonzero, so an empty level costs no
 // second request.
-if(settings.Columns == 0){if(settings.Threshold != 0.0){data = client.Request("最良売気配数量１０", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Columns);}}
-if(settings.Tolerance == 0.0){
-if(settings.Left < limits[0]){
-data = client.Request("最良売気配値９", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Tolerance);}
+if(settings.AskQuantity10 == 0){if(settings.AskPrice10 != 0.0){data = client.Request("最良売気配数量１０", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.AskQuantity10);}}
+if(settings.AskPrice9 == 0.0){
+if(settings.CurrentPrice < limits[0]){
+data = client.Request("最良売気配値９", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.AskPrice9);}
 }
-if(settings.Rows == 0){if(settings.Tolerance != 0.0){data = client.Request("最良売気配数量９", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Rows);}}
-if(settings.Weight == 0.0){
-if(settings.Left < limits[0]){
-data = client.Request("最良売気配値８", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Weight);}
+if(settings.AskQuantity9 == 0){if(settings.AskPrice9 != 0.0){data = client.Request("最良売気配数量９", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.AskQuantity9);}}
+if(settings.AskPrice8 == 0.0){
+if(settings.CurrentPrice < limits[0]){
+data = client.Request("最良売気配値８", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.AskPrice8);}
 }
-if(settings.PaddingLeft == 0){if(settings.Weight != 0.0){data = client.Request("最良売気配数量８", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.PaddingLeft);}}
-if(settings.Bias == 0.0){
-if(settings.Left < limits[0]){
-data = client.Request("最良売気配値７", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Bias);}
+if(settings.AskQuantity8 == 0){if(settings.AskPrice8 != 0.0){data = client.Request("最良売気配数量８", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.AskQuantity8);}}
+if(settings.AskPrice7 == 0.0){
+if(settings.CurrentPrice < limits[0]){
+data = client.Request("最良売気配値７", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.AskPrice7);}
 }
-if(settings.PaddingTop == 0){if(settings.Bias != 0.0){data = client.Request("最良売気配数量７", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.PaddingTop);}}
-if(settings.Gain == 0.0){
-if(settings.Left < limits[0]){
-data = client.Request("最良売気配値６", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Gain);}
+if(settings.AskQuantity7 == 0){if(settings.AskPrice7 != 0.0){data = client.Request("最良売気配数量７", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.AskQuantity7);}}
+if(settings.AskPrice6 == 0.0){
+if(settings.CurrentPrice < limits[0]){
+data = client.Request("最良売気配値６", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.AskPrice6);}
 }
-if(settings.Spacing == 0){if(settings.Gain != 0.0){data = client.Request("最良売気配数量６", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Spacing);}}
-if(settings.Decay == 0.0){
-if(settings.Left < limits[0]){
-data = client.Request("最良売気配値５", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Decay);}
+if(settings.AskQuantity6 == 0){if(settings.AskPrice6 != 0.0){data = client.Request("最良売気配数量６", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.AskQuantity6);}}
+if(settings.AskPrice5 == 0.0){
+if(settings.CurrentPrice < limits[0]){
+data = client.Request("最良売気配値５", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.AskPrice5);}
 }
-if(settings.Gap == 0){if(settings.Decay != 0.0){data = client.Request("最良売気配数量５", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Gap);}}
-if(settings.Floor == 0.0){
-if(settings.Left < limits[0]){
-data = client.Request("最良売気配値４", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Floor);}
+if(settings.AskQuantity5 == 0){if(settings.AskPrice5 != 0.0){data = client.Request("最良売気配数量５", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.AskQuantity5);}}
+if(settings.AskPrice4 == 0.0){
+if(settings.CurrentPrice < limits[0]){
+data = client.Request("最良売気配値４", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.AskPrice4);}
 }
-if(settings.MinWidth == 0){if(settings.Floor != 0.0){data = client.Request("最良売気配数量４", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.MinWidth);}}
-if(settings.Ceiling == 0.0){
-if(settings.Left < limits[0]){
-data = client.Request("最良売気配値３", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Ceiling);}
+if(settings.AskQuantity4 == 0){if(settings.AskPrice4 != 0.0){data = client.Request("最良売気配数量４", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.AskQuantity4);}}
+if(settings.AskPrice3 == 0.0){
+if(settings.CurrentPrice < limits[0]){
+data = client.Request("最良売気配値３", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.AskPrice3);}
 }
-if(settings.MinHeight == 0){if(settings.Ceiling != 0.0){data = client.Request("最良売気配数量３", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.MinHeight);}}
-if(settings.Alpha == 0.0){
-if(settings.Left < limits[0]){
-data = client.Request("最良売気配値２", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Alpha);}
+if(settings.AskQuantity3 == 0){if(settings.AskPrice3 != 0.0){data = client.Request("最良売気配数量３", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.AskQuantity3);}}
+if(settings.AskPrice2 == 0.0){
+if(settings.CurrentPrice < limits[0]){
+data = client.Request("最良売気配値２", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.AskPrice2);}
 }
-if(settings.MaxWidth == 0){if(settings.Alpha != 0.0){data = client.Request("最良売気配数量２", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.MaxWidth);}}
-if(settings.Beta == 0.0){
-if(settings.Left < limits[0]){
-data = client.Request("最良売気配値１", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Beta);}
+if(settings.AskQuantity2 == 0){if(settings.AskPrice2 != 0.0){data = client.Request("最良売気配数量２", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.AskQuantity2);}}
+if(settings.AskPrice1 == 0.0){
+if(settings.CurrentPrice < limits[0]){
+data = client.Request("最良売気配値１", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.AskPrice1);}
 }
-if(settings.MaxHeight == 0){if(settings.Beta != 0.0){data = client.Request("最良売気配数量１", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.MaxHeight);}}
+if(settings.AskQuantity1 == 0){if(settings.AskPrice1 != 0.0){data = client.Request("最良売気配数量１", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.AskQuantity1);}}
 // 買い
-if(settings.Nu == 0.0){
+if(settings.BidPrice10 == 0.0){
 // Bid prices are requested only when the current price is above limits[1].
-if(settings.Left > limits[1]){
-data = client.Request("最良買気配値１０", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Nu);}
+if(settings.CurrentPrice > limits[1]){
+data = client.Request("最良買気配値１０", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.BidPrice10);}
 }
-if(settings.Depth == 0){if(settings.Nu != 0.0){data = client.Request("最良買気配数量１０", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Depth);}}
-if(settings.Mu == 0.0){
-if(settings.Left > limits[1]){
-data = client.Request("最良買気配値９", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Mu);}
+if(settings.BidQuantity10 == 0){if(settings.BidPrice10 != 0.0){data = client.Request("最良買気配数量１０", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.BidQuantity10);}}
+if(settings.BidPrice9 == 0.0){
+if(settings.CurrentPrice > limits[1]){
+data = client.Request("最良買気配値９", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.BidPrice9);}
 }
-if(settings.Window == 0){if(settings.Mu != 0.0){data = client.Request("最良買気配数量９", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Window);}}
-if(settings.Lambda == 0.0){
-if(settings.Left > limits[1]){
-data = client.Request("最良買気配値８", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Lambda);}
+if(settings.BidQuantity9 == 0){if(settings.BidPrice9 != 0.0){data = client.Request("最良買気配数量９", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.BidQuantity9);}}
+if(settings.BidPrice8 == 0.0){
+if(settings.CurrentPrice > limits[1]){
+data = client.Request("最良買気配値８", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.BidPrice8);}
 }
-if(settings.Batch == 0){if(settings.Lambda != 0.0){data = client.Request("最良買気配数量８", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Batch);}}
-if(settings.Kappa == 0.0){
-if(settings.Left > limits[1]){
-data = client.Request("最良買気配値７", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Kappa);}
+if(settings.BidQuantity8 == 0){if(settings.BidPrice8 != 0.0){data = client.Request("最良買気配数量８", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.BidQuantity8);}}
+if(settings.BidPrice7 == 0.0){
+if(settings.CurrentPrice > limits[1]){
+data = client.Request("最良買気配値７", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.BidPrice7);}
 }
-if(settings.Interval == 0){if(settings.Kappa != 0.0){data = client.Request("最良買気配数量７", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Interval);}}
-if(settings.Theta == 0.0){
-if(settings.Left > limits[1]){
-data = client.Request("最良買気配値６", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Theta);}
+if(settings.BidQuantity7 == 0){if(settings.BidPrice7 != 0.0){data = client.Request("最良買気配数量７", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.BidQuantity7);}}
+if(settings.BidPrice6 == 0.0){
+if(settings.CurrentPrice > limits[1]){
+data = client.Request("最良買気配値６", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.BidPrice6);}
 }
-if(settings.Timeout == 0){if(settings.Theta != 0.0){data = client.Request("最良買気配数量６", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Timeout);}}
-if(settings.Eta == 0.0){
-if(settings.Left > limits[1]){
-data = client.Request("最良買気配値５", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Eta);}
+if(settings.BidQuantity6 == 0){if(settings.BidPrice6 != 0.0){data = client.Request("最良買気配数量６", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.BidQuantity6);}}
+if(settings.BidPrice5 == 0.0){
+if(settings.CurrentPrice > limits[1]){
+data = client.Request("最良買気配値５", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.BidPrice5);}
 }
-if(settings.Retries == 0){if(settings.Eta != 0.0){data = client.Request("最良買気配数量５", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Retries);}}
-if(settings.Zeta == 0.0){
-if(settings.Left > limits[1]){
-data = client.Request("最良買気配値４", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Zeta);}
+if(settings.BidQuantity5 == 0){if(settings.BidPrice5 != 0.0){data = client.Request("最良買気配数量５", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.BidQuantity5);}}
+if(settings.BidPrice4 == 0.0){
+if(settings.CurrentPrice > limits[1]){
+data = client.Request("最良買気配値４", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.BidPrice4);}
 }
-if(settings.Quota == 0){if(settings.Zeta != 0.0){data = client.Request("最良買気配数量４", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Quota);}}
-if(settings.Epsilon == 0.0){
-if(settings.Left > limits[1]){
-data = client.Request("最良買気配値３", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Epsilon);}
+if(settings.BidQuantity4 == 0){if(settings.BidPrice4 != 0.0){data = client.Request("最良買気配数量４", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.BidQuantity4);}}
+if(settings.BidPrice3 == 0.0){
+if(settings.CurrentPrice > limits[1]){
+data = client.Request("最良買気配値３", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.BidPrice3);}
 }
-if(settings.Limit == 0){if(settings.Epsilon != 0.0){data = client.Request("最良買気配数量３", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Limit);}}
-if(settings.Delta == 0.0){
-if(settings.Left > limits[1]){
-data = client.Request("最良買気配値２", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Delta);}
+if(settings.BidQuantity3 == 0){if(settings.BidPrice3 != 0.0){data = client.Request("最良買気配数量３", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.BidQuantity3);}}
+if(settings.BidPrice2 == 0.0){
+if(settings.CurrentPrice > limits[1]){
+data = client.Request("最良買気配値２", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.BidPrice2);}
 }
-if(settings.Digits == 0){if(settings.Delta != 0.0){data = client.Request("最良買気配数量２", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Digits);}}
-if(settings.Gamma == 0.0){
-if(settings.Left > limits[1]){
-data = client.Request("最良買気配値１", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.Gamma);}
+if(settings.BidQuantity2 == 0){if(settings.BidPrice2 != 0.0){data = client.Request("最良買気配数量２", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.BidQuantity2);}}
+if(settings.BidPrice1 == 0.0){
+if(settings.CurrentPrice > limits[1]){
+data = client.Request("最良買気配値１", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");double.TryParse(NormalizeNumber(text), out settings.BidPrice1);}
 }
-if(settings.Precision == 0){if(settings.Gamma != 0.0){data = client.Request("最良買気配数量１", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.Precision);}}
+if(settings.BidQuantity1 == 0){if(settings.BidPrice1 != 0.0){data = client.Request("最良買気配数量１", 1, 3000);text = Encoding.Default.GetString(data);text=text.Replace("\0", "");int.TryParse(NormalizeNumber(text), out settings.BidQuantity1);}}
 }
 }
 catch{}
@@ -403,14 +403,14 @@ CodeLabel.Text = valueParts[1];
 }else
 if(itemParts[1] == "銘柄名称"){
 // Entries are matched with Contains rather than equality, so a code that appears inside another
-// Title also matches that entry.
-foreach(ReportSettings settings in this.Quotes){if(settings.Title.Contains(code)){settings.Caption = valueParts[1];}}
+// Code also matches that entry.
+foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){settings.Name = valueParts[1];}}
 if(CurrentSymbol.Contains(code)){SettingEntry issueName = new SettingEntry(code, valueParts[1]);this.IssueNames.Add(issueName);NameLabel.Text = valueParts[1];RefreshHistory();}
 }else
 if(itemParts[1] == "前日終値"){
 foreach(ReportSettings settings in this.Quotes){
-if(settings.Title.Contains(code)){
-double.TryParse(NormalizeNumber(valueParts[1]), out this.BasePrice2);settings.Shift = this.BasePrice2;HighLabel.Text=this.BasePrice2.ToString();
+if(settings.Code.Contains(code)){
+double.TryParse(NormalizeNumber(valueParts[1]), out this.BasePrice2);settings.PreviousClose = this.BasePrice2;HighLabel.Text=this.BasePrice2.ToString();
 // A LastPrice of zero means no trade has come in yet, so the previous close is shown as the
 // current price.
 if(LastPrice == 0.0){CurrentPriceLabel.Text=this.BasePrice2.ToString();}
@@ -457,8 +457,8 @@ ActiveLevels = group.Items;
 }else
 if(itemParts[1] == "現在値"){
 foreach(ReportSettings settings in this.Quotes){
-if(settings.Title.Contains(code)){
-double.TryParse(NormalizeNumber(valueParts[1]), out LastPrice);settings.Left = LastPrice;
+if(settings.Code.Contains(code)){
+double.TryParse(NormalizeNumber(valueParts[1]), out LastPrice);settings.CurrentPrice = LastPrice;
 }
 }
 // The order here matters. The quote is applied first, then timed orders are processed against it,
@@ -466,14 +466,14 @@ double.TryParse(NormalizeNumber(valueParts[1]), out LastPrice);settings.Left = L
 ApplyQuote(valueParts,code);ProcessTimedOrders();ApplyPriceRow(valueParts, code);
 }else
 if(itemParts[1] == "前日比"){
-foreach(ReportSettings settings in this.Quotes){if(settings.Title.Contains(code)){double.TryParse(NormalizeNumber(valueParts[1]), out BasePrice);settings.Top=BasePrice;break;}}}else
+foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){double.TryParse(NormalizeNumber(valueParts[1]), out BasePrice);settings.Change=BasePrice;break;}}}else
 if(itemParts[1] =="出来高"){
-foreach(ReportSettings settings in this.Quotes){if(settings.Title.Contains(code)){
+foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){
 string volumeText = NormalizeNumber(valueParts[1]);
 // A "0" or empty volume is skipped, so a blank update never resets the stored cumulative total.
 if(volumeText != "0" && volumeText!="" && volumeText != null){
 long.TryParse(volumeText, out this.VolumeTotal);
-settings.MinSize=this.VolumeTotal;
+settings.Volume=this.VolumeTotal;
 break;
 }
 }}
@@ -496,11 +496,11 @@ ProcessOrdersBefore(this.VolumeDelta);
 if(itemParts[1]=="売買代金"){
 }else
 if(itemParts[1] == "高値"){
-foreach(ReportSettings settings in this.Quotes){if(settings.Title.Contains(code)){double price;double.TryParse(NormalizeNumber(valueParts[1]), out price);settings.Scale=price;break;}}
+foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){double price;double.TryParse(NormalizeNumber(valueParts[1]), out price);settings.High=price;break;}}
 if(CurrentSymbol.Contains(code)){HighLabel2.Text = NormalizeNumber(valueParts[1]);}
 }else
 if(itemParts[1] == "安値"){
-foreach(ReportSettings settings in this.Quotes){if(settings.Title.Contains(code)){double price;double.TryParse(NormalizeNumber(valueParts[1]), out price);settings.Margin=price;break;}}
+foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){double price;double.TryParse(NormalizeNumber(valueParts[1]), out price);settings.Low=price;break;}}
 if(CurrentSymbol.Contains(code)){LowLabel.Text = NormalizeNumber(valueParts[1]);}
 // 売気配数量10
 }else
@@ -548,12 +548,12 @@ ApplyOrderValue(itemParts, code, valueParts, 1, 10, "70", false, this.AskPrice1T
 // 売特別売気配
 }else
 if(itemParts[1] == "特別売気配フラグ"){
-foreach(ReportSettings settings in this.Quotes){if(settings.Title.Contains(code)){
-settings.Footer = NormalizeNumber(valueParts[1]);
-// "S" marks a special sell quote. When a non-"S" flag arrives after "S", StartDate records when
+foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){
+settings.SpecialSellFlag = NormalizeNumber(valueParts[1]);
+// "S" marks a special sell quote. When a non-"S" flag arrives after "S", SpecialSellEndedAt records when
 // the quote ended and RequeueOrders runs, as on the buy side.
-if(NormalizeNumber(valueParts[1]).Replace("\0","") == "S"){settings.IsEnabled = true;break;}
-else{if(settings.IsEnabled == true){settings.StartDate = System.DateTime.Now;RequeueOrders();}settings.IsEnabled = false;break;}
+if(NormalizeNumber(valueParts[1]).Replace("\0","") == "S"){settings.IsSpecialSell = true;break;}
+else{if(settings.IsSpecialSell == true){settings.SpecialSellEndedAt = System.DateTime.Now;RequeueOrders();}settings.IsSpecialSell = false;break;}
 }}
 
 if(CurrentSymbol.Contains(code)){
@@ -638,12 +638,12 @@ if(itemParts[1] =="最良買気配値１０"){
 ApplyRecordRate(itemParts, code, valueParts, 20, ref this.BidPrice10Text, ref this.BidPrice10Elapsed);
 }else
 if(itemParts[1] =="特別買気配フラグ"){
-foreach(ReportSettings settings in this.Quotes){if(settings.Title.Contains(code)){
-settings.Format = NormalizeNumber(valueParts[1]);
-if(NormalizeNumber(valueParts[1]).Replace("\0","") == "S"){settings.IsVisible = true;break;}
-else{if(settings.IsVisible == true){settings.EndDate = System.DateTime.Now;
+foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){
+settings.SpecialBuyFlag = NormalizeNumber(valueParts[1]);
+if(NormalizeNumber(valueParts[1]).Replace("\0","") == "S"){settings.IsSpecialBuy = true;break;}
+else{if(settings.IsSpecialBuy == true){settings.SpecialBuyEndedAt = System.DateTime.Now;
 RequeueOrders();
-}settings.IsVisible = false;break;}
+}settings.IsSpecialBuy = false;break;}
 }}
 if(CurrentSymbol.Contains(code)){
 if(NormalizeNumber(valueParts[1]).Replace("\0","") == "S"){
@@ -693,7 +693,7 @@ ApplyOrderValue(itemParts, code, valueParts, 3, 20, "172", true, this.BidPrice10
 // 単位株数
 }else
 if(itemParts[1] =="単位株数"){
-foreach(ReportSettings settings in this.Quotes){if(settings.Title.Contains(code)){int unitShares;int.TryParse(NormalizeNumber(valueParts[1]), out unitShares);settings.Revision=unitShares;break;}}
+foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){int unitShares;int.TryParse(NormalizeNumber(valueParts[1]), out unitShares);settings.UnitShares=unitShares;break;}}
 // An empty unit size leaves the lot buttons unchanged.
 if(CurrentSymbol.Contains(code)){this.UnitSharesText = NormalizeNumber(valueParts[1]);if(this.UnitSharesText != ""){
 // The lot buttons show 1 to 5 times the unit size. For example, a unit of 100 gives 100, 200, 300,
@@ -703,11 +703,11 @@ Lot5Button.Text=(this.BaseQuantity*5)+"株";UpdateQuantity();
 }}
 }else
 if(itemParts[1] == "始値"){
-foreach(ReportSettings settings in this.Quotes){if(settings.Title.Contains(code)){double price;double.TryParse(NormalizeNumber(valueParts[1]), out price);settings.Coefficient=price;break;}}
+foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){double price;double.TryParse(NormalizeNumber(valueParts[1]), out price);settings.OpenPrice=price;break;}}
 if(CurrentSymbol.Contains(code)){MarketCapLabel.Text = NormalizeNumber(valueParts[1]);}
 }else
 if(itemParts[1] == "後場始値"){
-foreach(ReportSettings settings in this.Quotes){if(settings.Title.Contains(code)){double price;double.TryParse(NormalizeNumber(valueParts[1]), out price);settings.Exponent=price;break;}}
+foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){double price;double.TryParse(NormalizeNumber(valueParts[1]), out price);settings.AfternoonOpenPrice=price;break;}}
 if(CurrentSymbol.Contains(code)){AfternoonOpenLabel.Text = NormalizeNumber(valueParts[1]);}
 }
 }

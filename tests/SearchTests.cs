@@ -56,11 +56,11 @@ namespace App.Trading.Tests
             {
                 Ui.Search(form, "7203");
                 ReportSettings quote = Ui.Get<List<ReportSettings>>(form, "Quotes")[0];
-                quote.Scale = 0;
-                quote.Beta = 0;
+                quote.High = 0;
+                quote.AskPrice1 = 0;
                 Ui.Click(form, "LoadButton");
                 Assert.Equal("2862", Ui.Find<Label>(form, "HighLabel2").Text);
-                Assert.Equal(2850.5, quote.Beta);
+                Assert.Equal(2850.5, quote.AskPrice1);
 
                 Ui.Grid(form).Rows[1].Cells[2].Value = "";
                 Ui.Click(form, "RefreshButton");
