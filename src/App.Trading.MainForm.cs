@@ -13,7 +13,7 @@ namespace App.Trading
     {
         /// <summary>
         /// Hands each holding's quantity to one ladder row once DelayMs has passed since its
-        /// Timestamp. Buy holdings (IsEnabled false) go to column 0 and sell holdings (IsEnabled
+        /// OrderTime. Sell orders (IsBuy false) go to column 0 and buy orders (IsBuy
         /// true) to column 4. The match is on the price in column 2.
         /// </summary>
         private void FillGridQuantities()
@@ -21,9 +21,9 @@ namespace App.Trading
 
             foreach (EventRecord t in Holdings)
             {
-                if (DateTime.Now >= t.Timestamp.AddMilliseconds(DelayMs))
+                if (DateTime.Now >= t.OrderTime.AddMilliseconds(DelayMs))
                 {
-                    if (!t.IsEnabled)
+                    if (!t.IsBuy)
                     {
                         if (!AutoRegisterCheckBox.Checked)
                         {
@@ -41,21 +41,21 @@ namespace App.Trading
                                     {
                                         stock = orderGrid.Rows[l].Cells[0].Value.ToString();
                                     }
-                                    // A Score of 0 stands for a buy order at the lower limit, so
-                                    // it matches the row priced at LowerLimit. A non-zero Score
+                                    // A Price of 0 stands for a buy order at the lower limit, so
+                                    // it matches the row priced at LowerLimit. A non-zero Price
                                     // must equal the row price exactly, because both are doubles
                                     // parsed from the grid.
-                                    if ((acc != 0 && acc == t.Score) || (t.Score == 0 && acc == LowerLimit))
+                                    if ((acc != 0 && acc == t.Price) || (t.Price == 0 && acc == LowerLimit))
                                     {
                                         Int32 stock2 = 0;
                                         Int32.TryParse(stock, out stock2);
                                         // The quantity is added to what the cell already shows, so
                                         // holdings at the same price add up. For example, 300
-                                        // shown plus a Length of 100 gives 400. A cell that is
+                                        // shown plus a Quantity of 100 gives 400. A cell that is
                                         // blank or not numeric counts as 0. Columns 0 and 4 must
                                         // be blanked before each pass, or the totals keep growing.
-                                        orderGrid.Rows[l].Cells[0].Value = t.Length + stock2;
-                                        t.IsLocked = true;
+                                        orderGrid.Rows[l].Cells[0].Value = t.Quantity + stock2;
+                                        t.IsOnBoard = true;
                                         // Each holding is written to at most one row, the first
                                         // one whose price matches.
                                         break;
@@ -80,12 +80,12 @@ namespace App.Trading
                                     {
                                         stock = orderGrid.Rows[l].Cells[0].Value.ToString();
                                     }
-                                    if ((acc != 0 && acc == t.Score) || (t.Score == 0 && acc == LowerLimit))
+                                    if ((acc != 0 && acc == t.Price) || (t.Price == 0 && acc == LowerLimit))
                                     {
                                         Int32 stock2 = 0;
                                         Int32.TryParse(stock, out stock2);
-                                        orderGrid.Rows[l].Cells[0].Value = t.Length + stock2;
-                                        t.IsLocked = true;
+                                        orderGrid.Rows[l].Cells[0].Value = t.Quantity + stock2;
+                                        t.IsOnBoard = true;
                                         break;
                                     }
 
@@ -93,7 +93,7 @@ namespace App.Trading
                             }
                         }
                     }
-                    else if (t.IsEnabled)
+                    else if (t.IsBuy)
                     {
                         if (!AutoRegisterCheckBox.Checked)
                         {
@@ -112,12 +112,12 @@ namespace App.Trading
 
                                     // 2000000000 stands for a sell order at the upper limit, so it
                                     // matches the row priced at UpperLimit.
-                                    if ((acc != 0 && acc == t.Score) || (t.Score == 2000000000 && acc == UpperLimit))
+                                    if ((acc != 0 && acc == t.Price) || (t.Price == 2000000000 && acc == UpperLimit))
                                     {
                                         Int32 stock2 = 0;
                                         Int32.TryParse(stock, out stock2);
-                                        orderGrid.Rows[l].Cells[4].Value = t.Length + stock2;
-                                        t.IsLocked = true;
+                                        orderGrid.Rows[l].Cells[4].Value = t.Quantity + stock2;
+                                        t.IsOnBoard = true;
                                         break;
                                     }
 
@@ -139,12 +139,12 @@ namespace App.Trading
                                         stock = orderGrid.Rows[l].Cells[4].Value.ToString();
                                     }
 
-                                    if ((acc != 0 && acc == t.Score) || (t.Score == 2000000000 && acc == UpperLimit))
+                                    if ((acc != 0 && acc == t.Price) || (t.Price == 2000000000 && acc == UpperLimit))
                                     {
                                         Int32 stock2 = 0;
                                         Int32.TryParse(stock, out stock2);
-                                        orderGrid.Rows[l].Cells[4].Value = t.Length + stock2;
-                                        t.IsLocked = true;
+                                        orderGrid.Rows[l].Cells[4].Value = t.Quantity + stock2;
+                                        t.IsOnBoard = true;
                                         break;
                                     }
 
@@ -178,18 +178,18 @@ namespace App.Trading
                     LongSessionStart = DateTime.Now.AddDays(1.0);
                     for (int l = Holdings.Count - 1; l >= 0; l--)
                     {
-                        if (Holdings[l].IsEnabled)
+                        if (Holdings[l].IsBuy)
                         {
                             // The loop walks backwards so removing an item does not skip the next
-                            // one. The long roll drops sell holdings (IsEnabled true), and the
-                            // short roll drops buy holdings.
+                            // one. The long roll drops buy orders (IsBuy true), and the
+                            // short roll drops sell orders.
                             Holdings.Remove(Holdings[l]);
                         }
                     }
                     foreach (MetricRecord j in Trades)
                     {
-                        // This restores each trade's Limit to its current Size.
-                        j.Limit = j.Size;                      
+                        // This restores each trade's ClosableQuantity to its current Quantity.
+                        j.ClosableQuantity = j.Quantity;                      
                     }
                 }
             }
@@ -202,14 +202,14 @@ namespace App.Trading
                     ShortSessionStart = DateTime.Now.AddDays(1.0);
                     for (int l = Holdings.Count - 1; l >= 0; l--)
                     {
-                        if (!Holdings[l].IsEnabled)
+                        if (!Holdings[l].IsBuy)
                         {
                             Holdings.Remove(Holdings[l]);
                         }
                     }
                     foreach (MetricRecord j in Trades)
                     {
-                        j.Limit = j.Size;                      
+                        j.ClosableQuantity = j.Quantity;                      
                     }
                 }
             }
@@ -235,9 +235,9 @@ namespace App.Trading
         }
 
         /// <summary>
-        /// Applies queued fill reports to Holdings. A report with Peak 0 only shrinks the quantity
-        /// ahead of the holding (Offset). An IsHidden holding opens a new trade. Any other holding
-        /// closes part or all of the trade whose Id equals its Level.
+        /// Applies queued fill reports to Holdings. A report with FilledQuantity 0 only shrinks the quantity
+        /// ahead of the holding (QuantityAhead). An IsNew holding opens a new trade. Any other holding
+        /// closes part or all of the trade whose Id equals its PositionId.
         /// </summary>
         private void ProcessUpdates()
         {
@@ -246,55 +246,55 @@ namespace App.Trading
             {
                 foreach (EventRecord t in Holdings)
                 {
-                    if (s.Index == t.Id)
+                    if (s.OrderId == t.Id)
                     {
-                        if (s.Peak == 0L)
+                        if (s.FilledQuantity == 0L)
                         {
-                            // A Peak of 0 marks a reduction, not a fill: less quantity is left
+                            // A FilledQuantity of 0 marks a reduction, not a fill: less quantity is left
                             // ahead of the holding, which stays until it fills.
-                            t.Offset -= s.Total;
+                            t.QuantityAhead -= s.AheadReduction;
                         }
-                        else if (t.IsHidden)
+                        else if (t.IsNew)
                         {
                             TradeCount++;
                             int num2 = 1;
                             string str = "";
                             foreach (ReportSettings q in Quotes)
                             {
-                                if (t.Name == q.Code)
+                                if (t.Code == q.Code)
                                 {
                                     num2 = q.UnitShares;
                                     str = q.Name;
                                 }
                             }
-                            // The trade starts with Size and Limit both set to the filled Length.
-                            // Later closes reduce Size, and the session roll resets Limit back to
-                            // Size.
-                            MetricRecord item = new MetricRecord(TradeCount, t.Name, str, t.IsEnabled, t.Timestamp, DateTime.Now, t.Length, t.Length, t.Score, s.Average, num2);
+                            // The trade starts with Quantity and ClosableQuantity both set to the filled Quantity.
+                            // Later closes reduce Quantity, and the session roll resets ClosableQuantity back to
+                            // Quantity.
+                            MetricRecord item = new MetricRecord(TradeCount, t.Code, str, t.IsBuy, t.OrderTime, DateTime.Now, t.Quantity, t.Quantity, t.Price, s.FillPrice, num2);
                             Trades.Add(item);
                             // -1000000000 is the profit value written for an opening fill, which
                             // has no realised profit yet.
-                            SummaryRecord item2 = new SummaryRecord(t.Name, str, t.IsEnabled, true, t.Timestamp, DateTime.Now, t.Length, s.Peak, t.Score, s.Average, num2, -1000000000, 0);
+                            SummaryRecord item2 = new SummaryRecord(t.Code, str, t.IsBuy, true, t.OrderTime, DateTime.Now, t.Quantity, s.FilledQuantity, t.Price, s.FillPrice, num2, -1000000000, 0);
                             History.Add(item2);
                             SystemSounds.Beep.Play();
                             list4.Add(t.Id);
                         }
-                        else if (!t.IsHidden)
+                        else if (!t.IsNew)
                         {
                             double num4 = 0.0;
                             List<int> list5 = new List<int>();
                             foreach (MetricRecord j2 in Trades)
                             {
-                                if (t.Level == j2.Id)
+                                if (t.PositionId == j2.Id)
                                 {
-                                    // A partial close reduces the trade's remaining Size. An exact
+                                    // A partial close reduces the trade's remaining Quantity. An exact
                                     // close marks the trade for removal after the loop, because
                                     // Trades cannot be changed while it is being enumerated.
-                                    if (j2.Size > t.Length)
+                                    if (j2.Quantity > t.Quantity)
                                     {
-                                        j2.Size -= t.Length;
+                                        j2.Quantity -= t.Quantity;
                                     }
-                                    else if (j2.Size == t.Length)
+                                    else if (j2.Quantity == t.Quantity)
                                     {
                                         list5.Add(j2.Id);
                                     }
@@ -302,33 +302,33 @@ namespace App.Trading
                                     string str2 = "";
                                     foreach (ReportSettings q in Quotes)
                                     {
-                                        if (t.Name == q.Code)
+                                        if (t.Code == q.Code)
                                         {
                                             num5 = q.UnitShares;
                                             str2 = q.Name;
                                         }
                                     }
                                     // A buy that closes a short loses when the fill price is above
-                                    // the entry Weight. For example, entry 1000 and fill 1010 give
-                                    // -10 per share, and with Length 100 that is -1000. A sell that
+                                    // the entry FillPrice. For example, entry 1000 and fill 1010 give
+                                    // -10 per share, and with Quantity 100 that is -1000. A sell that
                                     // closes a long uses the opposite sign.
-                                    if (!t.IsEnabled)
+                                    if (!t.IsBuy)
                                     {
-                                        num4 = s.Average - j2.Weight;
+                                        num4 = s.FillPrice - j2.FillPrice;
                                     }
                                     else
                                     {
-                                        num4 = j2.Weight - s.Average;
+                                        num4 = j2.FillPrice - s.FillPrice;
                                     }
                                     // Holding days are the difference between whole-day counts
                                     // from one fixed reference point. A trade ending on one
                                     // calendar day and closed the next gives 1, even if only
                                     // minutes passed.
-                                    TimeSpan span3 = j2.EndTime - new DateTime(2000L);
+                                    TimeSpan span3 = j2.FillTime - new DateTime(2000L);
                                     int num6 = span3.Days;
                                     span3 = DateTime.Now - new DateTime(2000L);
                                     int num7 = span3.Days - num6;
-                                    SummaryRecord item3 = new SummaryRecord(t.Name, str2, t.IsEnabled, false, t.Timestamp, DateTime.Now, t.Length, s.Peak, t.Score, s.Average, num5, num4 * t.Length, num7);
+                                    SummaryRecord item3 = new SummaryRecord(t.Code, str2, t.IsBuy, false, t.OrderTime, DateTime.Now, t.Quantity, s.FilledQuantity, t.Price, s.FillPrice, num5, num4 * t.Quantity, num7);
                                     History.Add(item3);
                                     SystemSounds.Beep.Play();
                                     list4.Add(t.Id);
@@ -404,27 +404,27 @@ namespace App.Trading
             foreach (EventRecord m in Holdings)
             {
                 // Holdings at the exact price are matched, and so are the limit sentinels
-                // 2000000000 and 0 when the row is at UpperLimit or LowerLimit. Offset can only go
+                // 2000000000 and 0 when the row is at UpperLimit or LowerLimit. QuantityAhead can only go
                 // down here, never up.
-                if (m.Score == s)
+                if (m.Price == s)
                 {
-                    if (m.IsEnabled == x && m.Offset > q)
+                    if (m.IsBuy == x && m.QuantityAhead > q)
                     {
-                        m.Offset = q;
+                        m.QuantityAhead = q;
                     }
                 }
-                else if (m.Score == 2000000000 && s == UpperLimit)
+                else if (m.Price == 2000000000 && s == UpperLimit)
                 {
-                    if (m.IsEnabled == x && m.Offset > q)
+                    if (m.IsBuy == x && m.QuantityAhead > q)
                     {
-                        m.Offset = q;
+                        m.QuantityAhead = q;
                     }
                 }
-                else if (m.Score == 0 && s == LowerLimit)
+                else if (m.Price == 0 && s == LowerLimit)
                 {
-                    if (m.IsEnabled == x && m.Offset > q)
+                    if (m.IsBuy == x && m.QuantityAhead > q)
                     {
-                        m.Offset = q;
+                        m.QuantityAhead = q;
                     }
                 }
 
@@ -691,12 +691,12 @@ namespace App.Trading
                             {
                                 foreach (EventRecord t in this.Holdings)
                                 {
-                                    if ((t.Score == this.DragPrice) && t.IsEnabled)
+                                    if ((t.Price == this.DragPrice) && t.IsBuy)
                                     {
-                                        t.Score = num;
-                                        // Resetting Timestamp makes the moved order wait DelayMs
+                                        t.Price = num;
+                                        // Resetting OrderTime makes the moved order wait DelayMs
                                         // again before FillGridQuantities shows it.
-                                        t.Timestamp = DateTime.Now;
+                                        t.OrderTime = DateTime.Now;
                                     }
                                 }
                             }
@@ -724,10 +724,10 @@ namespace App.Trading
                             {
                                 foreach (EventRecord t in this.Holdings)
                                 {
-                                    if ((t.Score == this.DragPrice) && !t.IsEnabled)
+                                    if ((t.Price == this.DragPrice) && !t.IsBuy)
                                     {
-                                        t.Score = num2;
-                                        t.Timestamp = DateTime.Now;
+                                        t.Price = num2;
+                                        t.OrderTime = DateTime.Now;
                                     }
                                 }
                             }

@@ -3,21 +3,21 @@ using System;
 namespace App.Trading
 {
     /// <summary>
-    /// Holds one sample. Index identifies the sample and the other fields carry its figures.
+    /// One fill report for the order whose Id is OrderId.
     /// </summary>
     public class CounterSample
     {
-        public int Index;
-        public long Total;
-        public long Peak;
-        public double Average;
+        public int OrderId;
+        public long AheadReduction;
+        public long FilledQuantity;
+        public double FillPrice;
 
-        public CounterSample(int index, long total, long peak, double average)
+        public CounterSample(int orderId, long aheadReduction, long filledQuantity, double fillPrice)
         {
-            this.Index = index;
-            this.Total = total;
-            this.Peak = peak;
-            this.Average = average;
+            this.OrderId = orderId;
+            this.AheadReduction = aheadReduction;
+            this.FilledQuantity = filledQuantity;
+            this.FillPrice = fillPrice;
         }
     }
 }

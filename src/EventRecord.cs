@@ -3,44 +3,44 @@ using System;
 namespace App.Trading
 {
     /// <summary>
-    /// Mutable event holder. The constructor fills the first eleven fields. IsLocked, IsDirty and
-    /// IsReadOnly are left at false until a caller sets them.
+    /// One order. The constructor fills the first eleven fields. IsOnBoard, AwaitsOpenPrice and
+    /// AwaitsAfternoonOpenPrice are left at false until a caller sets them.
     /// </summary>
     public class EventRecord
     {
         /// <summary>
-        /// Arguments map to fields by position: blnLossCut goes to IsHidden, lngOrderPrice to
-        /// Length and blnSellFlg to IsVerified. Reordering parameters silently swaps values at
+        /// Arguments map to fields by position: isNew goes to IsNew, quantity to
+        /// Quantity and orderBlocked to OrderBlocked. Reordering parameters silently swaps values at
         /// every call site.
         /// </summary>
-        public EventRecord(int inArray, string strJyoken, string strOrder_Date, bool blnHold, bool blnLossCut, int intLossCutSpan, DateTime dteOrderDateTime, long lngOrderPrice, long lngOrderPriceAverage, double dblMoveAverage, bool blnSellFlg)
+        public EventRecord(int id, string code, string issueName, bool isBuy, bool isNew, int positionId, DateTime orderTime, long quantity, long quantityAhead, double price, bool orderBlocked)
         {
-            this.Id = inArray;
-            this.Name = strJyoken;
-            this.Description = strOrder_Date;
-            this.IsEnabled = blnHold;
-            this.IsHidden = blnLossCut;
-            this.Level = intLossCutSpan;
-            this.Timestamp = dteOrderDateTime;
-            this.Length = lngOrderPrice;
-            this.Offset = lngOrderPriceAverage;
-            this.Score = dblMoveAverage;
-            this.IsVerified = blnSellFlg;
+            this.Id = id;
+            this.Code = code;
+            this.IssueName = issueName;
+            this.IsBuy = isBuy;
+            this.IsNew = isNew;
+            this.PositionId = positionId;
+            this.OrderTime = orderTime;
+            this.Quantity = quantity;
+            this.QuantityAhead = quantityAhead;
+            this.Price = price;
+            this.OrderBlocked = orderBlocked;
 
         }
         public int Id;
-        public string Name;
-        public string Description;
-        public bool IsEnabled;
-        public bool IsHidden;
-        public int Level;
-        public DateTime Timestamp;
-        public long Length;
-        public long Offset;
-        public double Score;
-        public bool IsVerified;
-        public bool IsLocked;
-        public bool IsDirty;
-        public bool IsReadOnly;
+        public string Code;
+        public string IssueName;
+        public bool IsBuy;
+        public bool IsNew;
+        public int PositionId;
+        public DateTime OrderTime;
+        public long Quantity;
+        public long QuantityAhead;
+        public double Price;
+        public bool OrderBlocked;
+        public bool IsOnBoard;
+        public bool AwaitsOpenPrice;
+        public bool AwaitsAfternoonOpenPrice;
     }
 }

@@ -1014,8 +1014,8 @@ namespace App.Trading
 
 
             record = new EventRecord(id, code, name, isBuy, isNew, count, time, value1, value2, rate, flag);
-            record.IsDirty = noMarketCap;
-            record.IsReadOnly = noAfternoonOpen;
+            record.AwaitsOpenPrice = noMarketCap;
+            record.AwaitsAfternoonOpenPrice = noAfternoonOpen;
             Holdings.Add(record);
         }
 

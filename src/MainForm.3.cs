@@ -265,23 +265,23 @@ namespace App.Trading
                                 {
                                     // Column 0 closes only active trades of the symbol; column 4
                                     // closes the inactive ones.
-                                    if ((銘柄code == ew_order.Name) && (ew_order.IsActive == true))
+                                    if ((銘柄code == ew_order.Code) && (ew_order.IsBuy == true))
                                     {
                                         bool sales_position_flag = false;
                                         bool isempty_flag = false;
                                         bool flg3 = true;
                                         // A trade is eligible when some holding that references it
-                                        // (Level equals its Id) leaves a nonzero Limit, when
+                                        // (PositionId equals its Id) leaves a nonzero ClosableQuantity, when
                                         // Holdings is empty, or when no holding references it at
                                         // all.
                                         foreach (EventRecord ew_position in Holdings)
                                         {
                                             isempty_flag = true;
 
-                                            if (ew_order.Id == ew_position.Level)
+                                            if (ew_order.Id == ew_position.PositionId)
                                             {
                                                 // この注文が約定済み且つ残量が0より上
-                                                if (ew_order.Limit != 0)
+                                                if (ew_order.ClosableQuantity != 0)
                                                 {
                                                     sales_contractio_flag = true;
                                                     sales_position_flag = true;
@@ -369,10 +369,10 @@ namespace App.Trading
                                                 if (remaining_quantity > 0)
                                                 {
                                                     // 注文の残量が０以上
-                                                    if ((ew_order.Limit - remaining_quantity) >= 0)
+                                                    if ((ew_order.ClosableQuantity - remaining_quantity) >= 0)
                                                     {
                                                         // 約定の残量 - この残量
-                                                        ew_order.Limit -= remaining_quantity;
+                                                        ew_order.ClosableQuantity -= remaining_quantity;
 
                                                         OrderCounter++;
                                                         string send_serial_str = GetSignalText(CurrentSymbol.ToString());
@@ -382,19 +382,19 @@ namespace App.Trading
                                                         // since remaining_quantity > 0 now fails.
                                                         remaining_quantity = 0;
                                                     }
-                                                    else if ((ew_order.Limit - remaining_quantity) < 0)
+                                                    else if ((ew_order.ClosableQuantity - remaining_quantity) < 0)
                                                     {
                                                         // 注文の残量
-                                                        remaining_quantity -= ew_order.Limit;
+                                                        remaining_quantity -= ew_order.ClosableQuantity;
 
                                                         OrderCounter++;
                                                         string send_serial_str = GetSignalText(CurrentSymbol.ToString());
                                                         // リストと発注
-                                                        AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, false, ew_order.Id, DateTime.Now, ew_order.Limit, 数量気配買, sell_price, IsOrderBlocked());
+                                                        AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, false, ew_order.Id, DateTime.Now, ew_order.ClosableQuantity, 数量気配買, sell_price, IsOrderBlocked());
                                                         // The trade's remaining Limit is fully closed, and
                                                         // the rest of the quantity carries over to the next
                                                         // trade.
-                                                        ew_order.Limit = 0;
+                                                        ew_order.ClosableQuantity = 0;
                                                     }
                                                 }
                                             }
@@ -435,7 +435,7 @@ namespace App.Trading
                                 // 返済注文部分
                                 foreach (MetricRecord ew_order in this.Trades)
                                 {
-                                    if ((銘柄code == ew_order.Name) && (ew_order.IsActive == false))
+                                    if ((銘柄code == ew_order.Code) && (ew_order.IsBuy == false))
                                     {
                                         bool sales_position_flag = false;
                                         bool isempty_flag = false;
@@ -444,10 +444,10 @@ namespace App.Trading
                                         {
                                             isempty_flag = true;
 
-                                            if (ew_order.Id == ew_position.Level)
+                                            if (ew_order.Id == ew_position.PositionId)
                                             {
                                                 // この注文が約定済み且つ残量が0より上
-                                                if (ew_order.Limit != 0)
+                                                if (ew_order.ClosableQuantity != 0)
                                                 {
                                                     sales_contractio_flag = true;
                                                     sales_position_flag = true;
@@ -539,10 +539,10 @@ namespace App.Trading
                                                 if (remaining_quantity > 0)
                                                 {
                                                     // 注文の残量が０以上
-                                                    if ((ew_order.Limit - remaining_quantity) >= 0)
+                                                    if ((ew_order.ClosableQuantity - remaining_quantity) >= 0)
                                                     {
                                                         // 約定の残量 - この残量
-                                                        ew_order.Limit -= remaining_quantity;
+                                                        ew_order.ClosableQuantity -= remaining_quantity;
 
                                                         OrderCounter++;
                                                         string send_serial_str = GetSignalText(CurrentSymbol.ToString());
@@ -550,16 +550,16 @@ namespace App.Trading
                                                         AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, false, ew_order.Id, DateTime.Now, remaining_quantity, 数量気配売, buy_price, IsOrderBlocked());
                                                         remaining_quantity = 0;
                                                     }
-                                                    else if ((ew_order.Limit - remaining_quantity) < 0)
+                                                    else if ((ew_order.ClosableQuantity - remaining_quantity) < 0)
                                                     {
                                                         // 注文の残量
-                                                        remaining_quantity -= ew_order.Limit;
+                                                        remaining_quantity -= ew_order.ClosableQuantity;
 
                                                         OrderCounter++;
                                                         string send_serial_str = GetSignalText(CurrentSymbol.ToString());
                                                         // リストと発注
-                                                        AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, false, ew_order.Id, DateTime.Now, ew_order.Limit, 数量気配売, buy_price, IsOrderBlocked());
-                                                        ew_order.Limit = 0;
+                                                        AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, false, ew_order.Id, DateTime.Now, ew_order.ClosableQuantity, 数量気配売, buy_price, IsOrderBlocked());
+                                                        ew_order.ClosableQuantity = 0;
                                                     }
                                                 }
                                             }
@@ -745,28 +745,28 @@ namespace App.Trading
                     {
                         continue;
                     }
-                    if (ew.IsEnabled == true)
+                    if (ew.IsBuy == true)
                     {
                         if (kensa_kazei != hikaku)
                         {
-                            // Enabled holdings priced at or above UpperLimit and the others at or
+                            // Buy orders priced at or above UpperLimit and the others at or
                             // below it are all reset to exactly UpperLimit.
-                            if (ew.Score >= UpperLimit)
+                            if (ew.Price >= UpperLimit)
                             {
                                 //送信宣言ステータスの更新
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
                                 PendingUpdates.Add(cls_status);
                             }
                         }
                     }
-                    else if (ew.IsEnabled == false)
+                    else if (ew.IsBuy == false)
                     {
                         if (kensa_kazei != hikaku)
                         {
-                            if (ew.Score <= UpperLimit)
+                            if (ew.Price <= UpperLimit)
                             {
                                 //送信宣言ステータスの更新
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
                                 PendingUpdates.Add(cls_status);
                             }
                         }
@@ -823,28 +823,28 @@ namespace App.Trading
                     {
                         continue;
                     }
-                    if (ew.IsEnabled == true)
+                    if (ew.IsBuy == true)
                     {
                         if (kensa_kikyu != hikaku)
                         {
-                            // Enabled holdings at or above LowerLimit and the others at or below
+                            // Buy orders at or above LowerLimit and the others at or below
                             // it are reset to LowerLimit.
-                            if (ew.Score >= LowerLimit)
+                            if (ew.Price >= LowerLimit)
                             {
                                 //送信宣言ステータスの更新
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
                                 PendingUpdates.Add(cls_status);
                             }
                         }
                     }
-                    else if (ew.IsEnabled == false)
+                    else if (ew.IsBuy == false)
                     {
                         if (kensa_kikyu != hikaku)
                         {
-                            if (ew.Score <= LowerLimit)
+                            if (ew.Price <= LowerLimit)
                             {
                                 //送信宣言ステータスの更新
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
                                 PendingUpdates.Add(cls_status);
                             }
                         }
@@ -955,67 +955,67 @@ namespace App.Trading
                     {
                         continue;
                     }
-                    if (ew.IsEnabled == true)
+                    if (ew.IsBuy == true)
                     {
                         // SpecialBuyEndedAt takes precedence. SpecialSellEndedAt is only looked at when SpecialBuyEndedAt still
                         // holds the 2000-01-01 marker.
                         if (end_time != hikaku)
                         {
-                            // Enabled holdings go to UpperLimit when SpecialBuyAtUpperLimit is set and Score
-                            // is at least UpperLimit. Otherwise they go to LastPrice when Score is
-                            // at or above it, e.g. Score 1520 with LastPrice 1500 gives 1500.
-                            if (upper_flag && ew.Score >= UpperLimit)
+                            // Buy orders go to UpperLimit when SpecialBuyAtUpperLimit is set and Price
+                            // is at least UpperLimit. Otherwise they go to LastPrice when Price is
+                            // at or above it, e.g. Price 1520 with LastPrice 1500 gives 1500.
+                            if (upper_flag && ew.Price >= UpperLimit)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
                                 PendingUpdates.Add(cls_status);
                             }
-                            else if (ew.Score >= LastPrice)
+                            else if (ew.Price >= LastPrice)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LastPrice);
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
                                 PendingUpdates.Add(cls_status);
                             }
                         }
                         else if (start_time != hikaku)
                         {
-                            if (lower_flag && ew.Score >= LowerLimit)
+                            if (lower_flag && ew.Price >= LowerLimit)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
                                 PendingUpdates.Add(cls_status);
                             }
-                            else if (ew.Score >= LastPrice)
+                            else if (ew.Price >= LastPrice)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LastPrice);
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
                                 PendingUpdates.Add(cls_status);
                             }
                         }
                     }
-                    else if (ew.IsEnabled == false)
+                    else if (ew.IsBuy == false)
                     {
                         // The other side uses the opposite comparisons, so each order is only ever
                         // pulled toward the current price, never away from it.
                         if (end_time != hikaku)
                         {
-                            if (upper_flag && ew.Score <= UpperLimit)
+                            if (upper_flag && ew.Price <= UpperLimit)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
                                 PendingUpdates.Add(cls_status);
                             }
-                            else if (ew.Score <= LastPrice)
+                            else if (ew.Price <= LastPrice)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LastPrice);
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
                                 PendingUpdates.Add(cls_status);
                             }
                         }
                         else if (start_time != hikaku)
                         {
-                            if (lower_flag && ew.Score <= LowerLimit)
+                            if (lower_flag && ew.Price <= LowerLimit)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
                                 PendingUpdates.Add(cls_status);
                             }
-                            else if (ew.Score <= LastPrice)
+                            else if (ew.Price <= LastPrice)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LastPrice);
+                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
                                 PendingUpdates.Add(cls_status);
                             }
                         }
@@ -1058,7 +1058,7 @@ namespace App.Trading
         /// <summary>
         /// Returns true when this holding is still governed by the auction price for the current
         /// session, so callers skip their own re-pricing for it. It also queues an update at the
-        /// auction price when that price is on the order's side of Score, and clears the holding's
+        /// auction price when that price is on the order's side of Price, and clears the holding's
         /// flag when it is not.
         /// </summary>
         public bool QueueScheduledOrder(EventRecord ew)
@@ -1076,80 +1076,80 @@ namespace App.Trading
                 }
             }
             int intTime = System.DateTime.Now.Hour * 60 + DateTime.Now.Minute;
-            // Only the morning flag IsDirty and OpenPrice are used before 11:30, and only the
-            // afternoon flag IsReadOnly and AfternoonOpenPrice after 12:30. At lunch, before 9:00 or after
+            // Only the morning flag AwaitsOpenPrice and OpenPrice are used before 11:30, and only the
+            // afternoon flag AwaitsAfternoonOpenPrice and AfternoonOpenPrice after 12:30. At lunch, before 9:00 or after
             // 15:00 this returns false and changes nothing.
             if (540 <= intTime && intTime < 690)
             {
                 // An auction price of 0 means it has not arrived yet, so the flag is left set and
                 // the holding stays held back by the check below.
-                if (ew.IsDirty && kazei != 0)
+                if (ew.AwaitsOpenPrice && kazei != 0)
                 {
-                    if (ew.IsEnabled)
+                    if (ew.IsBuy)
                     {
-                        // Enabled holdings move to the auction price when it is at or below Score,
-                        // e.g. auction 1500 and Score 1510. Otherwise the flag is dropped and the
+                        // Buy orders move to the auction price when it is at or below Price,
+                        // e.g. auction 1500 and Price 1510. Otherwise the flag is dropped and the
                         // holding goes back to normal re-pricing on later passes.
-                        if (kazei <= ew.Score)
+                        if (kazei <= ew.Price)
                         {
-                            CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, kazei);
+                            CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kazei);
                             PendingUpdates.Add(cls_status);
                             queued = true;
                         }
                         else
                         {
-                            ew.IsDirty = false;
+                            ew.AwaitsOpenPrice = false;
                         }
                     }
-                    else if (kazei >= ew.Score)
+                    else if (kazei >= ew.Price)
                     {
-                        CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, kazei);
+                        CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kazei);
                         PendingUpdates.Add(cls_status);
                         queued = true;
                     }
                     else
                     {
-                        ew.IsDirty = false;
+                        ew.AwaitsOpenPrice = false;
                     }
                 }
                 // Checked after the block above, so a flag that was just cleared releases the
                 // holding in this same call, and a flag still waiting on a 0 auction price keeps
                 // it held.
-                if (ew.IsDirty)
+                if (ew.AwaitsOpenPrice)
                 {
                     queued = true;
                 }
             }
             else if (750 <= intTime && intTime < 900)
             {
-                if (ew.IsReadOnly && kazei_saigo != 0)
+                if (ew.AwaitsAfternoonOpenPrice && kazei_saigo != 0)
                 {
-                    if (ew.IsEnabled)
+                    if (ew.IsBuy)
                     {
-                        if (kazei_saigo <= ew.Score)
+                        if (kazei_saigo <= ew.Price)
                         {
-                            CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, kazei_saigo);
+                            CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kazei_saigo);
                             PendingUpdates.Add(cls_status);
                             queued = true;
                         }
                         else
                         {
-                            ew.IsReadOnly = false;
+                            ew.AwaitsAfternoonOpenPrice = false;
                         }
                     }
-                    else if (kazei_saigo >= ew.Score)
+                    else if (kazei_saigo >= ew.Price)
                     {
-                        CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, kazei_saigo);
+                        CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kazei_saigo);
                         PendingUpdates.Add(cls_status);
                         queued = true;
                     }
                     else
                     {
-                        ew.IsReadOnly = false;
+                        ew.AwaitsAfternoonOpenPrice = false;
                     }
                 }
                 // Same release rule as the morning branch, using the afternoon flag.
-                if (ew.IsReadOnly)
+                if (ew.AwaitsAfternoonOpenPrice)
                 {
                     queued = true;
                 }
@@ -1162,7 +1162,7 @@ namespace App.Trading
 
         /// <summary>
         /// When the row-11 price is at UpperLimit, every holding that is not enabled is reset to
-        /// UpperLimit. Otherwise, when the row-10 price is at LowerLimit, every enabled holding is
+        /// UpperLimit. Otherwise, when the row-10 price is at LowerLimit, every buy order is
         /// reset to LowerLimit. The UpperLimit case wins if both hold.
         /// </summary>
         private void QueueMarketPriceOrders()
@@ -1191,9 +1191,9 @@ namespace App.Trading
                 // holdings held back elsewhere.
                 foreach (EventRecord ew in Holdings)
                 {
-                    if (ew.IsEnabled == false)
+                    if (ew.IsBuy == false)
                     {
-                        CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                        CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
                         PendingUpdates.Add(cls_status);
                     }
                 }
@@ -1202,9 +1202,9 @@ namespace App.Trading
             {
                 foreach (EventRecord ew in Holdings)
                 {
-                    if (ew.IsEnabled == true)
+                    if (ew.IsBuy == true)
                     {
-                        CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                        CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
                         PendingUpdates.Add(cls_status);
                     }
                 }
@@ -1215,9 +1215,9 @@ namespace App.Trading
         }
 
         /// <summary>
-        /// Runs the limit-price pass first, then re-prices enabled holdings whose Score is above
-        /// LastPrice and other holdings whose Score is below it, once DelayMs has passed since
-        /// their Timestamp. Any exception is discarded, so the caller carries on.
+        /// Runs the limit-price pass first, then re-prices buy orders whose Price is above
+        /// LastPrice and other holdings whose Price is below it, once DelayMs has passed since
+        /// their OrderTime. Any exception is discarded, so the caller carries on.
         /// </summary>
         public void ProcessTimedOrders()
         {
@@ -1240,50 +1240,50 @@ namespace App.Trading
                         {
                             continue;
                         }
-                        if (ew.IsEnabled == true)
+                        if (ew.IsBuy == true)
                         {
-                            // DelayMs acts as a minimum wait after the holding's Timestamp, e.g.
-                            // Timestamp 10:00:00.000 with DelayMs 500 waits until 10:00:00.500.
-                            if (DateTime.Now >= ew.Timestamp.AddMilliseconds(DelayMs))
+                            // DelayMs acts as a minimum wait after the holding's OrderTime, e.g.
+                            // OrderTime 10:00:00.000 with DelayMs 500 waits until 10:00:00.500.
+                            if (DateTime.Now >= ew.OrderTime.AddMilliseconds(DelayMs))
                             {
-                                if (ew.Score > LastPrice)
+                                if (ew.Price > LastPrice)
                                 {
-                                    if (ew.IsLocked)
+                                    if (ew.IsOnBoard)
                                     {
-                                        // A locked enabled holding may get two updates in one
+                                        // A buy order on the board may get two updates in one
                                         // pass: LowerLimit when LastPrice has reached LowerLimit,
                                         // then its own price below.
-                                        if (ew.Score > LowerLimit && LastPrice == LowerLimit)
+                                        if (ew.Price > LowerLimit && LastPrice == LowerLimit)
                                         {
-                                            CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                            CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
                                             PendingUpdates.Add(cls_status);
                                         }
                                         //送信宣言ステータスの更新
-                                        if (ew.Score == 2000000000 || ew.Score == UpperLimit)
+                                        if (ew.Price == 2000000000 || ew.Price == UpperLimit)
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
                                             PendingUpdates.Add(cls_status1);
                                         }
                                         else
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, ew.Score);
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
                                             PendingUpdates.Add(cls_status1);
                                         }
                                     }
                                     else
                                     {
-                                        // An unlocked enabled holding follows the row-10 price,
-                                        // but only down to it: for example, Score 1510 with row-10
+                                        // A buy order not on the board follows the row-10 price,
+                                        // but only down to it: for example, Price 1510 with row-10
                                         // price 1500 queues 1500, while a row-10 price of 1520
                                         // queues nothing. A price of 0 means the cell was empty or
                                         // unparsable and is ignored.
                                         double price = ReadBuyPrice();
                                         if (price != 0)
                                         {
-                                            if (price <= ew.Score)
+                                            if (price <= ew.Price)
                                             {
                                                 //送信宣言ステータスの更新
-                                                CounterSample cls_status2 = new CounterSample(ew.Id, ew.Offset, ew.Length, price);
+                                                CounterSample cls_status2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
                                                 PendingUpdates.Add(cls_status2);
                                             }
                                         }
@@ -1291,42 +1291,42 @@ namespace App.Trading
                                 }
                             }
                         }
-                        else if (ew.IsEnabled == false)
+                        else if (ew.IsBuy == false)
                         {
-                            if (DateTime.Now >= ew.Timestamp.AddMilliseconds(DelayMs))
+                            if (DateTime.Now >= ew.OrderTime.AddMilliseconds(DelayMs))
                             {
-                                if (ew.Score < LastPrice)
+                                if (ew.Price < LastPrice)
                                 {
-                                    if (ew.IsLocked)
+                                    if (ew.IsOnBoard)
                                     {
-                                        if (ew.Score < UpperLimit && LastPrice == UpperLimit)
+                                        if (ew.Price < UpperLimit && LastPrice == UpperLimit)
                                         {
-                                            CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                            CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
                                             PendingUpdates.Add(cls_status);
                                         }
                                         //送信宣言ステータスの更新
-                                        if (ew.Score == 0 || ew.Score == LowerLimit)
+                                        if (ew.Price == 0 || ew.Price == LowerLimit)
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
                                             PendingUpdates.Add(cls_status1);
                                         }
                                         else
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, ew.Score);
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
                                             PendingUpdates.Add(cls_status1);
                                         }
                                     }
                                     else
                                     {
-                                        // An unlocked holding that is not enabled follows the
+                                        // A sell order not on the board follows the
                                         // row-11 price, but only upward to it.
                                         double price = ReadSellPrice();
                                         if (price != 0)
                                         {
-                                            if (price >= ew.Score)
+                                            if (price >= ew.Price)
                                             {
                                                 //送信宣言ステータスの更新
-                                                CounterSample cls_status2 = new CounterSample(ew.Id, ew.Offset, ew.Length, price);
+                                                CounterSample cls_status2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
                                                 PendingUpdates.Add(cls_status2);
                                             }
                                         }
@@ -1367,108 +1367,108 @@ namespace App.Trading
                         {
                             continue;
                         }
-                        if (ew.IsEnabled == true)
+                        if (ew.IsBuy == true)
                         {
-                            if (DateTime.Now >= ew.Timestamp.AddMilliseconds(DelayMs))
+                            if (DateTime.Now >= ew.OrderTime.AddMilliseconds(DelayMs))
                             {
-                                if (ew.Score > LastPrice)
+                                if (ew.Price > LastPrice)
                                 {
-                                    if (ew.IsLocked)
+                                    if (ew.IsOnBoard)
                                     {
-                                        if (ew.Score > LowerLimit && LastPrice == LowerLimit)
+                                        if (ew.Price > LowerLimit && LastPrice == LowerLimit)
                                         {
-                                            CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                            CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
                                             PendingUpdates.Add(cls_status);
                                         }
                                         //送信宣言ステータスの更新
-                                        if (ew.Score == 2000000000 || ew.Score == UpperLimit)
+                                        if (ew.Price == 2000000000 || ew.Price == UpperLimit)
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
                                             PendingUpdates.Add(cls_status1);
                                         }
                                         else
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, ew.Score);
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
                                             PendingUpdates.Add(cls_status1);
                                         }
                                     }
                                     else
                                     {
                                         double price = ReadBuyPrice();
-                                        if (price != 0 && price <= ew.Score)
+                                        if (price != 0 && price <= ew.Price)
                                         {
-                                            CounterSample cls_status2 = new CounterSample(ew.Id, ew.Offset, ew.Length, price);
+                                            CounterSample cls_status2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
                                             PendingUpdates.Add(cls_status2);
                                         }
                                     }
                                 }
-                                else if (ew.Score == LastPrice || (ew.Score == 2000000000 && LastPrice == UpperLimit))
+                                else if (ew.Price == LastPrice || (ew.Price == 2000000000 && LastPrice == UpperLimit))
                                 {
-                                    // When the holding's Offset is at or past SecurityBasedataSeq,
+                                    // When the holding's QuantityAhead is at or past SecurityBasedataSeq,
                                     // the update carries SecurityBasedataSeq with length and price
                                     // 0. Otherwise the holding is re-sent unchanged with its own
-                                    // Offset, Length and Score.
-                                    if (ew.Offset >= SecurityBasedataSeq)
+                                    // QuantityAhead, Quantity and Price.
+                                    if (ew.QuantityAhead >= SecurityBasedataSeq)
                                     {
                                         CounterSample cls_status = new CounterSample(ew.Id, SecurityBasedataSeq, 0, 0);
                                         PendingUpdates.Add(cls_status);
                                     }
-                                    else if (ew.Offset < SecurityBasedataSeq)
+                                    else if (ew.QuantityAhead < SecurityBasedataSeq)
                                     {
                                         //送信宣言ステータスの更新
-                                        CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, ew.Score);
+                                        CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
                                         PendingUpdates.Add(cls_status1);
                                     }
                                 }
                             }
                         }
-                        else if (ew.IsEnabled == false)
+                        else if (ew.IsBuy == false)
                         {
-                            if (DateTime.Now >= ew.Timestamp.AddMilliseconds(DelayMs))
+                            if (DateTime.Now >= ew.OrderTime.AddMilliseconds(DelayMs))
                             {
-                                if (ew.Score < LastPrice)
+                                if (ew.Price < LastPrice)
                                 {
-                                    if (ew.IsLocked)
+                                    if (ew.IsOnBoard)
                                     {
-                                        if (ew.Score < UpperLimit && LastPrice == UpperLimit)
+                                        if (ew.Price < UpperLimit && LastPrice == UpperLimit)
                                         {
-                                            CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, UpperLimit);
+                                            CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
                                             PendingUpdates.Add(cls_status);
                                         }
 
                                         //送信宣言ステータスの更新
-                                        if (ew.Score == 0 || ew.Score == LowerLimit)
+                                        if (ew.Price == 0 || ew.Price == LowerLimit)
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, LowerLimit);
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
                                             PendingUpdates.Add(cls_status1);
                                         }
                                         else
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, ew.Score);
+                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
                                             PendingUpdates.Add(cls_status1);
                                         }
                                     }
                                     else
                                     {
                                         double price = ReadSellPrice();
-                                        if (price != 0 && price >= ew.Score)
+                                        if (price != 0 && price >= ew.Price)
                                         {
-                                            CounterSample cls_status2 = new CounterSample(ew.Id, ew.Offset, ew.Length, price);
+                                            CounterSample cls_status2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
                                             PendingUpdates.Add(cls_status2);
                                         }
                                     }
                                 }
-                                else if (ew.Score == LastPrice || (ew.Score == 0 && LastPrice == LowerLimit))
+                                else if (ew.Price == LastPrice || (ew.Price == 0 && LastPrice == LowerLimit))
                                 {
-                                    if (ew.Offset >= SecurityBasedataSeq)
+                                    if (ew.QuantityAhead >= SecurityBasedataSeq)
                                     {
                                         CounterSample cls_status = new CounterSample(ew.Id, SecurityBasedataSeq, 0, 0);
                                         PendingUpdates.Add(cls_status);
                                     }
-                                    else if (ew.Offset < SecurityBasedataSeq)
+                                    else if (ew.QuantityAhead < SecurityBasedataSeq)
                                     {
                                         //送信宣言ステータスの更新
-                                        CounterSample cls_status1 = new CounterSample(ew.Id, ew.Offset, ew.Length, ew.Score);
+                                        CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
                                         PendingUpdates.Add(cls_status1);
                                     }
                                 }
@@ -1508,29 +1508,29 @@ namespace App.Trading
                     {
                         // QueueScheduledOrder is evaluated first, so its auction updates are
                         // queued even for holdings whose DelayMs has not passed.
-                        if (!QueueScheduledOrder(ew) && DateTime.Now >= ew.Timestamp.AddMilliseconds(DelayMs))
+                        if (!QueueScheduledOrder(ew) && DateTime.Now >= ew.OrderTime.AddMilliseconds(DelayMs))
                         {
-                            if (ew.IsEnabled == true)
+                            if (ew.IsBuy == true)
                             {
                                 double kehai_buy = ReadBuyPrice();
                                 double kehai_sell = ReadSellPrice();
                                 // No update is made when the two quoted prices are equal, when the
                                 // row-11 price is UpperLimit, or when the row-10 price is 0 (empty
                                 // or unparsable cell).
-                                if (ew.Score >= kehai_buy && kehai_buy != kehai_sell && kehai_sell != UpperLimit && kehai_buy != 0)
+                                if (ew.Price >= kehai_buy && kehai_buy != kehai_sell && kehai_sell != UpperLimit && kehai_buy != 0)
                                 {
-                                    CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, kehai_buy);
+                                    CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kehai_buy);
                                     PendingUpdates.Add(cls_status);
                                 }
                             }
-                            else if (ew.IsEnabled == false)
+                            else if (ew.IsBuy == false)
                             {
                                 double kehai_sell = ReadSellPrice();
                                 double kehai_buy = ReadBuyPrice();
                                 // The mirror check excludes a row-11 price at LowerLimit or 0.
-                                if (ew.Score <= kehai_sell && kehai_sell != kehai_buy && kehai_sell != LowerLimit && kehai_sell != 0)
+                                if (ew.Price <= kehai_sell && kehai_sell != kehai_buy && kehai_sell != LowerLimit && kehai_sell != 0)
                                 {
-                                    CounterSample cls_status = new CounterSample(ew.Id, ew.Offset, ew.Length, kehai_sell);
+                                    CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kehai_sell);
                                     PendingUpdates.Add(cls_status);
                                 }
                             }

@@ -1291,17 +1291,17 @@ namespace App.Trading
 			double num8 = 0.0;
 			foreach (MetricRecord trade in Trades)
 			{
-				if (trade.Name.Contains(CodeLabel.Text))
+				if (trade.Code.Contains(CodeLabel.Text))
 				{
-					if (trade.IsActive)
+					if (trade.IsBuy)
 					{
-						num += trade.Size;
-						num3 += (double)trade.Size * trade.Weight;
+						num += trade.Quantity;
+						num3 += (double)trade.Quantity * trade.FillPrice;
 					}
-					else if (!trade.IsActive)
+					else if (!trade.IsBuy)
 					{
-						num2 += trade.Size;
-						num4 += (double)trade.Size * trade.Weight;
+						num2 += trade.Quantity;
+						num4 += (double)trade.Quantity * trade.FillPrice;
 					}
 				}
 			}

@@ -3,40 +3,40 @@ using System;
 namespace App.Trading
 {
     /// <summary>
-    /// Plain holder with public fields that callers read and write directly. No field is checked,
+    /// One open position, with public fields that callers read and write directly. No field is checked,
     /// so any value, including null strings, is kept as given.
     /// </summary>
     public class MetricRecord
     {
         /// <summary>
-        /// Arguments map to fields by position, not by name: the seventh argument, intPrice_Max,
-        /// lands in Size and the eleventh in Priority. Keep the argument order in step with every
+        /// Arguments map to fields by position, not by name: the seventh argument, quantity,
+        /// lands in Quantity and the eleventh in UnitShares. Keep the argument order in step with every
         /// caller.
         /// </summary>
-        public MetricRecord(int inArray, string strJyoken, string strOrder_Date, bool blnHold, DateTime dtmStart, DateTime dtmEnd, long intPrice_Max, long intPrice_Min, double intMoveAverage_Max, double intMoveAverage_Min, int intVolume_Max)
+        public MetricRecord(int id, string code, string issueName, bool isBuy, DateTime orderTime, DateTime fillTime, long quantity, long closableQuantity, double orderPrice, double fillPrice, int unitShares)
         {
-            this.Id = inArray;
-            this.Name = strJyoken;
-            this.Label = strOrder_Date;
-            this.IsActive = blnHold;
-            this.StartTime = dtmStart;
-            this.EndTime = dtmEnd;
-            this.Size = intPrice_Max;
-            this.Limit = intPrice_Min;
-            this.Ratio = intMoveAverage_Max;
-            this.Weight = intMoveAverage_Min;
-            this.Priority = intVolume_Max;
+            this.Id = id;
+            this.Code = code;
+            this.IssueName = issueName;
+            this.IsBuy = isBuy;
+            this.OrderTime = orderTime;
+            this.FillTime = fillTime;
+            this.Quantity = quantity;
+            this.ClosableQuantity = closableQuantity;
+            this.OrderPrice = orderPrice;
+            this.FillPrice = fillPrice;
+            this.UnitShares = unitShares;
         }
         public int Id;
-        public string Name;
-        public string Label;
-        public bool IsActive;
-        public DateTime StartTime;
-        public DateTime EndTime;
-        public long Size;
-        public long Limit;
-        public double Ratio;
-        public double Weight;
-        public int Priority;
+        public string Code;
+        public string IssueName;
+        public bool IsBuy;
+        public DateTime OrderTime;
+        public DateTime FillTime;
+        public long Quantity;
+        public long ClosableQuantity;
+        public double OrderPrice;
+        public double FillPrice;
+        public int UnitShares;
     }
 }

@@ -108,35 +108,35 @@ namespace App.Trading
 				int num = 0;
 				foreach (MetricRecord kZ in Store.Trades)
 				{
-					holdingsGrid.Rows[num].Cells[0].Value = kZ.Name;
-					holdingsGrid.Rows[num].Cells[1].Value = kZ.Label;
-					if (kZ.IsActive)
+					holdingsGrid.Rows[num].Cells[0].Value = kZ.Code;
+					holdingsGrid.Rows[num].Cells[1].Value = kZ.IssueName;
+					if (kZ.IsBuy)
 					{
 						holdingsGrid.Rows[num].Cells[2].Value = "買";
 					}
-					else if (!kZ.IsActive)
+					else if (!kZ.IsBuy)
 					{
 						holdingsGrid.Rows[num].Cells[2].Value = "売";
 					}
-					holdingsGrid.Rows[num].Cells[3].Value = kZ.StartTime;
-					holdingsGrid.Rows[num].Cells[4].Value = kZ.EndTime;
-					holdingsGrid.Rows[num].Cells[5].Value = kZ.Size;
+					holdingsGrid.Rows[num].Cells[3].Value = kZ.OrderTime;
+					holdingsGrid.Rows[num].Cells[4].Value = kZ.FillTime;
+					holdingsGrid.Rows[num].Cells[5].Value = kZ.Quantity;
 					// Price sentinels: 0.0 is shown as a market sell and 2000000000.0 as a market
 					// buy. Any other value is shown as the price itself. The same mapping is used
 					// for orders and fills and in the CSV.
-					if (kZ.Ratio == 0.0)
+					if (kZ.OrderPrice == 0.0)
 					{
 						holdingsGrid.Rows[num].Cells[6].Value = "成行売";
 					}
-					else if (kZ.Ratio == 2000000000.0)
+					else if (kZ.OrderPrice == 2000000000.0)
 					{
 						holdingsGrid.Rows[num].Cells[6].Value = "成行買";
 					}
 					else
 					{
-						holdingsGrid.Rows[num].Cells[6].Value = kZ.Ratio;
+						holdingsGrid.Rows[num].Cells[6].Value = kZ.OrderPrice;
 					}
-					holdingsGrid.Rows[num].Cells[7].Value = kZ.Weight;
+					holdingsGrid.Rows[num].Cells[7].Value = kZ.FillPrice;
 					num++;
 				}
 
@@ -159,49 +159,49 @@ namespace App.Trading
 				int num2 = 0;
 				foreach (SummaryRecord item in Store.History)
 				{
-					executionsGrid.Rows[num2].Cells[0].Value = item.Title + item.Name;
-					if (item.IsOpen)
+					executionsGrid.Rows[num2].Cells[0].Value = item.IssueName + item.Code;
+					if (item.IsBuy)
 					{
 						executionsGrid.Rows[num2].Cells[1].Value = "買";
 					}
-					else if (!item.IsOpen)
+					else if (!item.IsBuy)
 					{
 						executionsGrid.Rows[num2].Cells[1].Value = "売";
 					}
-					if (item.IsClosed)
+					if (item.IsNew)
 					{
 						executionsGrid.Rows[num2].Cells[2].Value = "新規";
 					}
-					else if (!item.IsClosed)
+					else if (!item.IsNew)
 					{
 						executionsGrid.Rows[num2].Cells[2].Value = "返済";
 					}
-					executionsGrid.Rows[num2].Cells[3].Value = item.OpenedAt;
-					executionsGrid.Rows[num2].Cells[4].Value = item.ClosedAt;
-					executionsGrid.Rows[num2].Cells[5].Value = item.Size;
-					executionsGrid.Rows[num2].Cells[6].Value = item.Capacity;
-					if (item.Mean == 0.0)
+					executionsGrid.Rows[num2].Cells[3].Value = item.OrderTime;
+					executionsGrid.Rows[num2].Cells[4].Value = item.FillTime;
+					executionsGrid.Rows[num2].Cells[5].Value = item.OrderQuantity;
+					executionsGrid.Rows[num2].Cells[6].Value = item.FilledQuantity;
+					if (item.OrderPrice == 0.0)
 					{
 						executionsGrid.Rows[num2].Cells[7].Value = "成行売";
 					}
-					else if (item.Mean == 2000000000.0)
+					else if (item.OrderPrice == 2000000000.0)
 					{
 						executionsGrid.Rows[num2].Cells[7].Value = "成行買";
 					}
 					else
 					{
-						executionsGrid.Rows[num2].Cells[7].Value = item.Mean;
+						executionsGrid.Rows[num2].Cells[7].Value = item.OrderPrice;
 					}
-					executionsGrid.Rows[num2].Cells[8].Value = item.Median;
-					// A Spread of -1000000000.0 leaves both profit cells blank.
-					if (item.Spread != -1000000000.0)
+					executionsGrid.Rows[num2].Cells[8].Value = item.FillPrice;
+					// A Profit of -1000000000.0 leaves both profit cells blank.
+					if (item.Profit != -1000000000.0)
 					{
-						executionsGrid.Rows[num2].Cells[9].Value = item.Spread;
-						// Profit after interest = Spread - (int)(Median * Capacity * rate% *
-						// (Order + 1) * 0.01), truncated to int. Example: Median 1000, Capacity
-						// 100, rate 0.005, Order 0 gives 5, so a Spread of 3000 shows 2995. Order
+						executionsGrid.Rows[num2].Cells[9].Value = item.Profit;
+						// Profit after interest = Profit - (int)(FillPrice * FilledQuantity * rate% *
+						// (HeldDays + 1) * 0.01), truncated to int. Example: FillPrice 1000, FilledQuantity
+						// 100, rate 0.005, HeldDays 0 gives 5, so a Profit of 3000 shows 2995. HeldDays
 						// 2 triples the charge to 15.
-						executionsGrid.Rows[num2].Cells[10].Value = (int)(item.Spread - (int)(item.Median * item.Capacity * Convert.ToDouble(interestTextBox.Text) * (item.Order + 1) * 0.01));
+						executionsGrid.Rows[num2].Cells[10].Value = (int)(item.Profit - (int)(item.FillPrice * item.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (item.HeldDays + 1) * 0.01));
 					}
 					else
 					{
@@ -233,37 +233,37 @@ namespace App.Trading
 				int num3 = 0;
 				foreach (EventRecord item2 in Store.Holdings)
 				{
-					ordersGrid.Rows[num3].Cells[0].Value = item2.Name;
-					ordersGrid.Rows[num3].Cells[1].Value = item2.Description;
-					if (item2.IsEnabled)
+					ordersGrid.Rows[num3].Cells[0].Value = item2.Code;
+					ordersGrid.Rows[num3].Cells[1].Value = item2.IssueName;
+					if (item2.IsBuy)
 					{
 						ordersGrid.Rows[num3].Cells[2].Value = "買";
 					}
-					else if (!item2.IsEnabled)
+					else if (!item2.IsBuy)
 					{
 						ordersGrid.Rows[num3].Cells[2].Value = "売";
 					}
-					if (item2.IsHidden)
+					if (item2.IsNew)
 					{
 						ordersGrid.Rows[num3].Cells[3].Value = "新規";
 					}
-					else if (!item2.IsHidden)
+					else if (!item2.IsNew)
 					{
 						ordersGrid.Rows[num3].Cells[3].Value = "返済";
 					}
-					ordersGrid.Rows[num3].Cells[4].Value = item2.Timestamp;
-					ordersGrid.Rows[num3].Cells[5].Value = item2.Length;
-					if (item2.Score == 0.0)
+					ordersGrid.Rows[num3].Cells[4].Value = item2.OrderTime;
+					ordersGrid.Rows[num3].Cells[5].Value = item2.Quantity;
+					if (item2.Price == 0.0)
 					{
 						ordersGrid.Rows[num3].Cells[6].Value = "成行売";
 					}
-					else if (item2.Score == 2000000000.0)
+					else if (item2.Price == 2000000000.0)
 					{
 						ordersGrid.Rows[num3].Cells[6].Value = "成行買";
 					}
 					else
 					{
-						ordersGrid.Rows[num3].Cells[6].Value = item2.Score;
+						ordersGrid.Rows[num3].Cells[6].Value = item2.Price;
 					}
 					num3++;
 				}
@@ -486,11 +486,11 @@ namespace App.Trading
 						}
 						foreach (SummaryRecord item in Store.History)
 						{
-							string meigaraCode = item.Name;
-							string meigaraMei = item.Title;
+							string meigaraCode = item.Code;
+							string meigaraMei = item.IssueName;
                             
 							string str;
-                            if (item.IsOpen)
+                            if (item.IsBuy)
 							{
 								str = "買";
 							}
@@ -499,7 +499,7 @@ namespace App.Trading
 								str = "売";
 							}
 							string str2;
-							if (item.IsClosed)
+							if (item.IsNew)
 							{
 								str2 = "新規";
 							}
@@ -507,21 +507,21 @@ namespace App.Trading
 							{
 								str2 = "返済";
 							}
-							string text = item.OpenedAt.ToString();
-							string str3 = item.ClosedAt.ToString();
-							long num = item.Capacity;
+							string text = item.OrderTime.ToString();
+							string str3 = item.FillTime.ToString();
+							long num = item.FilledQuantity;
 							string text2;
-							if (item.Mean == 0.0)
+							if (item.OrderPrice == 0.0)
 							{
 								text2 = "成行売";
 							}
-							else if (item.Mean == 2000000000.0)
+							else if (item.OrderPrice == 2000000000.0)
 							{
 								text2 = "成行買";
 							}
 							else
 							{
-								text2 = item.Mean.ToString();
+								text2 = item.OrderPrice.ToString();
 							}
 							// NUL characters are stripped from names before they are written into
 							// the CSV line.
@@ -530,29 +530,29 @@ namespace App.Trading
 								meigaraMei = meigaraMei.Replace("\0", "");
 							}
 							string s = "";
-							num = item.Capacity;
+							num = item.FilledQuantity;
 							string value;
-							// Rows with the Spread sentinel get 9 fields instead of 11, with no
+							// Rows with the Profit sentinel get 9 fields instead of 11, with no
 							// profit columns.
-							if (item.Spread != -1000000000.0)
+							if (item.Profit != -1000000000.0)
 							{
-								value = ((int)(item.Spread - (int)(item.Median * item.Capacity * Convert.ToDouble(interestTextBox.Text) * (item.Order + 1) * 0.01))).ToString();
-								s = item.Spread.ToString();
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.Size + "," + num + "," + text2 + "," + item.Median + "," + s + "," + value);
+								value = ((int)(item.Profit - (int)(item.FillPrice * item.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (item.HeldDays + 1) * 0.01))).ToString();
+								s = item.Profit.ToString();
+								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.OrderQuantity + "," + num + "," + text2 + "," + item.FillPrice + "," + s + "," + value);
 							}
 							else
 							{
 								value = "";
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.Size + "," + num + "," + text2 + "," + item.Median);
+								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.OrderQuantity + "," + num + "," + text2 + "," + item.FillPrice);
 							}
 						}
 						foreach (MetricRecord item2 in Store.Trades)
 						{
-							string meigaraCode2 = item2.Name;
-							string meigaraMei2 = item2.Label;
+							string meigaraCode2 = item2.Code;
+							string meigaraMei2 = item2.IssueName;
               
 							string str4;
-							if (item2.IsActive)
+							if (item2.IsBuy)
 							{
 								str4 = "買";
 							}
@@ -561,27 +561,27 @@ namespace App.Trading
 								str4 = "売";
 							}
 							string str5 = "新規";
-							string text3 = item2.StartTime.ToString();
-							string str6 = item2.EndTime.ToString();
-							long num2 = item2.Size;
-							long num3 = item2.Size;
+							string text3 = item2.OrderTime.ToString();
+							string str6 = item2.FillTime.ToString();
+							long num2 = item2.Quantity;
+							long num3 = item2.Quantity;
 							string text4;
-							if (item2.Ratio == 0.0)
+							if (item2.OrderPrice == 0.0)
 							{
 								text4 = "成行売";
 							}
-							else if (item2.Ratio == 2000000000.0)
+							else if (item2.OrderPrice == 2000000000.0)
 							{
 								text4 = "成行買";
 							}
 							else
 							{
-								text4 = item2.Ratio.ToString();
+								text4 = item2.OrderPrice.ToString();
 							}
-							double num4 = item2.Weight;
-							// Open positions get "-" as the profit field and their Priority in the
+							double num4 = item2.FillPrice;
+							// Open positions get "-" as the profit field and their UnitShares in the
 							// last column.
-							string str7 = "未決済[" + item2.Priority + "]単位";
+							string str7 = "未決済[" + item2.UnitShares + "]単位";
 							if (meigaraMei2.Contains("\0"))
 							{
 								meigaraMei2 = meigaraMei2.Replace("\0", "");
@@ -646,11 +646,11 @@ namespace App.Trading
 						}
 						foreach (SummaryRecord item in Store.History)
 						{
-							string meigaraCode = item.Name;
-							string meigaraMei = item.Title;
+							string meigaraCode = item.Code;
+							string meigaraMei = item.IssueName;
 
 							string str;
-							if (item.IsOpen)
+							if (item.IsBuy)
 							{
 								str = "買";
 							}
@@ -659,7 +659,7 @@ namespace App.Trading
 								str = "売";
 							}
 							string str2;
-							if (item.IsClosed)
+							if (item.IsNew)
 							{
 								str2 = "新規";
 							}
@@ -667,39 +667,39 @@ namespace App.Trading
 							{
 								str2 = "返済";
 							}
-							string text = item.OpenedAt.ToString();
-							string str3 = item.ClosedAt.ToString();
-							long num = item.Capacity;
+							string text = item.OrderTime.ToString();
+							string str3 = item.FillTime.ToString();
+							long num = item.FilledQuantity;
 							string text2;
-							if (item.Mean == 0.0)
+							if (item.OrderPrice == 0.0)
 							{
 								text2 = "成行売";
 							}
-							else if (item.Mean == 2000000000.0)
+							else if (item.OrderPrice == 2000000000.0)
 							{
 								text2 = "成行買";
 							}
 							else
 							{
-								text2 = item.Mean.ToString();
+								text2 = item.OrderPrice.ToString();
 							}
 							if (meigaraMei.Contains("\0"))
 							{
 								meigaraMei = meigaraMei.Replace("\0", "");
 							}
 							string s = "";
-							num = item.Capacity;
+							num = item.FilledQuantity;
 							string value;
-							if (item.Spread != -1000000000.0)
+							if (item.Profit != -1000000000.0)
 							{
-								value = ((int)(item.Spread - (int)(item.Median * item.Capacity * Convert.ToDouble(interestTextBox.Text) * (item.Order + 1) * 0.01))).ToString();
-								s = item.Spread.ToString();
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.Size + "," + num + "," + text2 + "," + item.Median + "," + s + "," + value);
+								value = ((int)(item.Profit - (int)(item.FillPrice * item.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (item.HeldDays + 1) * 0.01))).ToString();
+								s = item.Profit.ToString();
+								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.OrderQuantity + "," + num + "," + text2 + "," + item.FillPrice + "," + s + "," + value);
 							}
 							else
 							{
 								value = "";
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.Size + "," + num + "," + text2 + "," + item.Median);
+								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.OrderQuantity + "," + num + "," + text2 + "," + item.FillPrice);
 							}
 						}
 					}
@@ -713,11 +713,11 @@ namespace App.Trading
 					{
 						foreach (MetricRecord item2 in Store.Trades)
 						{
-							string meigaraCode2 = item2.Name;
-							string meigaraMei2 = item2.Label;
+							string meigaraCode2 = item2.Code;
+							string meigaraMei2 = item2.IssueName;
                            
 							string str4;
-							if (item2.IsActive)
+							if (item2.IsBuy)
 							{
 								str4 = "買";
 							}
@@ -726,25 +726,25 @@ namespace App.Trading
 								str4 = "売";
 							}
 							string str5 = "新規";
-							string text3 = item2.StartTime.ToString();
-							string str6 = item2.EndTime.ToString();
-							long num2 = item2.Size;
-							long num3 = item2.Size;
+							string text3 = item2.OrderTime.ToString();
+							string str6 = item2.FillTime.ToString();
+							long num2 = item2.Quantity;
+							long num3 = item2.Quantity;
 							string text4;
-							if (item2.Ratio == 0.0)
+							if (item2.OrderPrice == 0.0)
 							{
 								text4 = "成行売";
 							}
-							else if (item2.Ratio == 2000000000.0)
+							else if (item2.OrderPrice == 2000000000.0)
 							{
 								text4 = "成行買";
 							}
 							else
 							{
-								text4 = item2.Ratio.ToString();
+								text4 = item2.OrderPrice.ToString();
 							}
-							double num4 = item2.Weight;
-							string str7 = "未決済[" + item2.Priority + "]単位";
+							double num4 = item2.FillPrice;
+							string str7 = "未決済[" + item2.UnitShares + "]単位";
 							if (meigaraMei2.Contains("\0"))
 							{
 								meigaraMei2 = meigaraMei2.Replace("\0", "");
@@ -806,11 +806,11 @@ namespace App.Trading
 						}
 						foreach (SummaryRecord item in Store.History)
 						{
-							string meigaraCode = item.Name;
-							string meigaraMei = item.Title;
+							string meigaraCode = item.Code;
+							string meigaraMei = item.IssueName;
                             
 							string str;
-							if (item.IsOpen)
+							if (item.IsBuy)
 							{
 								str = "買";
 							}
@@ -819,7 +819,7 @@ namespace App.Trading
 								str = "売";
 							}
 							string str2;
-							if (item.IsClosed)
+							if (item.IsNew)
 							{
 								str2 = "新規";
 							}
@@ -827,39 +827,39 @@ namespace App.Trading
 							{
 								str2 = "返済";
 							}
-							string text = item.OpenedAt.ToString();
-							string str3 = item.ClosedAt.ToString();
-							long num = item.Capacity;
+							string text = item.OrderTime.ToString();
+							string str3 = item.FillTime.ToString();
+							long num = item.FilledQuantity;
 							string text2;
-							if (item.Mean == 0.0)
+							if (item.OrderPrice == 0.0)
 							{
 								text2 = "成行売";
 							}
-							else if (item.Mean == 2000000000.0)
+							else if (item.OrderPrice == 2000000000.0)
 							{
 								text2 = "成行買";
 							}
 							else
 							{
-								text2 = item.Mean.ToString();
+								text2 = item.OrderPrice.ToString();
 							}
 							if (meigaraMei.Contains("\0"))
 							{
 								meigaraMei = meigaraMei.Replace("\0", "");
 							}
 							string s = "";
-							num = item.Capacity;
+							num = item.FilledQuantity;
 							string value;
-							if (item.Spread != -1000000000.0)
+							if (item.Profit != -1000000000.0)
 							{
-								value = ((int)(item.Spread - (int)(item.Median * item.Capacity * Convert.ToDouble(interestTextBox.Text) * (item.Order + 1) * 0.01))).ToString();
-								s = item.Spread.ToString();
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.Size + "," + num + "," + text2 + "," + item.Median + "," + s + "," + value);
+								value = ((int)(item.Profit - (int)(item.FillPrice * item.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (item.HeldDays + 1) * 0.01))).ToString();
+								s = item.Profit.ToString();
+								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.OrderQuantity + "," + num + "," + text2 + "," + item.FillPrice + "," + s + "," + value);
 							}
 							else
 							{
 								value = "";
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.Size + "," + num + "," + text2 + "," + item.Median);
+								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.OrderQuantity + "," + num + "," + text2 + "," + item.FillPrice);
 							}
 						}
 					}

@@ -3,44 +3,44 @@ using System;
 namespace App.Trading
 {
     /// <summary>
-    /// Summary holder whose thirteen fields are all set by the constructor. Nothing relates the
-    /// values to each other, so IsOpen and IsClosed may both be true.
+    /// One execution, whose thirteen fields are all set by the constructor. Nothing relates the
+    /// values to each other, so IsBuy and IsNew may both be true.
     /// </summary>
     public class SummaryRecord
     {
-        public string Name;
-        public string Title;
-        public bool IsOpen;
-        public bool IsClosed;
-        public DateTime OpenedAt;
-        public DateTime ClosedAt;
-        public long Size;
-        public long Capacity;
-        public double Mean;
-        public double Median;
-        public int Rank;
-        public double Spread;
-        public int Order;
+        public string Code;
+        public string IssueName;
+        public bool IsBuy;
+        public bool IsNew;
+        public DateTime OrderTime;
+        public DateTime FillTime;
+        public long OrderQuantity;
+        public long FilledQuantity;
+        public double OrderPrice;
+        public double FillPrice;
+        public int UnitShares;
+        public double Profit;
+        public int HeldDays;
 
         /// <summary>
         /// Parameters follow field order one to one. Since many neighbouring arguments share a
-        /// type, such as size and capacity, a swapped argument still compiles.
+        /// type, such as the ordered and filled quantities, a swapped argument still compiles.
         /// </summary>
-        public SummaryRecord(string name, string title, bool isOpen, bool isClosed, DateTime openedAt, DateTime closedAt, long size, long capacity, double mean, double median, int rank, double spread, int order)
+        public SummaryRecord(string code, string issueName, bool isBuy, bool isNew, DateTime orderTime, DateTime fillTime, long orderQuantity, long filledQuantity, double orderPrice, double fillPrice, int unitShares, double profit, int heldDays)
         {
-            this.Name = name;
-            this.Title = title;
-            this.IsOpen = isOpen;
-            this.IsClosed = isClosed;
-            this.OpenedAt = openedAt;
-            this.ClosedAt = closedAt;
-            this.Size = size;
-            this.Capacity = capacity;
-            this.Mean = mean;
-            this.Median = median;
-            this.Rank = rank;
-            this.Spread = spread;
-            this.Order = order;
+            this.Code = code;
+            this.IssueName = issueName;
+            this.IsBuy = isBuy;
+            this.IsNew = isNew;
+            this.OrderTime = orderTime;
+            this.FillTime = fillTime;
+            this.OrderQuantity = orderQuantity;
+            this.FilledQuantity = filledQuantity;
+            this.OrderPrice = orderPrice;
+            this.FillPrice = fillPrice;
+            this.UnitShares = unitShares;
+            this.Profit = profit;
+            this.HeldDays = heldDays;
         }
     }
 }

@@ -101,8 +101,8 @@ namespace App.Trading.Tests
                 Assert.StartsWith("トヨタ自動車7203,買,新規,", File.ReadAllLines(Path.Combine(Ui.Folder, "results.csv"), Encoding.GetEncoding("shift_jis"))[1]);
 
                 MainForm next = Ui.Start();
-                Assert.Equal("7203", next.Trades.Single().Name);
-                Assert.Equal(2850.5, next.Trades[0].Weight);
+                Assert.Equal("7203", next.Trades.Single().Code);
+                Assert.Equal(2850.5, next.Trades[0].FillPrice);
                 Assert.True(Ui.WaitFor(() => Ui.Find<Label>(next, "CodeLabel").Text == "7203"));
                 Assert.Equal("", File.ReadAllText(Path.Combine("save", "posision.csv")));
             }, () => File.WriteAllText(Path.Combine("save", "save.ini"), "delay,500\nforce_recording,false\nforce_recording2,true\ncsv_file_name," + NewCsv("results.csv") + "\ninterest,0\n"));

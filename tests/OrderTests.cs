@@ -71,7 +71,7 @@ namespace App.Trading.Tests
                 Choose(form, "buyModeButton", "Lot2Button");
                 Ui.DoubleClick(form, 13, 4);
                 EventRecord order = form.Holdings.Single();
-                Assert.Equal(new object[] { 2849.0, 200L, 3900L, true, true }, new object[] { order.Score, order.Length, order.Offset, order.IsEnabled, order.IsHidden });
+                Assert.Equal(new object[] { 2849.0, 200L, 3900L, true, true }, new object[] { order.Price, order.Quantity, order.QuantityAhead, order.IsBuy, order.IsNew });
                 Assert.True(Ui.WaitFor(() => Ui.Cell(form, 13, 4) == "200"));
                 Ui.Grid(form).CurrentCell = Ui.Grid(form).Rows[13].Cells[4];
                 Assert.False(Ui.Grid(form).BeginEdit(true));
@@ -82,7 +82,7 @@ namespace App.Trading.Tests
                 Assert.Single(form.Holdings);
                 Ui.Answer = DialogResult.Yes;
                 Ui.DoubleClick(form, -1, 4);
-                Assert.Equal(2000000000.0, form.Holdings.Last().Score);
+                Assert.Equal(2000000000.0, form.Holdings.Last().Price);
             });
         }
 
@@ -95,15 +95,15 @@ namespace App.Trading.Tests
                 Ui.DoubleClick(form, 9, 4);
                 Ui.DoubleClick(form, 13, 4);
                 Assert.True(Ui.WaitFor(() => form.Trades.Count == 1));
-                Assert.Equal(2850.5, form.Trades[0].Weight);
-                Assert.Equal(2850.5, form.History[0].Median);
+                Assert.Equal(2850.5, form.Trades[0].FillPrice);
+                Assert.Equal(2850.5, form.History[0].FillPrice);
                 Assert.Equal("", Ui.Cell(form, 9, 4));
                 Assert.Equal("100", Ui.Cell(form, 13, 4));
 
                 Ui.Serve("7203", "最良買気配値１", "2848.5");
                 Ui.Serve("7203", "最良売気配値１", "2849");
                 Assert.True(Ui.WaitFor(() => form.Trades.Count == 2));
-                Assert.Equal(2849, form.Trades[1].Weight);
+                Assert.Equal(2849, form.Trades[1].FillPrice);
                 Assert.Empty(form.Holdings);
             });
         }
@@ -122,7 +122,7 @@ namespace App.Trading.Tests
                 Ui.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X + 5, from.Y + 5, 0));
                 Point drop = grid.PointToScreen(new Point(to.X + 5, to.Y + 5));
                 Ui.Raise(grid, "OnDragDrop", new DragEventArgs(new DataObject(), 0, drop.X, drop.Y, DragDropEffects.Move, DragDropEffects.Move));
-                Assert.Equal(2848, form.Holdings.Single().Score);
+                Assert.Equal(2848, form.Holdings.Single().Price);
                 Assert.True(Ui.WaitFor(() => Ui.Cell(form, 15, 4) == "100" && Ui.Cell(form, 13, 4) == ""));
             });
         }
@@ -137,7 +137,7 @@ namespace App.Trading.Tests
                 Ui.DoubleClick(form, 3, 0);
                 Ui.Click(form, "cancelBuyButton");
                 Assert.True(Ui.WaitFor(() => form.Holdings.Count == 1));
-                Assert.False(form.Holdings[0].IsEnabled);
+                Assert.False(form.Holdings[0].IsBuy);
                 Ui.Click(form, "cancelSellButton");
                 Assert.True(Ui.WaitFor(() => form.Holdings.Count == 0));
                 Assert.Empty(form.Trades);
@@ -158,7 +158,7 @@ namespace App.Trading.Tests
                 Ui.Click(form, "sellModeButton");
                 Ui.DoubleClick(form, -1, 0);
                 Assert.True(Ui.WaitFor(() => form.Trades.Count == 0));
-                Assert.Equal(-50, form.History.Last().Spread);
+                Assert.Equal(-50, form.History.Last().Profit);
                 Assert.True(Ui.WaitFor(() => Ui.Find<Label>(form, "LongQuantityLabel").Text == "0"));
             });
         }
