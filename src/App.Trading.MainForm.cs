@@ -12,20 +12,20 @@ namespace App.Trading
     public partial class MainForm : Form
     {
         /// <summary>
-        /// Hands each holding's quantity to one ladder row once DelayMs has passed since its
+        /// Hands each order's quantity to one ladder row once DelayMs has passed since its
         /// OrderTime. Sell orders (IsBuy false) go to column 0 and buy orders (IsBuy
         /// true) to column 4. The match is on the price in column 2.
         /// </summary>
         private void FillGridQuantities()
         {
 
-            foreach (EventRecord t in Holdings)
+            foreach (EventRecord t in Orders)
             {
                 if (DateTime.Now >= t.OrderTime.AddMilliseconds(DelayMs))
                 {
                     if (!t.IsBuy)
                     {
-                        if (!AutoRegisterCheckBox.Checked)
+                        if (!FixedBoardCheckBox.Checked)
                         {
 
                             // In the fixed layout only rows 1 to 20 carry prices, so row 0 is
@@ -50,13 +50,13 @@ namespace App.Trading
                                         Int32 stock2 = 0;
                                         Int32.TryParse(stock, out stock2);
                                         // The quantity is added to what the cell already shows, so
-                                        // holdings at the same price add up. For example, 300
+                                        // orders at the same price add up. For example, 300
                                         // shown plus a Quantity of 100 gives 400. A cell that is
                                         // blank or not numeric counts as 0. Columns 0 and 4 must
                                         // be blanked before each pass, or the totals keep growing.
                                         orderGrid.Rows[l].Cells[0].Value = t.Quantity + stock2;
                                         t.IsOnBoard = true;
-                                        // Each holding is written to at most one row, the first
+                                        // Each order is written to at most one row, the first
                                         // one whose price matches.
                                         break;
                                     }
@@ -95,7 +95,7 @@ namespace App.Trading
                     }
                     else if (t.IsBuy)
                     {
-                        if (!AutoRegisterCheckBox.Checked)
+                        if (!FixedBoardCheckBox.Checked)
                         {
                             for (int l = 1; l <= 20; l++)
                             {
@@ -176,17 +176,17 @@ namespace App.Trading
                     // Moving the start a day ahead stops the roll from firing again until
                     // OnLongSessionStart re-arms it.
                     LongSessionStart = DateTime.Now.AddDays(1.0);
-                    for (int l = Holdings.Count - 1; l >= 0; l--)
+                    for (int l = Orders.Count - 1; l >= 0; l--)
                     {
-                        if (Holdings[l].IsBuy)
+                        if (Orders[l].IsBuy)
                         {
                             // The loop walks backwards so removing an item does not skip the next
                             // one. The long roll drops buy orders (IsBuy true), and the
                             // short roll drops sell orders.
-                            Holdings.Remove(Holdings[l]);
+                            Orders.Remove(Orders[l]);
                         }
                     }
-                    foreach (MetricRecord j in Trades)
+                    foreach (MetricRecord j in Positions)
                     {
                         // This restores each trade's ClosableQuantity to its current Quantity.
                         j.ClosableQuantity = j.Quantity;                      
@@ -200,20 +200,20 @@ namespace App.Trading
                 {
                     ShortRefreshDue = false;
                     ShortSessionStart = DateTime.Now.AddDays(1.0);
-                    for (int l = Holdings.Count - 1; l >= 0; l--)
+                    for (int l = Orders.Count - 1; l >= 0; l--)
                     {
-                        if (!Holdings[l].IsBuy)
+                        if (!Orders[l].IsBuy)
                         {
-                            Holdings.Remove(Holdings[l]);
+                            Orders.Remove(Orders[l]);
                         }
                     }
-                    foreach (MetricRecord j in Trades)
+                    foreach (MetricRecord j in Positions)
                     {
                         j.ClosableQuantity = j.Quantity;                      
                     }
                 }
             }
-            if (!AutoRegisterCheckBox.Checked)
+            if (!FixedBoardCheckBox.Checked)
             {
                 // The fixed layout has rows 0 to 20. The auto-register layout clears every row,
                 // including the last.
@@ -235,8 +235,8 @@ namespace App.Trading
         }
 
         /// <summary>
-        /// Applies queued fill reports to Holdings. A report with FilledQuantity 0 only shrinks the quantity
-        /// ahead of the holding (QuantityAhead). An IsNew holding opens a new trade. Any other holding
+        /// Applies queued fill reports to Orders. A report with FilledQuantity 0 only shrinks the quantity
+        /// ahead of the order (QuantityAhead). An IsNew order opens a new trade. Any other order
         /// closes part or all of the trade whose Id equals its PositionId.
         /// </summary>
         private void ProcessUpdates()
@@ -244,14 +244,14 @@ namespace App.Trading
             List<int> list4 = new List<int>();
             foreach (CounterSample s in PendingUpdates)
             {
-                foreach (EventRecord t in Holdings)
+                foreach (EventRecord t in Orders)
                 {
                     if (s.OrderId == t.Id)
                     {
                         if (s.FilledQuantity == 0L)
                         {
                             // A FilledQuantity of 0 marks a reduction, not a fill: less quantity is left
-                            // ahead of the holding, which stays until it fills.
+                            // ahead of the order, which stays until it fills.
                             t.QuantityAhead -= s.AheadReduction;
                         }
                         else if (t.IsNew)
@@ -271,11 +271,11 @@ namespace App.Trading
                             // Later closes reduce Quantity, and the session roll resets ClosableQuantity back to
                             // Quantity.
                             MetricRecord item = new MetricRecord(TradeCount, t.Code, str, t.IsBuy, t.OrderTime, DateTime.Now, t.Quantity, t.Quantity, t.Price, s.FillPrice, num2);
-                            Trades.Add(item);
+                            Positions.Add(item);
                             // -1000000000 is the profit value written for an opening fill, which
                             // has no realised profit yet.
                             SummaryRecord item2 = new SummaryRecord(t.Code, str, t.IsBuy, true, t.OrderTime, DateTime.Now, t.Quantity, s.FilledQuantity, t.Price, s.FillPrice, num2, -1000000000, 0);
-                            History.Add(item2);
+                            Executions.Add(item2);
                             SystemSounds.Beep.Play();
                             list4.Add(t.Id);
                         }
@@ -283,7 +283,7 @@ namespace App.Trading
                         {
                             double num4 = 0.0;
                             List<int> list5 = new List<int>();
-                            foreach (MetricRecord j2 in Trades)
+                            foreach (MetricRecord j2 in Positions)
                             {
                                 if (t.PositionId == j2.Id)
                                 {
@@ -329,7 +329,7 @@ namespace App.Trading
                                     span3 = DateTime.Now - new DateTime(2000L);
                                     int num7 = span3.Days - num6;
                                     SummaryRecord item3 = new SummaryRecord(t.Code, str2, t.IsBuy, false, t.OrderTime, DateTime.Now, t.Quantity, s.FilledQuantity, t.Price, s.FillPrice, num5, num4 * t.Quantity, num7);
-                                    History.Add(item3);
+                                    Executions.Add(item3);
                                     SystemSounds.Beep.Play();
                                     list4.Add(t.Id);
                                 }
@@ -341,7 +341,7 @@ namespace App.Trading
                                     int index = enumerator4.Current;
                                     // The trade is removed by Id after the loop, to avoid changing
                                     // Trades during its foreach.
-                                    Trades.RemoveAll(p => p.Id == index);
+                                    Positions.RemoveAll(p => p.Id == index);
                                 }
                             }
                         }
@@ -349,14 +349,14 @@ namespace App.Trading
                 }
             }
             // Every queued report has been applied by now, so the queue is emptied. Filled
-            // holdings are removed only afterwards, because Holdings was being enumerated above.
+            // orders are removed only afterwards, because Orders was being enumerated above.
             PendingUpdates.Clear();
             using (List<int>.Enumerator enumerator4 = list4.GetEnumerator())
             {
                 while (enumerator4.MoveNext())
                 {
                     int index = enumerator4.Current;
-                    Holdings.RemoveAll(p => p.Id == index);
+                    Orders.RemoveAll(p => p.Id == index);
                 }
             }
             list4.Clear();
@@ -367,8 +367,8 @@ namespace App.Trading
             RunScheduledChecks();
         }
         /// <summary>
-        /// Caps the open quantity of holdings at the price in row trialday to the quantity shown on
-        /// that row. Buy holdings (x false) read column 1, and sell holdings read column 3.
+        /// Caps the open quantity of orders at the price in row trialday to the quantity shown on
+        /// that row. Buy orders (x false) read column 1, and sell orders read column 3.
         /// </summary>
         private void SyncPositionSeconds(bool x, int trialday)
         {
@@ -401,9 +401,9 @@ namespace App.Trading
 
             }
 
-            foreach (EventRecord m in Holdings)
+            foreach (EventRecord m in Orders)
             {
-                // Holdings at the exact price are matched, and so are the limit sentinels
+                // Orders at the exact price are matched, and so are the limit sentinels
                 // 2000000000 and 0 when the row is at UpperLimit or LowerLimit. QuantityAhead can only go
                 // down here, never up.
                 if (m.Price == s)
@@ -438,14 +438,14 @@ namespace App.Trading
         private void OnRefreshButtonClick(object sender, EventArgs e)
         {
             // The refresh button only calls ll.
-            ll();
+            RedrawBoard();
         }
 
         /// <summary>
         /// Redraws the board of the code shown from the stored quotes and brings the marked rows
         /// into view.
         /// </summary>
-        private void ll()
+        private void RedrawBoard()
         {
             LoadSnapshot(CodeLabel.Text);
             RefreshDisplay();
@@ -566,7 +566,7 @@ namespace App.Trading
         }
         private void OnClearAllClick(object sender, EventArgs e)
         {
-            AlertRules.Clear();
+            FixedBoards.Clear();
             RecentEntries.Clear();
             Quotes.Clear();
             foreach (DdeClient client in DdeClients)
@@ -588,7 +588,7 @@ namespace App.Trading
                 if (DragSourceRow != -1)
                 {
                     bool flag = false;
-                    if (!this.AutoRegisterCheckBox.Checked)
+                    if (!this.FixedBoardCheckBox.Checked)
                     {
                         // In the fixed layout a buy drag may start on rows 1 to 20 and a sell drag
                         // on rows 0 to 20.
@@ -609,7 +609,7 @@ namespace App.Trading
                         double.TryParse(this.orderGrid.Rows[this.DragSourceRow].Cells[2].Value.ToString(), out this.DragPrice);
                     }
                     flag = false;
-                    if (!this.AutoRegisterCheckBox.Checked)
+                    if (!this.FixedBoardCheckBox.Checked)
                     {
                         if ((this.DragSourceRow >= 0) && (this.DragSourceRow <= 20))
                         {
@@ -657,7 +657,7 @@ namespace App.Trading
         }
 
         /// <summary>
-        /// Moves every holding on the dragged side at DragPrice to the price of the drop row. A
+        /// Moves every order on the dragged side at DragPrice to the price of the drop row. A
         /// drop on the other side's column, or onto a row whose price is 0, changes nothing.
         /// </summary>
         private void OnGridDragDrop(object sender, DragEventArgs e)
@@ -672,7 +672,7 @@ namespace App.Trading
                     if (this.DragFromSellSide)
                     {
                         bool flag = false;
-                        if (!this.AutoRegisterCheckBox.Checked)
+                        if (!this.FixedBoardCheckBox.Checked)
                         {
                             if ((this.DropRow >= 1) && (this.DropRow <= 20))
                             {
@@ -689,7 +689,7 @@ namespace App.Trading
                             double.TryParse(this.orderGrid.Rows[this.DropRow].Cells[2].Value.ToString(), out num);
                             if (num != 0)
                             {
-                                foreach (EventRecord t in this.Holdings)
+                                foreach (EventRecord t in this.Orders)
                                 {
                                     if ((t.Price == this.DragPrice) && t.IsBuy)
                                     {
@@ -705,7 +705,7 @@ namespace App.Trading
                     else if (!this.DragFromSellSide)
                     {
                         bool flag2 = false;
-                        if (!this.AutoRegisterCheckBox.Checked)
+                        if (!this.FixedBoardCheckBox.Checked)
                         {
                             if ((this.DropRow >= 1) && (this.DropRow <= 20))
                             {
@@ -722,7 +722,7 @@ namespace App.Trading
                             double.TryParse(this.orderGrid.Rows[this.DropRow].Cells[2].Value.ToString(), out num2);
                             if (num2 != 0)
                             {
-                                foreach (EventRecord t in this.Holdings)
+                                foreach (EventRecord t in this.Orders)
                                 {
                                     if ((t.Price == this.DragPrice) && !t.IsBuy)
                                     {
@@ -761,7 +761,7 @@ namespace App.Trading
                 TimeSpan timeOfDay = DateTime.Now.TimeOfDay;
 
 
-                if (!AutoRegisterCheckBox.Checked)
+                if (!FixedBoardCheckBox.Checked)
                 {
                     if (timeOfDay > AskQty10Elapsed.Add(timeSpan))
                     {
@@ -1117,7 +1117,7 @@ namespace App.Trading
                     orderGrid.Rows[i].Cells[0].Style.BackColor = Color.SkyBlue;
                     orderGrid.Rows[i].Cells[4].Style.BackColor = Color.Pink;
                 }
-                if (AutoRegisterCheckBox.Checked)
+                if (FixedBoardCheckBox.Checked)
                 {
                     for (int j = 0; j < 5; j++)
                     {

@@ -141,7 +141,7 @@ namespace App.Trading
                 // stored quote updated.
                 if (CurrentSymbol.Contains(symbol))
                 {
-                    if (AutoRegisterCheckBox.Checked)
+                    if (FixedBoardCheckBox.Checked)
                     {
                         double priceValue = 0;
                         Double.TryParse(price, out priceValue);
@@ -275,7 +275,7 @@ namespace App.Trading
 
                 if (CurrentSymbol.Contains(symbol))
                 {
-                    if (!(AutoRegisterCheckBox.Checked))
+                    if (!(FixedBoardCheckBox.Checked))
                     {
                         // The grid row equals the price index, so index must be 1 to 20 or the
                         // indexer throws and the catch drops the update.
@@ -379,31 +379,31 @@ namespace App.Trading
                         CodeLabel.Text = quote.Code;
                         CurrentPriceLabel.Text = quote.CurrentPrice.ToString();
                         LastPrice = quote.CurrentPrice;
-                        BasePrice = quote.Change;
+                        PriceChange = quote.Change;
                         // The block is skipped when CurrentPrice is 0 or Change equals -100000000, leaving
                         // the change rate and limit labels as they were.
-                        if ((LastPrice != 0) && (BasePrice != -100000000))
+                        if ((LastPrice != 0) && (PriceChange != -100000000))
                         {
-                            // BasePrice2 is CurrentPrice minus Change, e.g. CurrentPrice 1000 and Change 50 give 950;
+                            // PreviousClose is CurrentPrice minus Change, e.g. CurrentPrice 1000 and Change 50 give 950;
                             // that value, not CurrentPrice, is what ComputeLimits receives.
-                            BasePrice2 = LastPrice - BasePrice;
+                            PreviousClose = LastPrice - PriceChange;
                             // Change rate is Change as a percent of CurrentPrice, rounded half away from zero
                             // to 2 places, e.g. Change 50 and CurrentPrice 1000 give 5. The LastPrice != 0
                             // guard avoids dividing by zero.
-                            ChangePercent = Math.Round((BasePrice / LastPrice) * 100, 2, MidpointRounding.AwayFromZero);
+                            ChangePercent = Math.Round((PriceChange / LastPrice) * 100, 2, MidpointRounding.AwayFromZero);
                             PercentLabel.Text = ChangePercent.ToString();
-                            double[] limits = ComputeLimits(BasePrice2, quote.Code);
+                            double[] limits = ComputeLimits(PreviousClose, quote.Code);
                             UpperLimit = limits[0];
                             LowerLimit = limits[1];
-                            ThresholdLowLabel.Text = limits[0].ToString();
+                            UpperLimitLabel.Text = limits[0].ToString();
                             LowerLimitLabel.Text = limits[1].ToString();
                         }
-                        AverageLabel.Text = quote.Volume.ToString();
-                        HighLabel.Text = quote.PreviousClose.ToString();
-                        HighLabel2.Text = quote.High.ToString();
+                        VolumeLabel.Text = quote.Volume.ToString();
+                        PreviousCloseLabel.Text = quote.PreviousClose.ToString();
+                        HighLabel.Text = quote.High.ToString();
                         LowLabel.Text = quote.Low.ToString();
 
-                        if (!(AutoRegisterCheckBox.Checked))
+                        if (!(FixedBoardCheckBox.Checked))
                         {
                             // Manual mode writes fixed rows: ask depths go to column 1 rows 1-10,
                             // prices to column 2 rows 1-20, bid depths to column 3 rows 11-20.
@@ -485,7 +485,7 @@ namespace App.Trading
                             }
                         }
 
-                        HoldingLabel.Text = quote.UnitShares.ToString();
+                        UnitSharesLabel.Text = quote.UnitShares.ToString();
                         // Lot buttons show 1 to 5 times the lot size, e.g. UnitShares 100 gives 100株
                         // to 500株.
                         Lot1Button.Text = quote.UnitShares + "株";
@@ -493,7 +493,7 @@ namespace App.Trading
                         Lot3Button.Text = (quote.UnitShares * 3) + "株";
                         Lot4Button.Text = (quote.UnitShares * 4) + "株";
                         Lot5Button.Text = (quote.UnitShares * 5) + "株";
-                        MarketCapLabel.Text = quote.OpenPrice.ToString();
+                        OpenLabel.Text = quote.OpenPrice.ToString();
                         AfternoonOpenLabel.Text = quote.AfternoonOpenPrice.ToString();
                         //発注を連続に行った時、指定された単元分の株数を送る
                         BaseQuantity = quote.UnitShares;
@@ -985,7 +985,7 @@ namespace App.Trading
         /// no break, so the last match wins. A value of 0, or no match at all, sets the matching
         /// flag on the record.
         /// </summary>
-        private void AddHolding(int id, string code, string name, bool isBuy, bool isNew, int count, DateTime time, long value1, long value2, double rate, bool flag)
+        private void AddOrder(int id, string code, string name, bool isBuy, bool isNew, int count, DateTime time, long value1, long value2, double rate, bool flag)
         {
             double marketCap = 0;
             double afternoonOpen = 0;
@@ -1016,7 +1016,7 @@ namespace App.Trading
             record = new EventRecord(id, code, name, isBuy, isNew, count, time, value1, value2, rate, flag);
             record.AwaitsOpenPrice = noMarketCap;
             record.AwaitsAfternoonOpenPrice = noAfternoonOpen;
-            Holdings.Add(record);
+            Orders.Add(record);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace App.Trading
                             // Without automatic registration only rows 0 to 20 can be clicked;
                             // with it, any row is accepted.
                             bool buy_hantei = false;
-                            if (AutoRegisterCheckBox.Checked == false)
+                            if (FixedBoardCheckBox.Checked == false)
                             {
                                 if (row <= 20)
                                 {
@@ -57,7 +57,7 @@ namespace App.Trading
                                         string send_serial_str = GetSignalText(CurrentSymbol.ToString());
                                         double 気配売 = 0;
                                         int 数量気配売 = 0;
-                                        if (AutoRegisterCheckBox.Checked == false)
+                                        if (FixedBoardCheckBox.Checked == false)
                                         {
                                             // Row 10 is the fixed quote row. With automatic
                                             // registration the row index is taken from
@@ -82,14 +82,14 @@ namespace App.Trading
                                         {
                                             if (ConfirmOrder(false, IsBuyMode, OrderQuantity, buy_price) == true)
                                             {
-                                                AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, true, 0, DateTime.Now, OrderQuantity, 数量気配売, buy_price, IsOrderBlocked());
+                                                AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, true, 0, DateTime.Now, OrderQuantity, 数量気配売, buy_price, IsOrderBlocked());
                                             }
                                         }
                                         else
                                         {
                                             if (ConfirmOrder(false, IsBuyMode, OrderQuantity, buy_price) == true)
                                             {
-                                                AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, true, 0, DateTime.Now, OrderQuantity, 0, buy_price, IsOrderBlocked());
+                                                AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, true, 0, DateTime.Now, OrderQuantity, 0, buy_price, IsOrderBlocked());
                                             }
                                         }
                                     }
@@ -106,7 +106,7 @@ namespace App.Trading
                                         // from the row-10 quote rather than from the clicked row.
                                         if (buy_price == LowerLimit)
                                         {
-                                            if (AutoRegisterCheckBox.Checked == false)
+                                            if (FixedBoardCheckBox.Checked == false)
                                             {
                                                 if (orderGrid.Rows[10].Cells[1].Value != null)
                                                     int.TryParse(orderGrid.Rows[10].Cells[1].Value.ToString(), out 数量気配売);
@@ -120,7 +120,7 @@ namespace App.Trading
                                         string send_serial_str = GetSignalText(CurrentSymbol.ToString());
                                         if (ConfirmOrder(false, IsBuyMode, OrderQuantity, buy_price) == true)
                                         {
-                                            AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, true, 0, DateTime.Now, OrderQuantity, 数量気配売, buy_price, IsOrderBlocked());
+                                            AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, true, 0, DateTime.Now, OrderQuantity, 数量気配売, buy_price, IsOrderBlocked());
                                         }
                                     }
                                 }
@@ -134,7 +134,7 @@ namespace App.Trading
                         else if (column == 4)
                         {
                             bool sell_hantei = false;
-                            if (AutoRegisterCheckBox.Checked == false)
+                            if (FixedBoardCheckBox.Checked == false)
                             {
                                 if (row <= 20)
                                 {
@@ -159,7 +159,7 @@ namespace App.Trading
 
                                     double 気配買 = 0;
                                     int 数量気配買 = 0;
-                                    if (AutoRegisterCheckBox.Checked == false)
+                                    if (FixedBoardCheckBox.Checked == false)
                                     {
                                         // Row 11 is the other fixed quote row, replaced by
                                         // PinkRow11Index under automatic registration.
@@ -182,14 +182,14 @@ namespace App.Trading
                                     {
                                         if (ConfirmOrder(true, IsBuyMode, OrderQuantity, sell_price) == true)
                                         {
-                                            AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, true, 0, DateTime.Now, OrderQuantity, 数量気配買, sell_price, IsOrderBlocked());
+                                            AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, true, 0, DateTime.Now, OrderQuantity, 数量気配買, sell_price, IsOrderBlocked());
                                         }
                                     }
                                     else
                                     {
                                         if (ConfirmOrder(true, IsBuyMode, OrderQuantity, sell_price) == true)
                                         {
-                                            AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, true, 0, DateTime.Now, OrderQuantity, 0, sell_price, IsOrderBlocked());
+                                            AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, true, 0, DateTime.Now, OrderQuantity, 0, sell_price, IsOrderBlocked());
                                         }
                                     }
                                 }
@@ -206,7 +206,7 @@ namespace App.Trading
                                     // the row-11 quote.
                                     if (sell_price == UpperLimit)
                                     {
-                                        if (AutoRegisterCheckBox.Checked == false)
+                                        if (FixedBoardCheckBox.Checked == false)
                                         {
                                             if (orderGrid.Rows[11].Cells[3].Value != null)
                                                 int.TryParse(orderGrid.Rows[11].Cells[3].Value.ToString(), out 数量気配買);
@@ -220,7 +220,7 @@ namespace App.Trading
                                     string send_serial_str = GetSignalText(CurrentSymbol.ToString());
                                     if (ConfirmOrder(true, IsBuyMode, OrderQuantity, sell_price) == true)
                                     {
-                                        AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, true, 0, DateTime.Now, OrderQuantity, 数量気配買, sell_price, IsOrderBlocked());
+                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, true, 0, DateTime.Now, OrderQuantity, 数量気配買, sell_price, IsOrderBlocked());
                                     }
                                 }
                             }
@@ -239,7 +239,7 @@ namespace App.Trading
                         if (column == 0)
                         {
                             bool cal_hantei = false;
-                            if (AutoRegisterCheckBox.Checked == false)
+                            if (FixedBoardCheckBox.Checked == false)
                             {
                                 if (row <= 20)
                                 {
@@ -261,7 +261,7 @@ namespace App.Trading
                                 bool flg = false;
                                 bool flg2 = false;
                                 // 返済注文部分
-                                foreach (MetricRecord ew_order in this.Trades)
+                                foreach (MetricRecord ew_order in this.Positions)
                                 {
                                     // Column 0 closes only active trades of the symbol; column 4
                                     // closes the inactive ones.
@@ -270,11 +270,11 @@ namespace App.Trading
                                         bool sales_position_flag = false;
                                         bool isempty_flag = false;
                                         bool flg3 = true;
-                                        // A trade is eligible when some holding that references it
+                                        // A trade is eligible when some order that references it
                                         // (PositionId equals its Id) leaves a nonzero ClosableQuantity, when
-                                        // Holdings is empty, or when no holding references it at
+                                        // Orders is empty, or when no order references it at
                                         // all.
-                                        foreach (EventRecord ew_position in Holdings)
+                                        foreach (EventRecord ew_position in Orders)
                                         {
                                             isempty_flag = true;
 
@@ -290,7 +290,7 @@ namespace App.Trading
                                             }
                                         }
 
-                                        // An empty Holdings list leaves isempty_flag false, so
+                                        // An empty Orders list leaves isempty_flag false, so
                                         // every matching trade counts as closable.
                                         if (isempty_flag == false)
                                         {
@@ -313,7 +313,7 @@ namespace App.Trading
 
                                                 double 気配買 = 0;
                                                 int 数量気配 = 0;
-                                                if (AutoRegisterCheckBox.Checked == false)
+                                                if (FixedBoardCheckBox.Checked == false)
                                                 {
                                                     if (orderGrid.Rows[10].Cells[2].Value != null)
                                                     {
@@ -344,7 +344,7 @@ namespace App.Trading
 
                                                 if (sell_price == LowerLimit)
                                                 {
-                                                    if (AutoRegisterCheckBox.Checked == false)
+                                                    if (FixedBoardCheckBox.Checked == false)
                                                     {
                                                         if (orderGrid.Rows[10].Cells[1].Value != null)
                                                             int.TryParse(orderGrid.Rows[10].Cells[1].Value.ToString(), out 数量気配買);
@@ -377,7 +377,7 @@ namespace App.Trading
                                                         OrderCounter++;
                                                         string send_serial_str = GetSignalText(CurrentSymbol.ToString());
                                                         // リストと発注
-                                                        AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, false, ew_order.Id, DateTime.Now, remaining_quantity, 数量気配買, sell_price, IsOrderBlocked());
+                                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, false, ew_order.Id, DateTime.Now, remaining_quantity, 数量気配買, sell_price, IsOrderBlocked());
                                                         // Setting 0 makes the later trades add nothing,
                                                         // since remaining_quantity > 0 now fails.
                                                         remaining_quantity = 0;
@@ -390,7 +390,7 @@ namespace App.Trading
                                                         OrderCounter++;
                                                         string send_serial_str = GetSignalText(CurrentSymbol.ToString());
                                                         // リストと発注
-                                                        AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, false, ew_order.Id, DateTime.Now, ew_order.ClosableQuantity, 数量気配買, sell_price, IsOrderBlocked());
+                                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, false, ew_order.Id, DateTime.Now, ew_order.ClosableQuantity, 数量気配買, sell_price, IsOrderBlocked());
                                                         // The trade's remaining Limit is fully closed, and
                                                         // the rest of the quantity carries over to the next
                                                         // trade.
@@ -412,7 +412,7 @@ namespace App.Trading
                         else if (column == 4)
                         {
                             bool cal_hantei = false;
-                            if (AutoRegisterCheckBox.Checked == false)
+                            if (FixedBoardCheckBox.Checked == false)
                             {
                                 if (row <= 20)
                                 {
@@ -433,14 +433,14 @@ namespace App.Trading
                                 bool flg = false;
                                 bool flg2 = false;
                                 // 返済注文部分
-                                foreach (MetricRecord ew_order in this.Trades)
+                                foreach (MetricRecord ew_order in this.Positions)
                                 {
                                     if ((銘柄code == ew_order.Code) && (ew_order.IsBuy == false))
                                     {
                                         bool sales_position_flag = false;
                                         bool isempty_flag = false;
                                         bool flg3 = true;
-                                        foreach (EventRecord ew_position in Holdings)
+                                        foreach (EventRecord ew_position in Orders)
                                         {
                                             isempty_flag = true;
 
@@ -477,7 +477,7 @@ namespace App.Trading
 
                                                 double 気配売 = 0;
                                                 int 数量気配 = 0;
-                                                if (AutoRegisterCheckBox.Checked == false)
+                                                if (FixedBoardCheckBox.Checked == false)
                                                 {
                                                     // Without automatic registration, row 10 is read
                                                     // only when its column-3 cell has a value.
@@ -514,7 +514,7 @@ namespace App.Trading
 
                                                 if (buy_price == UpperLimit)
                                                 {
-                                                    if (AutoRegisterCheckBox.Checked == false)
+                                                    if (FixedBoardCheckBox.Checked == false)
                                                     {
                                                         if (orderGrid.Rows[11].Cells[3].Value != null)
                                                             int.TryParse(orderGrid.Rows[11].Cells[3].Value.ToString(), out 数量気配売);
@@ -547,7 +547,7 @@ namespace App.Trading
                                                         OrderCounter++;
                                                         string send_serial_str = GetSignalText(CurrentSymbol.ToString());
                                                         // リストと発注
-                                                        AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, false, ew_order.Id, DateTime.Now, remaining_quantity, 数量気配売, buy_price, IsOrderBlocked());
+                                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, false, ew_order.Id, DateTime.Now, remaining_quantity, 数量気配売, buy_price, IsOrderBlocked());
                                                         remaining_quantity = 0;
                                                     }
                                                     else if ((ew_order.ClosableQuantity - remaining_quantity) < 0)
@@ -558,7 +558,7 @@ namespace App.Trading
                                                         OrderCounter++;
                                                         string send_serial_str = GetSignalText(CurrentSymbol.ToString());
                                                         // リストと発注
-                                                        AddHolding(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, false, ew_order.Id, DateTime.Now, ew_order.ClosableQuantity, 数量気配売, buy_price, IsOrderBlocked());
+                                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, false, ew_order.Id, DateTime.Now, ew_order.ClosableQuantity, 数量気配売, buy_price, IsOrderBlocked());
                                                         ew_order.ClosableQuantity = 0;
                                                     }
                                                 }
@@ -584,7 +584,7 @@ namespace App.Trading
         private double ReadBuyPrice()
         {
             double check_kehai = 0;
-            if (AutoRegisterCheckBox.Checked == false)
+            if (FixedBoardCheckBox.Checked == false)
             {
                 if (orderGrid.Rows[10].Cells[2].Value != null)
                     Double.TryParse(orderGrid.Rows[10].Cells[2].Value.ToString(), out check_kehai);
@@ -606,7 +606,7 @@ namespace App.Trading
         {
 
             int check_kehai = 0;
-            if (AutoRegisterCheckBox.Checked == false)
+            if (FixedBoardCheckBox.Checked == false)
             {
                 if (orderGrid.Rows[10].Cells[1].Value != null)
                     int.TryParse(orderGrid.Rows[10].Cells[1].Value.ToString(), out check_kehai);
@@ -628,7 +628,7 @@ namespace App.Trading
         {
 
             double check_kehai = 0;
-            if (AutoRegisterCheckBox.Checked == false)
+            if (FixedBoardCheckBox.Checked == false)
             {
                 if (orderGrid.Rows[11].Cells[2].Value != null)
                     Double.TryParse(orderGrid.Rows[11].Cells[2].Value.ToString(), out check_kehai);
@@ -649,7 +649,7 @@ namespace App.Trading
         {
 
             int check_kehai = 0;
-            if (AutoRegisterCheckBox.Checked == false)
+            if (FixedBoardCheckBox.Checked == false)
             {
                 if (orderGrid.Rows[11].Cells[3].Value != null)
                     int.TryParse(orderGrid.Rows[11].Cells[3].Value.ToString(), out check_kehai);
@@ -738,7 +738,7 @@ namespace App.Trading
                         kensa_kazei = ef.UpperLimitLeftAt;
                     }
                 }
-                foreach (EventRecord ew in Holdings)
+                foreach (EventRecord ew in Orders)
                 {
                     //送信ならやらない
                     if (QueueScheduledOrder(ew))
@@ -772,7 +772,7 @@ namespace App.Trading
                         }
                     }
                 }
-                // The reset comes after the loop so every holding sees the same stamp in this
+                // The reset comes after the loop so every order sees the same stamp in this
                 // pass.
                 foreach (ReportSettings ef in Quotes)
                 {
@@ -816,7 +816,7 @@ namespace App.Trading
                         kensa_kikyu = ef.LowerLimitLeftAt;
                     }
                 }
-                foreach (EventRecord ew in Holdings)
+                foreach (EventRecord ew in Orders)
                 {
                     //送信ならやらない
                     if (QueueScheduledOrder(ew))
@@ -892,7 +892,7 @@ namespace App.Trading
                         if (ef.AtUpperLimit)
                         {
                             // The stamp must be set before QueueSellRules runs, because that
-                            // method ignores holdings while UpperLimitLeftAt still holds the marker.
+                            // method ignores orders while UpperLimitLeftAt still holds the marker.
                             ef.UpperLimitLeftAt = DateTime.Now;
                             QueueSellRules();
                         }
@@ -917,7 +917,7 @@ namespace App.Trading
         }
 
         /// <summary>
-        /// Re-prices every holding not governed by an auction price, using the SpecialBuyEndedAt/SpecialSellEndedAt
+        /// Re-prices every order not governed by an auction price, using the SpecialBuyEndedAt/SpecialSellEndedAt
         /// markers and the SpecialBuyAtUpperLimit/SpecialSellAtLowerLimit flags of the current symbol. All four are cleared
         /// after the pass, so each setting is used once.
         /// </summary>
@@ -948,7 +948,7 @@ namespace App.Trading
                         lower_flag = ef.SpecialSellAtLowerLimit;
                     }
                 }
-                foreach (EventRecord ew in Holdings)
+                foreach (EventRecord ew in Orders)
                 {
                     //送信ならやらない
                     if (QueueScheduledOrder(ew))
@@ -1038,14 +1038,14 @@ namespace App.Trading
         }
 
         /// <summary>
-        /// Only runs the auction-price check for each holding and sends whatever was queued; it
+        /// Only runs the auction-price check for each order and sends whatever was queued; it
         /// does no limit or last-price re-pricing of its own.
         /// </summary>
         public void RefreshOrders()
         {
             if (LastPrice != 0)
             {
-                foreach (EventRecord ew in Holdings)
+                foreach (EventRecord ew in Orders)
                 {
                     QueueScheduledOrder(ew);
                 }
@@ -1056,9 +1056,9 @@ namespace App.Trading
         }
 
         /// <summary>
-        /// Returns true when this holding is still governed by the auction price for the current
+        /// Returns true when this order is still governed by the auction price for the current
         /// session, so callers skip their own re-pricing for it. It also queues an update at the
-        /// auction price when that price is on the order's side of Price, and clears the holding's
+        /// auction price when that price is on the order's side of Price, and clears the order's
         /// flag when it is not.
         /// </summary>
         public bool QueueScheduledOrder(EventRecord ew)
@@ -1082,14 +1082,14 @@ namespace App.Trading
             if (540 <= intTime && intTime < 690)
             {
                 // An auction price of 0 means it has not arrived yet, so the flag is left set and
-                // the holding stays held back by the check below.
+                // the order stays held back by the check below.
                 if (ew.AwaitsOpenPrice && kazei != 0)
                 {
                     if (ew.IsBuy)
                     {
                         // Buy orders move to the auction price when it is at or below Price,
                         // e.g. auction 1500 and Price 1510. Otherwise the flag is dropped and the
-                        // holding goes back to normal re-pricing on later passes.
+                        // order goes back to normal re-pricing on later passes.
                         if (kazei <= ew.Price)
                         {
                             CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kazei);
@@ -1113,7 +1113,7 @@ namespace App.Trading
                     }
                 }
                 // Checked after the block above, so a flag that was just cleared releases the
-                // holding in this same call, and a flag still waiting on a 0 auction price keeps
+                // order in this same call, and a flag still waiting on a 0 auction price keeps
                 // it held.
                 if (ew.AwaitsOpenPrice)
                 {
@@ -1155,13 +1155,13 @@ namespace App.Trading
                 }
             }
 
-            // Several updates for one holding can be queued in one pass, because callers that get
+            // Several updates for one order can be queued in one pass, because callers that get
             // false here may add their own.
             return queued;
         }
 
         /// <summary>
-        /// When the row-11 price is at UpperLimit, every holding that is not enabled is reset to
+        /// When the row-11 price is at UpperLimit, every sell order is reset to
         /// UpperLimit. Otherwise, when the row-10 price is at LowerLimit, every buy order is
         /// reset to LowerLimit. The UpperLimit case wins if both hold.
         /// </summary>
@@ -1188,8 +1188,8 @@ namespace App.Trading
             if (ReadSellPrice() == UpperLimit)
             {
                 // This loop does not consult QueueScheduledOrder or DelayMs, so it applies even to
-                // holdings held back elsewhere.
-                foreach (EventRecord ew in Holdings)
+                // orders held back elsewhere.
+                foreach (EventRecord ew in Orders)
                 {
                     if (ew.IsBuy == false)
                     {
@@ -1200,7 +1200,7 @@ namespace App.Trading
             }
             else if (kehai_buy == LowerLimit)
             {
-                foreach (EventRecord ew in Holdings)
+                foreach (EventRecord ew in Orders)
                 {
                     if (ew.IsBuy == true)
                     {
@@ -1216,7 +1216,7 @@ namespace App.Trading
 
         /// <summary>
         /// Runs the limit-price pass first, then re-prices buy orders whose Price is above
-        /// LastPrice and other holdings whose Price is below it, once DelayMs has passed since
+        /// LastPrice and other orders whose Price is below it, once DelayMs has passed since
         /// their OrderTime. Any exception is discarded, so the caller carries on.
         /// </summary>
         public void ProcessTimedOrders()
@@ -1225,7 +1225,7 @@ namespace App.Trading
             {
                 QueueMarketPriceOrders();
                 // The limit-price pass above still runs when orders are blocked; only the
-                // per-holding re-pricing is stopped.
+                // per-order re-pricing is stopped.
                 if (IsOrderBlocked())
                 {
                     return;
@@ -1233,7 +1233,7 @@ namespace App.Trading
 
                 if (LastPrice != 0)
                 {
-                    foreach (EventRecord ew in Holdings)
+                    foreach (EventRecord ew in Orders)
                     {
                         //送信ならやらない
                         if (QueueScheduledOrder(ew))
@@ -1242,7 +1242,7 @@ namespace App.Trading
                         }
                         if (ew.IsBuy == true)
                         {
-                            // DelayMs acts as a minimum wait after the holding's OrderTime, e.g.
+                            // DelayMs acts as a minimum wait after the order's OrderTime, e.g.
                             // OrderTime 10:00:00.000 with DelayMs 500 waits until 10:00:00.500.
                             if (DateTime.Now >= ew.OrderTime.AddMilliseconds(DelayMs))
                             {
@@ -1360,7 +1360,7 @@ namespace App.Trading
 
                 if (LastPrice != 0)
                 {
-                    foreach (EventRecord ew in Holdings)
+                    foreach (EventRecord ew in Orders)
                     {
                         //送信ならやらない
                         if (QueueScheduledOrder(ew))
@@ -1404,9 +1404,9 @@ namespace App.Trading
                                 }
                                 else if (ew.Price == LastPrice || (ew.Price == 2000000000 && LastPrice == UpperLimit))
                                 {
-                                    // When the holding's QuantityAhead is at or past SecurityBasedataSeq,
+                                    // When the order's QuantityAhead is at or past SecurityBasedataSeq,
                                     // the update carries SecurityBasedataSeq with length and price
-                                    // 0. Otherwise the holding is re-sent unchanged with its own
+                                    // 0. Otherwise the order is re-sent unchanged with its own
                                     // QuantityAhead, Quantity and Price.
                                     if (ew.QuantityAhead >= SecurityBasedataSeq)
                                     {
@@ -1492,7 +1492,7 @@ namespace App.Trading
 
         /// <summary>
         /// Refreshes LastPrice and positions first so the re-pricing below sees current values. For
-        /// each free holding past DelayMs, the enabled ones move to the row-10 price when they sit
+        /// each free order past DelayMs, the buy orders move to the row-10 price when they sit
         /// at or above it, and the others to the row-11 price when they sit at or below it.
         /// </summary>
         private void RunScheduledChecks()
@@ -1504,10 +1504,10 @@ namespace App.Trading
 
                 if (LastPrice != 0 && !IsOrderBlocked())
                 {
-                    foreach (EventRecord ew in Holdings)
+                    foreach (EventRecord ew in Orders)
                     {
                         // QueueScheduledOrder is evaluated first, so its auction updates are
-                        // queued even for holdings whose DelayMs has not passed.
+                        // queued even for orders whose DelayMs has not passed.
                         if (!QueueScheduledOrder(ew) && DateTime.Now >= ew.OrderTime.AddMilliseconds(DelayMs))
                         {
                             if (ew.IsBuy == true)

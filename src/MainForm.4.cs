@@ -968,7 +968,7 @@ namespace App.Trading
 		/// </summary>
 		private void UpdateQuoteLabels(object sender, EventArgs e)
 		{
-			foreach (Group item in AlertRules)
+			foreach (Group item in FixedBoards)
 			{
 				if (CodeLabel.Text == item.Name)
 				{
@@ -992,26 +992,26 @@ namespace App.Trading
 		}
 
 		/// <summary>
-		/// Turning the checkbox on needs a code and a nonzero BasePrice2. It sets the daily limits
+		/// Turning the checkbox on needs a code and a nonzero PreviousClose. It sets the daily limits
 		/// first, because ClearBelowLevels compares against them, and then builds the ladder
 		/// between them.
 		/// </summary>
 		private void OnLinkChanged(object sender, EventArgs e)
 		{
-			if (AutoRegisterCheckBox.Checked)
+			if (FixedBoardCheckBox.Checked)
 			{
-				if (!(CodeLabel.Text != "") || !(BasePrice2 != 0.0))
+				if (!(CodeLabel.Text != "") || !(PreviousClose != 0.0))
 				{
 					MessageBox.Show("板固定必要データの読込までお待ちください。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-					AutoRegisterCheckBox.Checked = false;
+					FixedBoardCheckBox.Checked = false;
 					return;
 				}
-				double[] array = ComputeLimits(BasePrice2, CodeLabel.Text.ToString());
+				double[] array = ComputeLimits(PreviousClose, CodeLabel.Text.ToString());
 				UpperLimit = array[0];
 				LowerLimit = array[1];
 				Group board = BuildBoard(array[0], array[1], CodeLabel.Text.ToString());
 				bool flag = true;
-				foreach (Group existing in AlertRules)
+				foreach (Group existing in FixedBoards)
 				{
 					if (existing.Name == board.Name)
 					{
@@ -1023,14 +1023,14 @@ namespace App.Trading
 				// the new board's rows.
 				if (flag)
 				{
-					AlertRules.Add(board);
+					FixedBoards.Add(board);
 				}
 				ActiveLevels = board.Items;
 				LoadSnapshot(board.Name);
 				RefreshDisplay();
 				RefreshButton.PerformClick();
 			}
-			else if (!AutoRegisterCheckBox.Checked)
+			else if (!FixedBoardCheckBox.Checked)
 			{
 				ResetBoard();
 				RefreshDisplay();
@@ -1045,7 +1045,7 @@ namespace App.Trading
 		/// </summary>
 		private void ScrollToMarkedRow(object sender, EventArgs e)
 		{
-			if (!AutoRegisterCheckBox.Checked || !(CodeLabel.Text != null) || !(CodeLabel.Text != ""))
+			if (!FixedBoardCheckBox.Checked || !(CodeLabel.Text != null) || !(CodeLabel.Text != ""))
 			{
 				return;
 			}
@@ -1185,7 +1185,7 @@ namespace App.Trading
 
 		private void ScrollToRow00(object sender, EventArgs e)
 		{
-			if (AutoRegisterCheckBox.Checked)
+			if (FixedBoardCheckBox.Checked)
 			{
 				try
 				{
@@ -1212,7 +1212,7 @@ namespace App.Trading
 
 		private void ScrollUp()
 		{
-			if (!AutoRegisterCheckBox.Checked)
+			if (!FixedBoardCheckBox.Checked)
 			{
 				return;
 			}
@@ -1235,7 +1235,7 @@ namespace App.Trading
 		/// </summary>
 		private void ScrollDown()
 		{
-			if (!AutoRegisterCheckBox.Checked)
+			if (!FixedBoardCheckBox.Checked)
 			{
 				return;
 			}
@@ -1289,7 +1289,7 @@ namespace App.Trading
 			double num6 = 0.0;
 			double num7 = 0.0;
 			double num8 = 0.0;
-			foreach (MetricRecord trade in Trades)
+			foreach (MetricRecord trade in Positions)
 			{
 				if (trade.Code.Contains(CodeLabel.Text))
 				{
@@ -1329,7 +1329,7 @@ namespace App.Trading
 			{
 				QuoteLabel.Text = "-";
 				PercentLabel.Text = "0";
-				HoldingLabel.Text = "0";
+				UnitSharesLabel.Text = "0";
 			}
 		}
 
@@ -1358,17 +1358,17 @@ namespace App.Trading
 		/// </summary>
 		private void StopSession()
 		{
-			if (Trades.Count != 0)
+			if (Positions.Count != 0)
 			{
 				ClearButton.PerformClick();
 				ClosingRequested = true;
-				if (!KeepSession && SessionActive)
+				if (!ForceRecording && ForceRecording2)
 				{
 					OnOpenDetailsClick(this, EventArgs.Empty);
 					OpenDetailWindows[0].SaveTradeHistoryAndClear();
 				}
 			}
-			else if (SessionActive)
+			else if (ForceRecording2)
 			{
 				ClearButton.PerformClick();
 				OnOpenDetailsClick(this, EventArgs.Empty);

@@ -106,21 +106,21 @@ namespace App.Trading
             PercentLabel = AddLabel("PercentLabel", "0", 500, 60);
             AddLabel("percentCaption", "%", 560, 60);
             AddLabel("previousCloseCaption", "前日終値", 360, 80);
-            HighLabel = AddLabel("HighLabel", "0", 430, 80);
+            PreviousCloseLabel = AddLabel("PreviousCloseLabel", "0", 430, 80);
             AddLabel("highCaption", "高値", 360, 100);
-            HighLabel2 = AddLabel("HighLabel2", "0", 430, 100);
+            HighLabel = AddLabel("HighLabel", "0", 430, 100);
             AddLabel("lowCaption", "安値", 360, 120);
             LowLabel = AddLabel("LowLabel", "0", 430, 120);
             AddLabel("openCaption", "始値", 360, 140);
-            MarketCapLabel = AddLabel("MarketCapLabel", "0", 430, 140);
+            OpenLabel = AddLabel("OpenLabel", "0", 430, 140);
             AddLabel("afternoonOpenCaption", "後場始値", 360, 160);
             AfternoonOpenLabel = AddLabel("AfternoonOpenLabel", "0", 430, 160);
             AddLabel("volumeCaption", "出来高", 360, 180);
-            AverageLabel = AddLabel("AverageLabel", "0", 430, 180);
+            VolumeLabel = AddLabel("VolumeLabel", "0", 430, 180);
             AddLabel("unitCaption", "単位株数", 360, 200);
-            HoldingLabel = AddLabel("HoldingLabel", "0", 430, 200);
+            UnitSharesLabel = AddLabel("UnitSharesLabel", "0", 430, 200);
             AddLabel("upperLimitCaption", "上限", 360, 220);
-            ThresholdLowLabel = AddLabel("ThresholdLowLabel", "0", 430, 220);
+            UpperLimitLabel = AddLabel("UpperLimitLabel", "0", 430, 220);
             AddLabel("lowerLimitCaption", "下限", 360, 240);
             LowerLimitLabel = AddLabel("LowerLimitLabel", "0", 430, 240);
             AddLabel("shortSellCaption", "新規売", 360, 260);
@@ -152,13 +152,13 @@ namespace App.Trading
             AddButton("cancelSellButton", "売注文取消", 474, 350, 110).Click += OnShortSessionStart;
 
             // 板固定
-            AutoRegisterCheckBox = new CheckBox();
-            AutoRegisterCheckBox.Name = "AutoRegisterCheckBox";
-            AutoRegisterCheckBox.Text = "板固定";
-            AutoRegisterCheckBox.Location = new Point(360, 384);
-            AutoRegisterCheckBox.AutoSize = true;
-            AutoRegisterCheckBox.CheckedChanged += OnLinkChanged;
-            Controls.Add(AutoRegisterCheckBox);
+            FixedBoardCheckBox = new CheckBox();
+            FixedBoardCheckBox.Name = "FixedBoardCheckBox";
+            FixedBoardCheckBox.Text = "板固定";
+            FixedBoardCheckBox.Location = new Point(360, 384);
+            FixedBoardCheckBox.AutoSize = true;
+            FixedBoardCheckBox.CheckedChanged += OnLinkChanged;
+            Controls.Add(FixedBoardCheckBox);
             AddButton("scrollUpButton", "▲", 440, 380, 30).Click += OnScrollUpClick;
             AddButton("scrollDownButton", "▼", 474, 380, 30).Click += OnScrollDownClick;
             AddButton("bestAskButton", "最良売", 508, 380, 50).Click += ScrollToMarkedRow;

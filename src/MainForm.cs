@@ -12,7 +12,7 @@ namespace App.Trading
 {
 public partial class MainForm:System.Windows.Forms.Form{
 		public double LastPrice = 0; // 前回現在値
-        public double BasePrice2 = 0; // 前日終値
+        public double PreviousClose = 0; // 前日終値
         public int BaseQuantity = 0; // 単位株数
         private string AskQty8Text;
         private string AskQty7Text;
@@ -104,16 +104,16 @@ public partial class MainForm:System.Windows.Forms.Form{
         private double UpperLimit = 0; 
         private double LowerLimit = 0;
         private Label CurrentPriceLabel;
-        private Label AverageLabel; // 出来高
-        private Label HighLabel; // 前日終値
-        private Label HighLabel2; // 高値
+        private Label VolumeLabel; // 出来高
+        private Label PreviousCloseLabel; // 前日終値
+        private Label HighLabel; // 高値
         private Label LowLabel; // 安値
-        private Label MarketCapLabel; // 始値
-        private Label HoldingLabel;
+        private Label OpenLabel; // 始値
+        private Label UnitSharesLabel;
         private Label LowerLimitLabel; // 比較下値
-        private Label ThresholdLowLabel; // 比較上値
+        private Label UpperLimitLabel; // 比較上値
         private DataGridView orderGrid;
-        private CheckBox AutoRegisterCheckBox; // 前日終値と比較
+        private CheckBox FixedBoardCheckBox; // 板固定
         private Button Lot5Button; // 5株
         private Button Lot4Button; // 4株
         private Button Lot3Button; // 3株
@@ -124,17 +124,17 @@ public partial class MainForm:System.Windows.Forms.Form{
         private System.Windows.Forms.Button LoadButton;
         private Label AfternoonOpenLabel; // 後場
         public MessageQueue Feed;
-        public double BasePrice = 0; // 前日比
+        public double PriceChange = 0; // 前日比
         private List<ReportSettings> Quotes = new List<ReportSettings>();
         private List<SettingEntry> IssueNames = new List<SettingEntry>();
-        private List<Group> AlertRules = new List<Group>();
+        private List<Group> FixedBoards = new List<Group>();
         private List<GroupItem> ActiveLevels = new List<GroupItem>();
         private string CurrentSymbol = "";
         private DateTime SpecialBuyEndedAt = new DateTime();
         private DateTime SpecialSellEndedAt = new DateTime(); 
-        public List<EventRecord> Holdings = new List<EventRecord>(); // 注文
-        public List<MetricRecord> Trades = new List<MetricRecord>(); // 建玉
-        public List<SummaryRecord> History = new List<SummaryRecord>(); // 約定
+        public List<EventRecord> Orders = new List<EventRecord>(); // 注文
+        public List<MetricRecord> Positions = new List<MetricRecord>(); // 建玉
+        public List<SummaryRecord> Executions = new List<SummaryRecord>(); // 約定
         private List<CounterSample> PendingUpdates = new List<CounterSample>();
         public List<string> RecentEntries = new List<string>(); // 履歴
         private List<string> WarningSymbols = new List<string>();
@@ -180,8 +180,8 @@ public partial class MainForm:System.Windows.Forms.Form{
         private bool LongRefreshDue = false;
         private bool ShortRefreshDue = false;
         private bool DragFromSellSide = false;
-        public bool KeepSession = false; // force_recording
-        public bool SessionActive = false; // force_recording2
+        public bool ForceRecording = false; // force_recording
+        public bool ForceRecording2 = false; // force_recording2
         private bool ClosingRequested = false;
         public bool SecondaryOpened = false; // 設定画面
         private bool hasOpenTrade = false;
@@ -410,26 +410,26 @@ if(CurrentSymbol.Contains(code)){SettingEntry issueName = new SettingEntry(code,
 if(itemParts[1] == "前日終値"){
 foreach(ReportSettings settings in this.Quotes){
 if(settings.Code.Contains(code)){
-double.TryParse(NormalizeNumber(valueParts[1]), out this.BasePrice2);settings.PreviousClose = this.BasePrice2;HighLabel.Text=this.BasePrice2.ToString();
+double.TryParse(NormalizeNumber(valueParts[1]), out this.PreviousClose);settings.PreviousClose = this.PreviousClose;PreviousCloseLabel.Text=this.PreviousClose.ToString();
 // A LastPrice of zero means no trade has come in yet, so the previous close is shown as the
 // current price.
-if(LastPrice == 0.0){CurrentPriceLabel.Text=this.BasePrice2.ToString();}
+if(LastPrice == 0.0){CurrentPriceLabel.Text=this.PreviousClose.ToString();}
 break;
 }
 }
 if(CurrentSymbol.Contains(code)){
-if(BasePrice2 != 0.0){
+if(PreviousClose != 0.0){
 // Limits are computed from the previous close and shown in the two compare labels.
-double[] limits = ComputeLimits(BasePrice2, code);
+double[] limits = ComputeLimits(PreviousClose, code);
 UpperLimit = limits[0];
 LowerLimit = limits[1];
-ThresholdLowLabel.Text = limits[0].ToString();
+UpperLimitLabel.Text = limits[0].ToString();
 LowerLimitLabel.Text = limits[1].ToString();
 }
-if(AutoRegisterCheckBox.Checked == true){
-if(BasePrice2 != 0.0){
+if(FixedBoardCheckBox.Checked == true){
+if(PreviousClose != 0.0){
 // ベース値を保存
-double[] compareLimits = ComputeLimits(BasePrice2, CodeLabel.Text.ToString());
+double[] compareLimits = ComputeLimits(PreviousClose, CodeLabel.Text.ToString());
 UpperLimit = compareLimits[0];
 LowerLimit = compareLimits[1];
 // With auto-register on, a board group is built between the two limits for the code shown in
@@ -438,7 +438,7 @@ Group group = BuildBoard(compareLimits[0], compareLimits[1], CodeLabel.Text.ToSt
 // Groups are compared by Name to decide whether this one is already registered; a registered
 // group takes the new rows.
 bool notFound = true;
-foreach(Group existing in AlertRules){
+foreach(Group existing in FixedBoards){
 if(existing.Name == group.Name){
 notFound = false;
 existing.Items = group.Items;
@@ -446,10 +446,10 @@ break;
 }
 }
 if(notFound == true){
-AlertRules.Add(group);
+FixedBoards.Add(group);
 }
 // Whatever group was built becomes the active level set, whether or not it was added to
-// AlertRules.
+// FixedBoards.
 ActiveLevels = group.Items;
 }
 }
@@ -466,7 +466,7 @@ double.TryParse(NormalizeNumber(valueParts[1]), out LastPrice);settings.CurrentP
 ApplyQuote(valueParts,code);ProcessTimedOrders();ApplyPriceRow(valueParts, code);
 }else
 if(itemParts[1] == "前日比"){
-foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){double.TryParse(NormalizeNumber(valueParts[1]), out BasePrice);settings.Change=BasePrice;break;}}}else
+foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){double.TryParse(NormalizeNumber(valueParts[1]), out PriceChange);settings.Change=PriceChange;break;}}}else
 if(itemParts[1] =="出来高"){
 foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){
 string volumeText = NormalizeNumber(valueParts[1]);
@@ -479,7 +479,7 @@ break;
 }}
 if(CurrentSymbol.Contains(code)){
 string volume = NormalizeNumber(valueParts[1]);
-AverageLabel.Text=volume;
+VolumeLabel.Text=volume;
 if(volume != "0" && volume!="" && volume != null){
 long.TryParse(volume, out this.VolumeTotal);
 // Volume arrives as a running total, and the delta is the amount traded since the previous update.
@@ -497,7 +497,7 @@ if(itemParts[1]=="売買代金"){
 }else
 if(itemParts[1] == "高値"){
 foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){double price;double.TryParse(NormalizeNumber(valueParts[1]), out price);settings.High=price;break;}}
-if(CurrentSymbol.Contains(code)){HighLabel2.Text = NormalizeNumber(valueParts[1]);}
+if(CurrentSymbol.Contains(code)){HighLabel.Text = NormalizeNumber(valueParts[1]);}
 }else
 if(itemParts[1] == "安値"){
 foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){double price;double.TryParse(NormalizeNumber(valueParts[1]), out price);settings.Low=price;break;}}
@@ -698,13 +698,13 @@ foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code))
 if(CurrentSymbol.Contains(code)){this.UnitSharesText = NormalizeNumber(valueParts[1]);if(this.UnitSharesText != ""){
 // The lot buttons show 1 to 5 times the unit size. For example, a unit of 100 gives 100, 200, 300,
 // 400 and 500 shares.
-int.TryParse(NormalizeNumber(this.UnitSharesText), out this.BaseQuantity);HoldingLabel.Text=this.BaseQuantity.ToString();Lot1Button.Text = this.BaseQuantity+"株";Lot2Button.Text=(this.BaseQuantity*2)+"株";Lot3Button.Text=(this.BaseQuantity*3)+"株";Lot4Button.Text=(this.BaseQuantity*4)+"株";
+int.TryParse(NormalizeNumber(this.UnitSharesText), out this.BaseQuantity);UnitSharesLabel.Text=this.BaseQuantity.ToString();Lot1Button.Text = this.BaseQuantity+"株";Lot2Button.Text=(this.BaseQuantity*2)+"株";Lot3Button.Text=(this.BaseQuantity*3)+"株";Lot4Button.Text=(this.BaseQuantity*4)+"株";
 Lot5Button.Text=(this.BaseQuantity*5)+"株";UpdateQuantity();
 }}
 }else
 if(itemParts[1] == "始値"){
 foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){double price;double.TryParse(NormalizeNumber(valueParts[1]), out price);settings.OpenPrice=price;break;}}
-if(CurrentSymbol.Contains(code)){MarketCapLabel.Text = NormalizeNumber(valueParts[1]);}
+if(CurrentSymbol.Contains(code)){OpenLabel.Text = NormalizeNumber(valueParts[1]);}
 }else
 if(itemParts[1] == "後場始値"){
 foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){double price;double.TryParse(NormalizeNumber(valueParts[1]), out price);settings.AfternoonOpenPrice=price;break;}}

@@ -58,8 +58,8 @@ namespace App.Trading
             {
                 mainWindow = value;
                 delayNumericUpDown.Value = value.DelayMs;
-                forceRecordingCheckBox.Checked = value.KeepSession;
-                forceRecording2CheckBox.Checked = value.SessionActive;
+                forceRecordingCheckBox.Checked = value.ForceRecording;
+                forceRecording2CheckBox.Checked = value.ForceRecording2;
             }
         }
 

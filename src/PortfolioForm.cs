@@ -83,14 +83,14 @@ namespace App.Trading
                 if (holdingsGrid.Rows.Count > 1)
                 {
 
-                    while (holdingsGrid.Rows.Count > Store.Trades.Count)
+                    while (holdingsGrid.Rows.Count > Store.Positions.Count)
                     {
                         holdingsGrid.Rows.RemoveAt(0);
                     }
 
                 }
 
-                while (Store.Trades.Count > holdingsGrid.Rows.Count)
+                while (Store.Positions.Count > holdingsGrid.Rows.Count)
 				{
 					holdingsGrid.Rows.Add(1);
 				}
@@ -106,7 +106,7 @@ namespace App.Trading
 				}
 
 				int num = 0;
-				foreach (MetricRecord kZ in Store.Trades)
+				foreach (MetricRecord kZ in Store.Positions)
 				{
 					holdingsGrid.Rows[num].Cells[0].Value = kZ.Code;
 					holdingsGrid.Rows[num].Cells[1].Value = kZ.IssueName;
@@ -141,7 +141,7 @@ namespace App.Trading
 				}
 
                 //約定状況画面
-                int count = Store.History.Count();
+                int count = Store.Executions.Count();
 				int rowCount = executionsGrid.Rows.Count;
 				// Unlike the other two grids, rows are added in one call for the whole shortfall,
 				// and cells are not blanked first.
@@ -157,7 +157,7 @@ namespace App.Trading
 					}
 				}
 				int num2 = 0;
-				foreach (SummaryRecord item in Store.History)
+				foreach (SummaryRecord item in Store.Executions)
 				{
 					executionsGrid.Rows[num2].Cells[0].Value = item.IssueName + item.Code;
 					if (item.IsBuy)
@@ -214,12 +214,12 @@ namespace App.Trading
                 //注文状況画面
                 if (ordersGrid.Rows.Count > 1)
 				{
-					while (ordersGrid.Rows.Count > Store.Holdings.Count)
+					while (ordersGrid.Rows.Count > Store.Orders.Count)
 					{
 						ordersGrid.Rows.RemoveAt(0);
 					}
 				}
-				while (Store.Holdings.Count > ordersGrid.Rows.Count)
+				while (Store.Orders.Count > ordersGrid.Rows.Count)
 				{
 					ordersGrid.Rows.Add(1);
 				}
@@ -231,7 +231,7 @@ namespace App.Trading
 					}
 				}
 				int num3 = 0;
-				foreach (EventRecord item2 in Store.Holdings)
+				foreach (EventRecord item2 in Store.Orders)
 				{
 					ordersGrid.Rows[num3].Cells[0].Value = item2.Code;
 					ordersGrid.Rows[num3].Cells[1].Value = item2.IssueName;
@@ -484,7 +484,7 @@ namespace App.Trading
 						{
 							streamWriter.WriteLine("銘柄名称と銘柄コード,買/売,新規/返済,注文時刻,約定時刻,注文株数,株数,注文価格,約定価格,損益,損益金利込");
 						}
-						foreach (SummaryRecord item in Store.History)
+						foreach (SummaryRecord item in Store.Executions)
 						{
 							string meigaraCode = item.Code;
 							string meigaraMei = item.IssueName;
@@ -546,7 +546,7 @@ namespace App.Trading
 								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.OrderQuantity + "," + num + "," + text2 + "," + item.FillPrice);
 							}
 						}
-						foreach (MetricRecord item2 in Store.Trades)
+						foreach (MetricRecord item2 in Store.Positions)
 						{
 							string meigaraCode2 = item2.Code;
 							string meigaraMei2 = item2.IssueName;
@@ -634,7 +634,7 @@ namespace App.Trading
 					bool flag2 = false;
 					// Captured before writing so the completion message appears only if something
 					// was there to save.
-					if (Store.History.Count != 0 || Store.Trades.Count != 0)
+					if (Store.Executions.Count != 0 || Store.Positions.Count != 0)
 					{
 						flag2 = true;
 					}
@@ -644,7 +644,7 @@ namespace App.Trading
 						{
 							streamWriter.WriteLine("銘柄名称と銘柄コード,買/売,新規/返済,注文時刻,約定時刻,注文株数,株数,注文価格,約定価格,損益,損益金利込");
 						}
-						foreach (SummaryRecord item in Store.History)
+						foreach (SummaryRecord item in Store.Executions)
 						{
 							string meigaraCode = item.Code;
 							string meigaraMei = item.IssueName;
@@ -711,7 +711,7 @@ namespace App.Trading
 					}
 					using (StreamWriter streamWriter2 = new StreamWriter(Directory.GetCurrentDirectory() + "\\save\\posision.csv", append: true, Encoding.GetEncoding("shift_jis")))
 					{
-						foreach (MetricRecord item2 in Store.Trades)
+						foreach (MetricRecord item2 in Store.Positions)
 						{
 							string meigaraCode2 = item2.Code;
 							string meigaraMei2 = item2.IssueName;
@@ -758,7 +758,7 @@ namespace App.Trading
 					}
 					// Reached only after both files were written. On any exception, History is
 					// kept, so a retry writes the same rows again.
-					Store.History.Clear();
+					Store.Executions.Clear();
 					ClearHistoryGrid();
 				}
 				catch (Exception ex2)
@@ -804,7 +804,7 @@ namespace App.Trading
 						{
 							streamWriter.WriteLine("銘柄名称と銘柄コード,買/売,新規/返済,注文時刻,約定時刻,注文株数,株数,注文価格,約定価格,損益,損益金利込");
 						}
-						foreach (SummaryRecord item in Store.History)
+						foreach (SummaryRecord item in Store.Executions)
 						{
 							string meigaraCode = item.Code;
 							string meigaraMei = item.IssueName;
@@ -866,7 +866,7 @@ namespace App.Trading
 					// Shown even when History was empty and only a header, or nothing, was
 					// written.
 					MessageBox.Show("約定履歴を保存しました。", "保存完了", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-					Store.History.Clear();
+					Store.Executions.Clear();
 					ClearHistoryGrid();
 				}
 				catch (Exception ex2)

@@ -23,7 +23,7 @@ namespace App.Trading.Tests
             Ui.Click(form, "buyModeButton");
             Ui.Click(form, "Lot1Button");
             Ui.DoubleClick(form, 9, 4);
-            Assert.True(Ui.WaitFor(() => form.Trades.Count == 1));
+            Assert.True(Ui.WaitFor(() => form.Positions.Count == 1));
         }
 
         private static string NewCsv(string name)
@@ -86,7 +86,7 @@ namespace App.Trading.Tests
                 Assert.Equal(2, lines.Length);
                 Assert.StartsWith("トヨタ自動車7203,買,新規,", lines[1]);
                 Assert.Contains("約定履歴を保存しました。", Ui.Messages);
-                Assert.Empty(form.History);
+                Assert.Empty(form.Executions);
             });
         }
 
@@ -101,8 +101,8 @@ namespace App.Trading.Tests
                 Assert.StartsWith("トヨタ自動車7203,買,新規,", File.ReadAllLines(Path.Combine(Ui.Folder, "results.csv"), Encoding.GetEncoding("shift_jis"))[1]);
 
                 MainForm next = Ui.Start();
-                Assert.Equal("7203", next.Trades.Single().Code);
-                Assert.Equal(2850.5, next.Trades[0].FillPrice);
+                Assert.Equal("7203", next.Positions.Single().Code);
+                Assert.Equal(2850.5, next.Positions[0].FillPrice);
                 Assert.True(Ui.WaitFor(() => Ui.Find<Label>(next, "CodeLabel").Text == "7203"));
                 Assert.Equal("", File.ReadAllText(Path.Combine("save", "posision.csv")));
             }, () => File.WriteAllText(Path.Combine("save", "save.ini"), "delay,500\nforce_recording,false\nforce_recording2,true\ncsv_file_name," + NewCsv("results.csv") + "\ninterest,0\n"));
@@ -115,7 +115,7 @@ namespace App.Trading.Tests
             Ui.Run(form =>
             {
                 Assert.Contains("未決済トレード読み込みエラー。ポジションファイルの未決済トレード記録にエラーがあります。", Ui.Messages);
-                Assert.Empty(form.Trades);
+                Assert.Empty(form.Positions);
                 Assert.Contains(row, File.ReadAllText(Path.Combine("save", "posision.csv"), Encoding.GetEncoding("shift_jis")));
             }, () => File.WriteAllText(Path.Combine("save", "posision.csv"), row + "\n", Encoding.GetEncoding("shift_jis")));
         }

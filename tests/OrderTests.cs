@@ -23,7 +23,7 @@ namespace App.Trading.Tests
             {
                 Ui.Search(form, "7203");
                 DataGridView grid = Ui.Grid(form);
-                Ui.Find<CheckBox>(form, "AutoRegisterCheckBox").Checked = true;
+                Ui.Find<CheckBox>(form, "FixedBoardCheckBox").Checked = true;
                 Assert.Equal("3315", Ui.Cell(form, 0, 2));
                 Assert.Equal("3000", Ui.Cell(form, 315, 2));
                 Assert.Equal("2999.5", Ui.Cell(form, 316, 2));
@@ -35,7 +35,7 @@ namespace App.Trading.Tests
                 Ui.Click(form, "scrollDownButton");
                 Assert.Equal(bestAsk - 8, grid.FirstDisplayedScrollingRowIndex);
 
-                Ui.Find<CheckBox>(form, "AutoRegisterCheckBox").Checked = false;
+                Ui.Find<CheckBox>(form, "FixedBoardCheckBox").Checked = false;
                 Assert.Equal(22, grid.Rows.Count);
                 Assert.Equal("2850.5", Ui.Cell(form, 10, 2));
             });
@@ -46,14 +46,14 @@ namespace App.Trading.Tests
         {
             Ui.Run(form =>
             {
-                CheckBox ladder = Ui.Find<CheckBox>(form, "AutoRegisterCheckBox");
-                List<Group> boards = Ui.Get<List<Group>>(form, "AlertRules");
+                CheckBox ladder = Ui.Find<CheckBox>(form, "FixedBoardCheckBox");
+                List<Group> boards = Ui.Get<List<Group>>(form, "FixedBoards");
                 Ui.Search(form, "7203");
                 ladder.Checked = true;
                 ladder.Checked = false;
                 ladder.Checked = true;
                 Ui.Serve("7203", "前日終値", "2816");
-                Assert.True(Ui.WaitFor(() => Ui.Find<Label>(form, "HighLabel").Text == "2816"));
+                Assert.True(Ui.WaitFor(() => Ui.Find<Label>(form, "PreviousCloseLabel").Text == "2816"));
                 Assert.Equal(3316, boards.Single().Items[0].Price);
 
                 ladder.Checked = false;
@@ -70,7 +70,7 @@ namespace App.Trading.Tests
             {
                 Choose(form, "buyModeButton", "Lot2Button");
                 Ui.DoubleClick(form, 13, 4);
-                EventRecord order = form.Holdings.Single();
+                EventRecord order = form.Orders.Single();
                 Assert.Equal(new object[] { 2849.0, 200L, 3900L, true, true }, new object[] { order.Price, order.Quantity, order.QuantityAhead, order.IsBuy, order.IsNew });
                 Assert.True(Ui.WaitFor(() => Ui.Cell(form, 13, 4) == "200"));
                 Ui.Grid(form).CurrentCell = Ui.Grid(form).Rows[13].Cells[4];
@@ -79,10 +79,10 @@ namespace App.Trading.Tests
                 Ui.Find<CheckBox>(form, "ConfirmCheckBox").Checked = true;
                 Ui.DoubleClick(form, -1, 4);
                 Assert.Contains("7203を新規買いで200株、成行で発注します。", Ui.Messages);
-                Assert.Single(form.Holdings);
+                Assert.Single(form.Orders);
                 Ui.Answer = DialogResult.Yes;
                 Ui.DoubleClick(form, -1, 4);
-                Assert.Equal(2000000000.0, form.Holdings.Last().Price);
+                Assert.Equal(2000000000.0, form.Orders.Last().Price);
             });
         }
 
@@ -94,17 +94,17 @@ namespace App.Trading.Tests
                 Choose(form, "buyModeButton", "Lot1Button");
                 Ui.DoubleClick(form, 9, 4);
                 Ui.DoubleClick(form, 13, 4);
-                Assert.True(Ui.WaitFor(() => form.Trades.Count == 1));
-                Assert.Equal(2850.5, form.Trades[0].FillPrice);
-                Assert.Equal(2850.5, form.History[0].FillPrice);
+                Assert.True(Ui.WaitFor(() => form.Positions.Count == 1));
+                Assert.Equal(2850.5, form.Positions[0].FillPrice);
+                Assert.Equal(2850.5, form.Executions[0].FillPrice);
                 Assert.Equal("", Ui.Cell(form, 9, 4));
                 Assert.Equal("100", Ui.Cell(form, 13, 4));
 
                 Ui.Serve("7203", "最良買気配値１", "2848.5");
                 Ui.Serve("7203", "最良売気配値１", "2849");
-                Assert.True(Ui.WaitFor(() => form.Trades.Count == 2));
-                Assert.Equal(2849, form.Trades[1].FillPrice);
-                Assert.Empty(form.Holdings);
+                Assert.True(Ui.WaitFor(() => form.Positions.Count == 2));
+                Assert.Equal(2849, form.Positions[1].FillPrice);
+                Assert.Empty(form.Orders);
             });
         }
 
@@ -122,7 +122,7 @@ namespace App.Trading.Tests
                 Ui.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X + 5, from.Y + 5, 0));
                 Point drop = grid.PointToScreen(new Point(to.X + 5, to.Y + 5));
                 Ui.Raise(grid, "OnDragDrop", new DragEventArgs(new DataObject(), 0, drop.X, drop.Y, DragDropEffects.Move, DragDropEffects.Move));
-                Assert.Equal(2848, form.Holdings.Single().Price);
+                Assert.Equal(2848, form.Orders.Single().Price);
                 Assert.True(Ui.WaitFor(() => Ui.Cell(form, 15, 4) == "100" && Ui.Cell(form, 13, 4) == ""));
             });
         }
@@ -136,11 +136,11 @@ namespace App.Trading.Tests
                 Ui.DoubleClick(form, 13, 4);
                 Ui.DoubleClick(form, 3, 0);
                 Ui.Click(form, "cancelBuyButton");
-                Assert.True(Ui.WaitFor(() => form.Holdings.Count == 1));
-                Assert.False(form.Holdings[0].IsBuy);
+                Assert.True(Ui.WaitFor(() => form.Orders.Count == 1));
+                Assert.False(form.Orders[0].IsBuy);
                 Ui.Click(form, "cancelSellButton");
-                Assert.True(Ui.WaitFor(() => form.Holdings.Count == 0));
-                Assert.Empty(form.Trades);
+                Assert.True(Ui.WaitFor(() => form.Orders.Count == 0));
+                Assert.Empty(form.Positions);
             });
         }
 
@@ -157,8 +157,8 @@ namespace App.Trading.Tests
 
                 Ui.Click(form, "sellModeButton");
                 Ui.DoubleClick(form, -1, 0);
-                Assert.True(Ui.WaitFor(() => form.Trades.Count == 0));
-                Assert.Equal(-50, form.History.Last().Profit);
+                Assert.True(Ui.WaitFor(() => form.Positions.Count == 0));
+                Assert.Equal(-50, form.Executions.Last().Profit);
                 Assert.True(Ui.WaitFor(() => Ui.Find<Label>(form, "LongQuantityLabel").Text == "0"));
             });
         }
@@ -177,7 +177,7 @@ namespace App.Trading.Tests
                 Ui.Click(form, "Lot1Button");
                 Ui.DoubleClick(form, 0, 4);
                 Assert.Contains("そこにはデータが無いため発注できません。", Ui.Messages);
-                Assert.Empty(form.Holdings);
+                Assert.Empty(form.Orders);
             });
         }
 
@@ -195,7 +195,7 @@ namespace App.Trading.Tests
                 Assert.Contains("返済する買い注文がありません。", Ui.Messages);
                 Ui.DoubleClick(form, 13, 4);
                 Assert.Contains("返済する売り注文がありません。", Ui.Messages);
-                Assert.Empty(form.Holdings);
+                Assert.Empty(form.Orders);
             });
         }
 
@@ -204,9 +204,9 @@ namespace App.Trading.Tests
         {
             Ui.Run(form =>
             {
-                Ui.Find<CheckBox>(form, "AutoRegisterCheckBox").Checked = true;
+                Ui.Find<CheckBox>(form, "FixedBoardCheckBox").Checked = true;
                 Assert.Contains("板固定必要データの読込までお待ちください。", Ui.Messages);
-                Assert.False(Ui.Find<CheckBox>(form, "AutoRegisterCheckBox").Checked);
+                Assert.False(Ui.Find<CheckBox>(form, "FixedBoardCheckBox").Checked);
                 Assert.Equal(22, Ui.Grid(form).Rows.Count);
             });
         }
@@ -221,9 +221,9 @@ namespace App.Trading.Tests
                 Assert.True(Ui.WaitFor(() => Ui.Grid(form).Columns[3].HeaderText == "特買い"));
                 Ui.DoubleClick(form, 9, 4);
                 Ui.Pump(1500);
-                Assert.Empty(form.Trades);
+                Assert.Empty(form.Positions);
                 Ui.Serve("7203", "特別買気配フラグ", "");
-                Assert.True(Ui.WaitFor(() => form.Trades.Count == 1));
+                Assert.True(Ui.WaitFor(() => form.Positions.Count == 1));
             });
         }
     }

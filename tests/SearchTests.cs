@@ -18,8 +18,8 @@ namespace App.Trading.Tests
                 Assert.Equal("トヨタ自動車", Ui.Find<Label>(form, "NameLabel").Text);
                 Assert.Equal("2850", Ui.Find<Label>(form, "CurrentPriceLabel").Text);
                 Assert.True(Ui.WaitFor(() => Ui.Find<Label>(form, "QuoteLabel").Text == "35"));
-                Assert.Equal("12345600", Ui.Find<Label>(form, "AverageLabel").Text);
-                Assert.Equal("3315", Ui.Find<Label>(form, "ThresholdLowLabel").Text);
+                Assert.Equal("12345600", Ui.Find<Label>(form, "VolumeLabel").Text);
+                Assert.Equal("3315", Ui.Find<Label>(form, "UpperLimitLabel").Text);
                 Assert.Equal("2315", Ui.Find<Label>(form, "LowerLimitLabel").Text);
                 Assert.Equal("100株", Ui.Find<Button>(form, "Lot1Button").Text);
                 Assert.Equal(new[] { "2855", "6100" }, new[] { Ui.Cell(form, 1, 2), Ui.Cell(form, 1, 1) });
@@ -44,7 +44,7 @@ namespace App.Trading.Tests
 
                 // A base price of 400000 has daily limits 70000 apart from it.
                 Ui.Serve("7203", "前日終値", "400000");
-                Assert.True(Ui.WaitFor(() => Ui.Find<Label>(form, "ThresholdLowLabel").Text == "470000"));
+                Assert.True(Ui.WaitFor(() => Ui.Find<Label>(form, "UpperLimitLabel").Text == "470000"));
                 Assert.Equal("330000", Ui.Find<Label>(form, "LowerLimitLabel").Text);
             });
         }
@@ -59,7 +59,7 @@ namespace App.Trading.Tests
                 quote.High = 0;
                 quote.AskPrice1 = 0;
                 Ui.Click(form, "LoadButton");
-                Assert.Equal("2862", Ui.Find<Label>(form, "HighLabel2").Text);
+                Assert.Equal("2862", Ui.Find<Label>(form, "HighLabel").Text);
                 Assert.Equal(2850.5, quote.AskPrice1);
 
                 Ui.Grid(form).Rows[1].Cells[2].Value = "";

@@ -41,7 +41,7 @@ namespace App.Trading.Tests
                 Ui.Click(options, "saveButton");
                 Assert.Equal(new[] { "delay,0", "force_recording,true", "force_recording2,false", "csv_file_name,", "interest,0" }, File.ReadAllLines(Path.Combine("save", "save.ini")));
                 Assert.Equal(0, form.DelayMs);
-                Assert.True(form.KeepSession);
+                Assert.True(form.ForceRecording);
 
                 options.Close();
                 Ui.Click(form, "optionsButton");
