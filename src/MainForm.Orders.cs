@@ -54,7 +54,7 @@ namespace App.Trading
                                     if (buy_or_sell == 2 || row == -1)
                                     {
                                         double buy_price = 0;
-                                        string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                        string issueName = GetIssueName(CurrentSymbol.ToString());
                                         double 気配売 = 0;
                                         int 数量気配売 = 0;
                                         if (FixedBoardCheckBox.Checked == false)
@@ -82,14 +82,14 @@ namespace App.Trading
                                         {
                                             if (ConfirmOrder(false, IsBuyMode, OrderQuantity, buy_price) == true)
                                             {
-                                                AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, true, 0, DateTime.Now, OrderQuantity, 数量気配売, buy_price, IsOrderBlocked());
+                                                AddOrder(OrderCounter, CurrentSymbol.ToString(), issueName, false, true, 0, DateTime.Now, OrderQuantity, 数量気配売, buy_price, IsOrderBlocked());
                                             }
                                         }
                                         else
                                         {
                                             if (ConfirmOrder(false, IsBuyMode, OrderQuantity, buy_price) == true)
                                             {
-                                                AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, true, 0, DateTime.Now, OrderQuantity, 0, buy_price, IsOrderBlocked());
+                                                AddOrder(OrderCounter, CurrentSymbol.ToString(), issueName, false, true, 0, DateTime.Now, OrderQuantity, 0, buy_price, IsOrderBlocked());
                                             }
                                         }
                                     }
@@ -117,10 +117,10 @@ namespace App.Trading
                                                     int.TryParse(orderGrid.Rows[BlueRow10Index].Cells[1].Value.ToString(), out 数量気配売);
                                             }
                                         }
-                                        string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                        string issueName = GetIssueName(CurrentSymbol.ToString());
                                         if (ConfirmOrder(false, IsBuyMode, OrderQuantity, buy_price) == true)
                                         {
-                                            AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, true, 0, DateTime.Now, OrderQuantity, 数量気配売, buy_price, IsOrderBlocked());
+                                            AddOrder(OrderCounter, CurrentSymbol.ToString(), issueName, false, true, 0, DateTime.Now, OrderQuantity, 数量気配売, buy_price, IsOrderBlocked());
                                         }
                                     }
                                 }
@@ -155,7 +155,7 @@ namespace App.Trading
                                     // 2000000000 marks an order without a price of its own on this
                                     // side; ProcessTimedOrders treats it like UpperLimit.
                                     double sell_price = 2000000000;
-                                    string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                    string issueName = GetIssueName(CurrentSymbol.ToString());
 
                                     double 気配買 = 0;
                                     int 数量気配買 = 0;
@@ -182,14 +182,14 @@ namespace App.Trading
                                     {
                                         if (ConfirmOrder(true, IsBuyMode, OrderQuantity, sell_price) == true)
                                         {
-                                            AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, true, 0, DateTime.Now, OrderQuantity, 数量気配買, sell_price, IsOrderBlocked());
+                                            AddOrder(OrderCounter, CurrentSymbol.ToString(), issueName, true, true, 0, DateTime.Now, OrderQuantity, 数量気配買, sell_price, IsOrderBlocked());
                                         }
                                     }
                                     else
                                     {
                                         if (ConfirmOrder(true, IsBuyMode, OrderQuantity, sell_price) == true)
                                         {
-                                            AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, true, 0, DateTime.Now, OrderQuantity, 0, sell_price, IsOrderBlocked());
+                                            AddOrder(OrderCounter, CurrentSymbol.ToString(), issueName, true, true, 0, DateTime.Now, OrderQuantity, 0, sell_price, IsOrderBlocked());
                                         }
                                     }
                                 }
@@ -217,10 +217,10 @@ namespace App.Trading
                                                 int.TryParse(orderGrid.Rows[PinkRow11Index].Cells[3].Value.ToString(), out 数量気配買);
                                         }
                                     }
-                                    string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                    string issueName = GetIssueName(CurrentSymbol.ToString());
                                     if (ConfirmOrder(true, IsBuyMode, OrderQuantity, sell_price) == true)
                                     {
-                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, true, 0, DateTime.Now, OrderQuantity, 数量気配買, sell_price, IsOrderBlocked());
+                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), issueName, true, true, 0, DateTime.Now, OrderQuantity, 数量気配買, sell_price, IsOrderBlocked());
                                     }
                                 }
                             }
@@ -261,11 +261,11 @@ namespace App.Trading
                                 bool flg = false;
                                 bool flg2 = false;
                                 // 返済注文部分
-                                foreach (MetricRecord ew_order in this.Positions)
+                                foreach (MetricRecord position in this.Positions)
                                 {
                                     // Column 0 closes only active trades of the symbol; column 4
                                     // closes the inactive ones.
-                                    if ((銘柄code == ew_order.Code) && (ew_order.IsBuy == true))
+                                    if ((銘柄code == position.Code) && (position.IsBuy == true))
                                     {
                                         bool sales_position_flag = false;
                                         bool isempty_flag = false;
@@ -274,14 +274,14 @@ namespace App.Trading
                                         // (PositionId equals its Id) leaves a nonzero ClosableQuantity, when
                                         // Orders is empty, or when no order references it at
                                         // all.
-                                        foreach (EventRecord ew_position in Orders)
+                                        foreach (EventRecord order in Orders)
                                         {
                                             isempty_flag = true;
 
-                                            if (ew_order.Id == ew_position.PositionId)
+                                            if (position.Id == order.PositionId)
                                             {
                                                 // この注文が約定済み且つ残量が0より上
-                                                if (ew_order.ClosableQuantity != 0)
+                                                if (position.ClosableQuantity != 0)
                                                 {
                                                     sales_contractio_flag = true;
                                                     sales_position_flag = true;
@@ -369,32 +369,32 @@ namespace App.Trading
                                                 if (remaining_quantity > 0)
                                                 {
                                                     // 注文の残量が０以上
-                                                    if ((ew_order.ClosableQuantity - remaining_quantity) >= 0)
+                                                    if ((position.ClosableQuantity - remaining_quantity) >= 0)
                                                     {
                                                         // 約定の残量 - この残量
-                                                        ew_order.ClosableQuantity -= remaining_quantity;
+                                                        position.ClosableQuantity -= remaining_quantity;
 
                                                         OrderCounter++;
-                                                        string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                                        string issueName = GetIssueName(CurrentSymbol.ToString());
                                                         // リストと発注
-                                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, false, ew_order.Id, DateTime.Now, remaining_quantity, 数量気配買, sell_price, IsOrderBlocked());
+                                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), issueName, false, false, position.Id, DateTime.Now, remaining_quantity, 数量気配買, sell_price, IsOrderBlocked());
                                                         // Setting 0 makes the later trades add nothing,
                                                         // since remaining_quantity > 0 now fails.
                                                         remaining_quantity = 0;
                                                     }
-                                                    else if ((ew_order.ClosableQuantity - remaining_quantity) < 0)
+                                                    else if ((position.ClosableQuantity - remaining_quantity) < 0)
                                                     {
                                                         // 注文の残量
-                                                        remaining_quantity -= ew_order.ClosableQuantity;
+                                                        remaining_quantity -= position.ClosableQuantity;
 
                                                         OrderCounter++;
-                                                        string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                                        string issueName = GetIssueName(CurrentSymbol.ToString());
                                                         // リストと発注
-                                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, false, false, ew_order.Id, DateTime.Now, ew_order.ClosableQuantity, 数量気配買, sell_price, IsOrderBlocked());
+                                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), issueName, false, false, position.Id, DateTime.Now, position.ClosableQuantity, 数量気配買, sell_price, IsOrderBlocked());
                                                         // The trade's remaining Limit is fully closed, and
                                                         // the rest of the quantity carries over to the next
                                                         // trade.
-                                                        ew_order.ClosableQuantity = 0;
+                                                        position.ClosableQuantity = 0;
                                                     }
                                                 }
                                             }
@@ -433,21 +433,21 @@ namespace App.Trading
                                 bool flg = false;
                                 bool flg2 = false;
                                 // 返済注文部分
-                                foreach (MetricRecord ew_order in this.Positions)
+                                foreach (MetricRecord position in this.Positions)
                                 {
-                                    if ((銘柄code == ew_order.Code) && (ew_order.IsBuy == false))
+                                    if ((銘柄code == position.Code) && (position.IsBuy == false))
                                     {
                                         bool sales_position_flag = false;
                                         bool isempty_flag = false;
                                         bool flg3 = true;
-                                        foreach (EventRecord ew_position in Orders)
+                                        foreach (EventRecord order in Orders)
                                         {
                                             isempty_flag = true;
 
-                                            if (ew_order.Id == ew_position.PositionId)
+                                            if (position.Id == order.PositionId)
                                             {
                                                 // この注文が約定済み且つ残量が0より上
-                                                if (ew_order.ClosableQuantity != 0)
+                                                if (position.ClosableQuantity != 0)
                                                 {
                                                     sales_contractio_flag = true;
                                                     sales_position_flag = true;
@@ -539,27 +539,27 @@ namespace App.Trading
                                                 if (remaining_quantity > 0)
                                                 {
                                                     // 注文の残量が０以上
-                                                    if ((ew_order.ClosableQuantity - remaining_quantity) >= 0)
+                                                    if ((position.ClosableQuantity - remaining_quantity) >= 0)
                                                     {
                                                         // 約定の残量 - この残量
-                                                        ew_order.ClosableQuantity -= remaining_quantity;
+                                                        position.ClosableQuantity -= remaining_quantity;
 
                                                         OrderCounter++;
-                                                        string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                                        string issueName = GetIssueName(CurrentSymbol.ToString());
                                                         // リストと発注
-                                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, false, ew_order.Id, DateTime.Now, remaining_quantity, 数量気配売, buy_price, IsOrderBlocked());
+                                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), issueName, true, false, position.Id, DateTime.Now, remaining_quantity, 数量気配売, buy_price, IsOrderBlocked());
                                                         remaining_quantity = 0;
                                                     }
-                                                    else if ((ew_order.ClosableQuantity - remaining_quantity) < 0)
+                                                    else if ((position.ClosableQuantity - remaining_quantity) < 0)
                                                     {
                                                         // 注文の残量
-                                                        remaining_quantity -= ew_order.ClosableQuantity;
+                                                        remaining_quantity -= position.ClosableQuantity;
 
                                                         OrderCounter++;
-                                                        string send_serial_str = GetSignalText(CurrentSymbol.ToString());
+                                                        string issueName = GetIssueName(CurrentSymbol.ToString());
                                                         // リストと発注
-                                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), send_serial_str, true, false, ew_order.Id, DateTime.Now, ew_order.ClosableQuantity, 数量気配売, buy_price, IsOrderBlocked());
-                                                        ew_order.ClosableQuantity = 0;
+                                                        AddOrder(OrderCounter, CurrentSymbol.ToString(), issueName, true, false, position.Id, DateTime.Now, position.ClosableQuantity, 数量気配売, buy_price, IsOrderBlocked());
+                                                        position.ClosableQuantity = 0;
                                                     }
                                                 }
                                             }
@@ -671,16 +671,16 @@ namespace App.Trading
         /// </summary>
         private bool IsEntryBlocked()
         {
-            double kazei = 0;
-            double kazei_saigo = 0;
+            double openPrice = 0;
+            double afternoonOpenPrice = 0;
 
             // If several quotes share the title, the last one in the list wins.
             foreach (ReportSettings ef in Quotes)
             {
                 if (ef.Code == CurrentSymbol)
                 {
-                    kazei = ef.OpenPrice;
-                    kazei_saigo = ef.AfternoonOpenPrice;
+                    openPrice = ef.OpenPrice;
+                    afternoonOpenPrice = ef.AfternoonOpenPrice;
                 }
             }
             // Minutes since midnight, so 540 is 9:00, 690 is 11:30, 750 is 12:30 and 900 is 15:00;
@@ -689,14 +689,14 @@ namespace App.Trading
             if (540 <= intTime && intTime < 690)
             {
                 // 寄付が取れたか否かを判別
-                if (kazei == 0)
+                if (openPrice == 0)
                 {
                     return true;
                 }
             }
             else if (750 <= intTime && intTime < 900)
             {
-                if (kazei_saigo == 0)
+                if (afternoonOpenPrice == 0)
                 {
                     return true;
                 }
@@ -729,13 +729,13 @@ namespace App.Trading
             {
                 // 2000-01-01 is the "not set" marker; a symbol missing from Quotes leaves it
                 // unchanged, so nothing is queued.
-                System.DateTime kensa_kazei = new System.DateTime(2000, 1, 1);
-                System.DateTime hikaku = new System.DateTime(2000, 1, 1);
+                System.DateTime upperLimitLeftAt = new System.DateTime(2000, 1, 1);
+                System.DateTime notSet = new System.DateTime(2000, 1, 1);
                 foreach (ReportSettings ef in Quotes)
                 {
                     if (ef.Code == CurrentSymbol)
                     {
-                        kensa_kazei = ef.UpperLimitLeftAt;
+                        upperLimitLeftAt = ef.UpperLimitLeftAt;
                     }
                 }
                 foreach (EventRecord ew in Orders)
@@ -747,27 +747,27 @@ namespace App.Trading
                     }
                     if (ew.IsBuy == true)
                     {
-                        if (kensa_kazei != hikaku)
+                        if (upperLimitLeftAt != notSet)
                         {
                             // Buy orders priced at or above UpperLimit and the others at or
                             // below it are all reset to exactly UpperLimit.
                             if (ew.Price >= UpperLimit)
                             {
                                 //送信宣言ステータスの更新
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
-                                PendingUpdates.Add(cls_status);
+                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                PendingUpdates.Add(update);
                             }
                         }
                     }
                     else if (ew.IsBuy == false)
                     {
-                        if (kensa_kazei != hikaku)
+                        if (upperLimitLeftAt != notSet)
                         {
                             if (ew.Price <= UpperLimit)
                             {
                                 //送信宣言ステータスの更新
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
-                                PendingUpdates.Add(cls_status);
+                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                PendingUpdates.Add(update);
                             }
                         }
                     }
@@ -778,7 +778,7 @@ namespace App.Trading
                 {
                     if (ef.Code == CurrentSymbol)
                     {
-                        ef.UpperLimitLeftAt = hikaku;
+                        ef.UpperLimitLeftAt = notSet;
                     }
                 }
 
@@ -807,13 +807,13 @@ namespace App.Trading
             }
             if (LastPrice != 0)
             {
-                System.DateTime kensa_kikyu = new System.DateTime(2000, 1, 1);
-                System.DateTime hikaku = new System.DateTime(2000, 1, 1);
+                System.DateTime lowerLimitLeftAt = new System.DateTime(2000, 1, 1);
+                System.DateTime notSet = new System.DateTime(2000, 1, 1);
                 foreach (ReportSettings ef in Quotes)
                 {
                     if (ef.Code == this.CurrentSymbol)
                     {
-                        kensa_kikyu = ef.LowerLimitLeftAt;
+                        lowerLimitLeftAt = ef.LowerLimitLeftAt;
                     }
                 }
                 foreach (EventRecord ew in Orders)
@@ -825,27 +825,27 @@ namespace App.Trading
                     }
                     if (ew.IsBuy == true)
                     {
-                        if (kensa_kikyu != hikaku)
+                        if (lowerLimitLeftAt != notSet)
                         {
                             // Buy orders at or above LowerLimit and the others at or below
                             // it are reset to LowerLimit.
                             if (ew.Price >= LowerLimit)
                             {
                                 //送信宣言ステータスの更新
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
-                                PendingUpdates.Add(cls_status);
+                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                PendingUpdates.Add(update);
                             }
                         }
                     }
                     else if (ew.IsBuy == false)
                     {
-                        if (kensa_kikyu != hikaku)
+                        if (lowerLimitLeftAt != notSet)
                         {
                             if (ew.Price <= LowerLimit)
                             {
                                 //送信宣言ステータスの更新
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
-                                PendingUpdates.Add(cls_status);
+                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                PendingUpdates.Add(update);
                             }
                         }
                     }
@@ -854,7 +854,7 @@ namespace App.Trading
                 {
                     if (ef.Code == this.CurrentSymbol)
                     {
-                        ef.LowerLimitLeftAt = hikaku;
+                        ef.LowerLimitLeftAt = notSet;
                     }
                 }
 
@@ -935,7 +935,7 @@ namespace App.Trading
             {
                 System.DateTime start_time = new System.DateTime(2000, 1, 1);
                 System.DateTime end_time = new System.DateTime(2000, 1, 1);
-                System.DateTime hikaku = new System.DateTime(2000, 1, 1);
+                System.DateTime notSet = new System.DateTime(2000, 1, 1);
                 bool upper_flag = false;
                 bool lower_flag = false;
                 foreach (ReportSettings ef in Quotes)
@@ -959,33 +959,33 @@ namespace App.Trading
                     {
                         // SpecialBuyEndedAt takes precedence. SpecialSellEndedAt is only looked at when SpecialBuyEndedAt still
                         // holds the 2000-01-01 marker.
-                        if (end_time != hikaku)
+                        if (end_time != notSet)
                         {
                             // Buy orders go to UpperLimit when SpecialBuyAtUpperLimit is set and Price
                             // is at least UpperLimit. Otherwise they go to LastPrice when Price is
                             // at or above it, e.g. Price 1520 with LastPrice 1500 gives 1500.
                             if (upper_flag && ew.Price >= UpperLimit)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
-                                PendingUpdates.Add(cls_status);
+                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                PendingUpdates.Add(update);
                             }
                             else if (ew.Price >= LastPrice)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
-                                PendingUpdates.Add(cls_status);
+                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
+                                PendingUpdates.Add(update);
                             }
                         }
-                        else if (start_time != hikaku)
+                        else if (start_time != notSet)
                         {
                             if (lower_flag && ew.Price >= LowerLimit)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
-                                PendingUpdates.Add(cls_status);
+                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                PendingUpdates.Add(update);
                             }
                             else if (ew.Price >= LastPrice)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
-                                PendingUpdates.Add(cls_status);
+                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
+                                PendingUpdates.Add(update);
                             }
                         }
                     }
@@ -993,30 +993,30 @@ namespace App.Trading
                     {
                         // The other side uses the opposite comparisons, so each order is only ever
                         // pulled toward the current price, never away from it.
-                        if (end_time != hikaku)
+                        if (end_time != notSet)
                         {
                             if (upper_flag && ew.Price <= UpperLimit)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
-                                PendingUpdates.Add(cls_status);
+                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                PendingUpdates.Add(update);
                             }
                             else if (ew.Price <= LastPrice)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
-                                PendingUpdates.Add(cls_status);
+                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
+                                PendingUpdates.Add(update);
                             }
                         }
-                        else if (start_time != hikaku)
+                        else if (start_time != notSet)
                         {
                             if (lower_flag && ew.Price <= LowerLimit)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
-                                PendingUpdates.Add(cls_status);
+                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                PendingUpdates.Add(update);
                             }
                             else if (ew.Price <= LastPrice)
                             {
-                                CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
-                                PendingUpdates.Add(cls_status);
+                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
+                                PendingUpdates.Add(update);
                             }
                         }
                     }
@@ -1025,8 +1025,8 @@ namespace App.Trading
                 {
                     if (ef.Code == CurrentSymbol)
                     {
-                        ef.SpecialBuyEndedAt = hikaku;
-                        ef.SpecialSellEndedAt = hikaku;
+                        ef.SpecialBuyEndedAt = notSet;
+                        ef.SpecialSellEndedAt = notSet;
                         ef.SpecialBuyAtUpperLimit = false;
                         ef.SpecialSellAtLowerLimit = false;
                     }
@@ -1064,15 +1064,15 @@ namespace App.Trading
         public bool QueueScheduledOrder(EventRecord ew)
         {
             bool queued = false;
-            double kazei = 0;
-            double kazei_saigo = 0;
+            double openPrice = 0;
+            double afternoonOpenPrice = 0;
 
             foreach (ReportSettings ef in Quotes)
             {
                 if (ef.Code == CurrentSymbol)
                 {
-                    kazei = ef.OpenPrice;
-                    kazei_saigo = ef.AfternoonOpenPrice;
+                    openPrice = ef.OpenPrice;
+                    afternoonOpenPrice = ef.AfternoonOpenPrice;
                 }
             }
             int intTime = System.DateTime.Now.Hour * 60 + DateTime.Now.Minute;
@@ -1083,17 +1083,17 @@ namespace App.Trading
             {
                 // An auction price of 0 means it has not arrived yet, so the flag is left set and
                 // the order stays held back by the check below.
-                if (ew.AwaitsOpenPrice && kazei != 0)
+                if (ew.AwaitsOpenPrice && openPrice != 0)
                 {
                     if (ew.IsBuy)
                     {
                         // Buy orders move to the auction price when it is at or below Price,
                         // e.g. auction 1500 and Price 1510. Otherwise the flag is dropped and the
                         // order goes back to normal re-pricing on later passes.
-                        if (kazei <= ew.Price)
+                        if (openPrice <= ew.Price)
                         {
-                            CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kazei);
-                            PendingUpdates.Add(cls_status);
+                            CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, openPrice);
+                            PendingUpdates.Add(update);
                             queued = true;
                         }
                         else
@@ -1101,10 +1101,10 @@ namespace App.Trading
                             ew.AwaitsOpenPrice = false;
                         }
                     }
-                    else if (kazei >= ew.Price)
+                    else if (openPrice >= ew.Price)
                     {
-                        CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kazei);
-                        PendingUpdates.Add(cls_status);
+                        CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, openPrice);
+                        PendingUpdates.Add(update);
                         queued = true;
                     }
                     else
@@ -1122,14 +1122,14 @@ namespace App.Trading
             }
             else if (750 <= intTime && intTime < 900)
             {
-                if (ew.AwaitsAfternoonOpenPrice && kazei_saigo != 0)
+                if (ew.AwaitsAfternoonOpenPrice && afternoonOpenPrice != 0)
                 {
                     if (ew.IsBuy)
                     {
-                        if (kazei_saigo <= ew.Price)
+                        if (afternoonOpenPrice <= ew.Price)
                         {
-                            CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kazei_saigo);
-                            PendingUpdates.Add(cls_status);
+                            CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, afternoonOpenPrice);
+                            PendingUpdates.Add(update);
                             queued = true;
                         }
                         else
@@ -1137,10 +1137,10 @@ namespace App.Trading
                             ew.AwaitsAfternoonOpenPrice = false;
                         }
                     }
-                    else if (kazei_saigo >= ew.Price)
+                    else if (afternoonOpenPrice >= ew.Price)
                     {
-                        CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kazei_saigo);
-                        PendingUpdates.Add(cls_status);
+                        CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, afternoonOpenPrice);
+                        PendingUpdates.Add(update);
                         queued = true;
                     }
                     else
@@ -1193,8 +1193,8 @@ namespace App.Trading
                 {
                     if (ew.IsBuy == false)
                     {
-                        CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
-                        PendingUpdates.Add(cls_status);
+                        CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                        PendingUpdates.Add(update);
                     }
                 }
             }
@@ -1204,8 +1204,8 @@ namespace App.Trading
                 {
                     if (ew.IsBuy == true)
                     {
-                        CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
-                        PendingUpdates.Add(cls_status);
+                        CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                        PendingUpdates.Add(update);
                     }
                 }
             }
@@ -1255,19 +1255,19 @@ namespace App.Trading
                                         // then its own price below.
                                         if (ew.Price > LowerLimit && LastPrice == LowerLimit)
                                         {
-                                            CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
-                                            PendingUpdates.Add(cls_status);
+                                            CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                            PendingUpdates.Add(update);
                                         }
                                         //送信宣言ステータスの更新
                                         if (ew.Price == 2000000000 || ew.Price == UpperLimit)
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
-                                            PendingUpdates.Add(cls_status1);
+                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                            PendingUpdates.Add(update1);
                                         }
                                         else
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
-                                            PendingUpdates.Add(cls_status1);
+                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
+                                            PendingUpdates.Add(update1);
                                         }
                                     }
                                     else
@@ -1283,8 +1283,8 @@ namespace App.Trading
                                             if (price <= ew.Price)
                                             {
                                                 //送信宣言ステータスの更新
-                                                CounterSample cls_status2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
-                                                PendingUpdates.Add(cls_status2);
+                                                CounterSample update2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
+                                                PendingUpdates.Add(update2);
                                             }
                                         }
                                     }
@@ -1301,19 +1301,19 @@ namespace App.Trading
                                     {
                                         if (ew.Price < UpperLimit && LastPrice == UpperLimit)
                                         {
-                                            CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
-                                            PendingUpdates.Add(cls_status);
+                                            CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                            PendingUpdates.Add(update);
                                         }
                                         //送信宣言ステータスの更新
                                         if (ew.Price == 0 || ew.Price == LowerLimit)
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
-                                            PendingUpdates.Add(cls_status1);
+                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                            PendingUpdates.Add(update1);
                                         }
                                         else
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
-                                            PendingUpdates.Add(cls_status1);
+                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
+                                            PendingUpdates.Add(update1);
                                         }
                                     }
                                     else
@@ -1326,8 +1326,8 @@ namespace App.Trading
                                             if (price >= ew.Price)
                                             {
                                                 //送信宣言ステータスの更新
-                                                CounterSample cls_status2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
-                                                PendingUpdates.Add(cls_status2);
+                                                CounterSample update2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
+                                                PendingUpdates.Add(update2);
                                             }
                                         }
                                     }
@@ -1347,8 +1347,8 @@ namespace App.Trading
         /// <summary>
         /// 発注中の注文の訂正
         /// </summary>
-        /// <param name="SecurityBasedataSeq"></param>
-        public void ProcessOrdersBefore(long SecurityBasedataSeq)
+        /// <param name="tradedVolume"></param>
+        public void ProcessTradedVolume(long tradedVolume)
         {
             try
             {
@@ -1377,19 +1377,19 @@ namespace App.Trading
                                     {
                                         if (ew.Price > LowerLimit && LastPrice == LowerLimit)
                                         {
-                                            CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
-                                            PendingUpdates.Add(cls_status);
+                                            CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                            PendingUpdates.Add(update);
                                         }
                                         //送信宣言ステータスの更新
                                         if (ew.Price == 2000000000 || ew.Price == UpperLimit)
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
-                                            PendingUpdates.Add(cls_status1);
+                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                            PendingUpdates.Add(update1);
                                         }
                                         else
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
-                                            PendingUpdates.Add(cls_status1);
+                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
+                                            PendingUpdates.Add(update1);
                                         }
                                     }
                                     else
@@ -1397,27 +1397,27 @@ namespace App.Trading
                                         double price = ReadBuyPrice();
                                         if (price != 0 && price <= ew.Price)
                                         {
-                                            CounterSample cls_status2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
-                                            PendingUpdates.Add(cls_status2);
+                                            CounterSample update2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
+                                            PendingUpdates.Add(update2);
                                         }
                                     }
                                 }
                                 else if (ew.Price == LastPrice || (ew.Price == 2000000000 && LastPrice == UpperLimit))
                                 {
-                                    // When the order's QuantityAhead is at or past SecurityBasedataSeq,
-                                    // the update carries SecurityBasedataSeq with length and price
+                                    // When the order's QuantityAhead is at or past tradedVolume,
+                                    // the update carries tradedVolume with length and price
                                     // 0. Otherwise the order is re-sent unchanged with its own
                                     // QuantityAhead, Quantity and Price.
-                                    if (ew.QuantityAhead >= SecurityBasedataSeq)
+                                    if (ew.QuantityAhead >= tradedVolume)
                                     {
-                                        CounterSample cls_status = new CounterSample(ew.Id, SecurityBasedataSeq, 0, 0);
-                                        PendingUpdates.Add(cls_status);
+                                        CounterSample update = new CounterSample(ew.Id, tradedVolume, 0, 0);
+                                        PendingUpdates.Add(update);
                                     }
-                                    else if (ew.QuantityAhead < SecurityBasedataSeq)
+                                    else if (ew.QuantityAhead < tradedVolume)
                                     {
                                         //送信宣言ステータスの更新
-                                        CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
-                                        PendingUpdates.Add(cls_status1);
+                                        CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
+                                        PendingUpdates.Add(update1);
                                     }
                                 }
                             }
@@ -1432,20 +1432,20 @@ namespace App.Trading
                                     {
                                         if (ew.Price < UpperLimit && LastPrice == UpperLimit)
                                         {
-                                            CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
-                                            PendingUpdates.Add(cls_status);
+                                            CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                            PendingUpdates.Add(update);
                                         }
 
                                         //送信宣言ステータスの更新
                                         if (ew.Price == 0 || ew.Price == LowerLimit)
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
-                                            PendingUpdates.Add(cls_status1);
+                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                            PendingUpdates.Add(update1);
                                         }
                                         else
                                         {
-                                            CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
-                                            PendingUpdates.Add(cls_status1);
+                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
+                                            PendingUpdates.Add(update1);
                                         }
                                     }
                                     else
@@ -1453,29 +1453,29 @@ namespace App.Trading
                                         double price = ReadSellPrice();
                                         if (price != 0 && price >= ew.Price)
                                         {
-                                            CounterSample cls_status2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
-                                            PendingUpdates.Add(cls_status2);
+                                            CounterSample update2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
+                                            PendingUpdates.Add(update2);
                                         }
                                     }
                                 }
                                 else if (ew.Price == LastPrice || (ew.Price == 0 && LastPrice == LowerLimit))
                                 {
-                                    if (ew.QuantityAhead >= SecurityBasedataSeq)
+                                    if (ew.QuantityAhead >= tradedVolume)
                                     {
-                                        CounterSample cls_status = new CounterSample(ew.Id, SecurityBasedataSeq, 0, 0);
-                                        PendingUpdates.Add(cls_status);
+                                        CounterSample update = new CounterSample(ew.Id, tradedVolume, 0, 0);
+                                        PendingUpdates.Add(update);
                                     }
-                                    else if (ew.QuantityAhead < SecurityBasedataSeq)
+                                    else if (ew.QuantityAhead < tradedVolume)
                                     {
                                         //送信宣言ステータスの更新
-                                        CounterSample cls_status1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
-                                        PendingUpdates.Add(cls_status1);
+                                        CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
+                                        PendingUpdates.Add(update1);
                                     }
                                 }
                                 else if (LastPrice == UpperLimit)
                                 {
-                                    CounterSample cls_status1 = new CounterSample(ew.Id, SecurityBasedataSeq, 0, UpperLimit);
-                                    PendingUpdates.Add(cls_status1);
+                                    CounterSample update1 = new CounterSample(ew.Id, tradedVolume, 0, UpperLimit);
+                                    PendingUpdates.Add(update1);
                                 }
                             }
                         }
@@ -1519,8 +1519,8 @@ namespace App.Trading
                                 // or unparsable cell).
                                 if (ew.Price >= kehai_buy && kehai_buy != kehai_sell && kehai_sell != UpperLimit && kehai_buy != 0)
                                 {
-                                    CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kehai_buy);
-                                    PendingUpdates.Add(cls_status);
+                                    CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kehai_buy);
+                                    PendingUpdates.Add(update);
                                 }
                             }
                             else if (ew.IsBuy == false)
@@ -1530,8 +1530,8 @@ namespace App.Trading
                                 // The mirror check excludes a row-11 price at LowerLimit or 0.
                                 if (ew.Price <= kehai_sell && kehai_sell != kehai_buy && kehai_sell != LowerLimit && kehai_sell != 0)
                                 {
-                                    CounterSample cls_status = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kehai_sell);
-                                    PendingUpdates.Add(cls_status);
+                                    CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kehai_sell);
+                                    PendingUpdates.Add(update);
                                 }
                             }
                         }

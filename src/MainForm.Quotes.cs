@@ -14,7 +14,7 @@ namespace App.Trading
     {
         //板情報を格納する
 
-        private void ApplyOrderValue(string[] items, string symbol, string[] values, int column, int row, string level, bool isBid, string price, ref string lastValue, ref TimeSpan lastTime)
+        private void ApplyQuoteQuantity(string[] items, string symbol, string[] values, int column, int row, string level, bool isBid, string price, ref string lastValue, ref TimeSpan lastTime)
         {
             try
             {
@@ -172,10 +172,10 @@ namespace App.Trading
 
         /// <summary>
         /// Stores board price index 1 to 20 into the matching field of each quote whose Code
-        /// contains symbol. Unlike ApplyOrderValue, there is no break after a match, so every
+        /// contains symbol. Unlike ApplyQuoteQuantity, there is no break after a match, so every
         /// matching quote gets the price. An out-of-range index stops the loop.
         /// </summary>
-        private void ApplyRecordRate(string[] items, string symbol, string[] values, int index, ref string lastValue, ref TimeSpan lastTime)
+        private void ApplyQuotePrice(string[] items, string symbol, string[] values, int index, ref string lastValue, ref TimeSpan lastTime)
         {
             try
             {
@@ -407,7 +407,7 @@ namespace App.Trading
                         {
                             // Manual mode writes fixed rows: ask depths go to column 1 rows 1-10,
                             // prices to column 2 rows 1-20, bid depths to column 3 rows 11-20.
-                            // ApplyOrderValue and ApplyRecordRate write to the same cells.
+                            // ApplyQuoteQuantity and ApplyQuotePrice write to the same cells.
                             orderGrid.Rows[1].Cells[1].Value = quote.AskQuantity10;
                             orderGrid.Rows[2].Cells[1].Value = quote.AskQuantity9;
                             orderGrid.Rows[3].Cells[1].Value = quote.AskQuantity8;

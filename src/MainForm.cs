@@ -488,7 +488,7 @@ long.TryParse(volume, out this.VolumeTotal);
 this.VolumeDelta = this.VolumeTotal - this.VolumePrevious;
 this.VolumePrevious = this.VolumeTotal;
 // Orders that are waiting on traded volume are advanced by this delta.
-ProcessOrdersBefore(this.VolumeDelta);
+ProcessTradedVolume(this.VolumeDelta);
 }
 }
 
@@ -508,43 +508,43 @@ if(itemParts[1] =="最良売気配数量１０"){
 // The arguments are grid column 1 for the ask side and row 1. Ask level 10 is on row 1 and level 1
 // is on row 10, so the best ask sits just above the bids. The price text of the same level is
 // passed in so the quantity can be tied to it.
-ApplyOrderValue(itemParts, code, valueParts, 1, 1, "m20", false, this.AskPrice10Text, ref this.AskQty10Text, ref this.AskQty10Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 1, 1, "m20", false, this.AskPrice10Text, ref this.AskQty10Text, ref this.AskQty10Elapsed);
 // 売気配数量9
 }else
 if(itemParts[1]=="最良売気配数量９"){
-ApplyOrderValue(itemParts, code, valueParts, 1, 2, "m10", false, this.AskPrice9Text, ref this.AskQty9Text, ref this.AskQty9Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 1, 2, "m10", false, this.AskPrice9Text, ref this.AskQty9Text, ref this.AskQty9Elapsed);
 // 売気配数量8
 }else
 if(itemParts[1]=="最良売気配数量８"){
-ApplyOrderValue(itemParts, code, valueParts, 1, 3, "00", false, this.AskPrice8Text, ref this.AskQty8Text, ref this.AskQty8Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 1, 3, "00", false, this.AskPrice8Text, ref this.AskQty8Text, ref this.AskQty8Elapsed);
 // 売気配数量7
 }else
 if(itemParts[1]=="最良売気配数量７"){
-ApplyOrderValue(itemParts, code, valueParts, 1, 4, "10", false, this.AskPrice7Text, ref this.AskQty7Text, ref this.AskQty7Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 1, 4, "10", false, this.AskPrice7Text, ref this.AskQty7Text, ref this.AskQty7Elapsed);
 // 売気配数量6
 }else
 if(itemParts[1]=="最良売気配数量６"){
-ApplyOrderValue(itemParts, code, valueParts, 1, 5, "20", false, this.AskPrice6Text, ref this.AskQty6Text, ref this.AskQty6Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 1, 5, "20", false, this.AskPrice6Text, ref this.AskQty6Text, ref this.AskQty6Elapsed);
 // 売気配数量5
 }else
 if(itemParts[1]=="最良売気配数量５"){
-ApplyOrderValue(itemParts, code, valueParts, 1, 6, "30", false, this.AskPrice5Text, ref this.AskQty5Text, ref this.AskQty5Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 1, 6, "30", false, this.AskPrice5Text, ref this.AskQty5Text, ref this.AskQty5Elapsed);
 // 売気配数量4
 }else
 if(itemParts[1]=="最良売気配数量４"){
-ApplyOrderValue(itemParts, code, valueParts, 1, 7, "40", false, this.AskPrice4Text, ref this.AskQty4Text, ref this.AskQty4Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 1, 7, "40", false, this.AskPrice4Text, ref this.AskQty4Text, ref this.AskQty4Elapsed);
 // 売気配数量3
 }else
 if(itemParts[1]=="最良売気配数量３"){
-ApplyOrderValue(itemParts, code, valueParts, 1, 8, "50", false, this.AskPrice3Text, ref this.AskQty3Text, ref this.AskQty3Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 1, 8, "50", false, this.AskPrice3Text, ref this.AskQty3Text, ref this.AskQty3Elapsed);
 // 売気配数量2
 }else
 if(itemParts[1]=="最良売気配数量２"){
-ApplyOrderValue(itemParts, code, valueParts, 1, 9, "60", false, this.AskPrice2Text, ref this.AskQty2Text, ref this.AskQty2Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 1, 9, "60", false, this.AskPrice2Text, ref this.AskQty2Text, ref this.AskQty2Elapsed);
 // 売気配数量1
 }else
 if(itemParts[1]=="最良売気配数量１"){
-ApplyOrderValue(itemParts, code, valueParts, 1, 10, "70", false, this.AskPrice1Text, ref this.AskQty1Text, ref this.AskQty1Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 1, 10, "70", false, this.AskPrice1Text, ref this.AskQty1Text, ref this.AskQty1Elapsed);
 // 売特別売気配
 }else
 if(itemParts[1] == "特別売気配フラグ"){
@@ -574,68 +574,68 @@ HasSpecialSell = false;
 }else
 if(itemParts[1] =="最良売気配値１０"){
 // Ask prices fill rows 1 to 10 in the same reversed order as their quantities.
-ApplyRecordRate(itemParts, code, valueParts, 1, ref this.AskPrice10Text, ref this.AskPrice10Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 1, ref this.AskPrice10Text, ref this.AskPrice10Elapsed);
 // 売値9
 }else
 if(itemParts[1] =="最良売気配値９"){
-ApplyRecordRate(itemParts, code, valueParts, 2, ref this.AskPrice9Text, ref this.AskPrice9Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 2, ref this.AskPrice9Text, ref this.AskPrice9Elapsed);
 }else
 if(itemParts[1] =="最良売気配値８"){
-ApplyRecordRate(itemParts, code, valueParts, 3, ref this.AskPrice8Text, ref this.AskPrice8Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 3, ref this.AskPrice8Text, ref this.AskPrice8Elapsed);
 }else
 if(itemParts[1] =="最良売気配値７"){
-ApplyRecordRate(itemParts, code, valueParts, 4, ref this.AskPrice7Text, ref this.AskPrice7Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 4, ref this.AskPrice7Text, ref this.AskPrice7Elapsed);
 }else
 if(itemParts[1] =="最良売気配値６"){
-ApplyRecordRate(itemParts, code, valueParts, 5, ref this.AskPrice6Text, ref this.AskPrice6Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 5, ref this.AskPrice6Text, ref this.AskPrice6Elapsed);
 }else
 if(itemParts[1] =="最良売気配値５"){
-ApplyRecordRate(itemParts, code, valueParts, 6, ref this.AskPrice5Text, ref this.AskPrice5Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 6, ref this.AskPrice5Text, ref this.AskPrice5Elapsed);
 }else
 if(itemParts[1] =="最良売気配値４"){
-ApplyRecordRate(itemParts, code, valueParts, 7, ref this.AskPrice4Text, ref this.AskPrice4Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 7, ref this.AskPrice4Text, ref this.AskPrice4Elapsed);
 }else
 if(itemParts[1] =="最良売気配値３"){
-ApplyRecordRate(itemParts, code, valueParts, 8, ref this.AskPrice3Text, ref this.AskPrice3Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 8, ref this.AskPrice3Text, ref this.AskPrice3Elapsed);
 }else
 if(itemParts[1] =="最良売気配値２"){
-ApplyRecordRate(itemParts, code, valueParts, 9, ref this.AskPrice2Text, ref this.AskPrice2Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 9, ref this.AskPrice2Text, ref this.AskPrice2Elapsed);
 }else
 if(itemParts[1] =="最良売気配値１"){
 // The best ask also updates the quote used for order handling.
-ApplyRecordRate(itemParts, code, valueParts, 10, ref this.AskPrice1Text, ref this.AskPrice1Elapsed);ApplyQuote(valueParts, code);
+ApplyQuotePrice(itemParts, code, valueParts, 10, ref this.AskPrice1Text, ref this.AskPrice1Elapsed);ApplyQuote(valueParts, code);
 }else
 
 if(itemParts[1] =="最良買気配値１"){
 // Bid prices fill rows 11 to 20, with the best bid at row 11. The best bid also updates the quote.
-ApplyRecordRate(itemParts, code, valueParts, 11, ref this.BidPrice1Text, ref this.BidPrice1Elapsed);ApplyQuote(valueParts, code);
+ApplyQuotePrice(itemParts, code, valueParts, 11, ref this.BidPrice1Text, ref this.BidPrice1Elapsed);ApplyQuote(valueParts, code);
 }else
 if(itemParts[1] =="最良買気配値２"){
-ApplyRecordRate(itemParts, code, valueParts, 12, ref this.BidPrice2Text, ref this.BidPrice2Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 12, ref this.BidPrice2Text, ref this.BidPrice2Elapsed);
 }else
 if(itemParts[1] =="最良買気配値３"){
-ApplyRecordRate(itemParts, code, valueParts, 13, ref this.BidPrice3Text, ref this.BidPrice3Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 13, ref this.BidPrice3Text, ref this.BidPrice3Elapsed);
 }else
 if(itemParts[1] =="最良買気配値４"){
-ApplyRecordRate(itemParts, code, valueParts, 14, ref this.BidPrice4Text, ref this.BidPrice4Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 14, ref this.BidPrice4Text, ref this.BidPrice4Elapsed);
 }else
 if(itemParts[1] =="最良買気配値５"){
-ApplyRecordRate(itemParts, code, valueParts, 15, ref this.BidPrice5Text, ref this.BidPrice5Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 15, ref this.BidPrice5Text, ref this.BidPrice5Elapsed);
 }else
 if(itemParts[1] =="最良買気配値６"){
-ApplyRecordRate(itemParts, code, valueParts, 16, ref this.BidPrice6Text, ref this.BidPrice6Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 16, ref this.BidPrice6Text, ref this.BidPrice6Elapsed);
 }else
 if(itemParts[1] =="最良買気配値７"){
-ApplyRecordRate(itemParts, code, valueParts, 17, ref this.BidPrice7Text, ref this.BidPrice7Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 17, ref this.BidPrice7Text, ref this.BidPrice7Elapsed);
 }else
 if(itemParts[1] =="最良買気配値８"){
-ApplyRecordRate(itemParts, code, valueParts, 18, ref this.BidPrice8Text, ref this.BidPrice8Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 18, ref this.BidPrice8Text, ref this.BidPrice8Elapsed);
 }else
 if(itemParts[1] =="最良買気配値９"){
-ApplyRecordRate(itemParts, code, valueParts, 19, ref this.BidPrice9Text, ref this.BidPrice9Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 19, ref this.BidPrice9Text, ref this.BidPrice9Elapsed);
 }else
 if(itemParts[1] =="最良買気配値１０"){
-ApplyRecordRate(itemParts, code, valueParts, 20, ref this.BidPrice10Text, ref this.BidPrice10Elapsed);
+ApplyQuotePrice(itemParts, code, valueParts, 20, ref this.BidPrice10Text, ref this.BidPrice10Elapsed);
 }else
 if(itemParts[1] =="特別買気配フラグ"){
 foreach(ReportSettings settings in this.Quotes){if(settings.Code.Contains(code)){
@@ -662,34 +662,34 @@ HasSpecialBuy = false;
 if(itemParts[1] =="最良買気配数量１"){
 // Bid quantities go in column 3, on the same rows 11 to 20 as their prices. The true argument
 // marks the bid side.
-ApplyOrderValue(itemParts, code, valueParts, 3, 11, "82", true, this.BidPrice1Text, ref this.BidQty1Text, ref this.BidQty1Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 3, 11, "82", true, this.BidPrice1Text, ref this.BidQty1Text, ref this.BidQty1Elapsed);
 }else
 if(itemParts[1] =="最良買気配数量２"){
-ApplyOrderValue(itemParts, code, valueParts, 3, 12, "92", true, this.BidPrice2Text, ref this.BidQty2Text, ref this.BidQty2Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 3, 12, "92", true, this.BidPrice2Text, ref this.BidQty2Text, ref this.BidQty2Elapsed);
 }else
 if(itemParts[1] =="最良買気配数量３"){
-ApplyOrderValue(itemParts, code, valueParts, 3, 13, "102", true, this.BidPrice3Text, ref this.BidQty3Text, ref this.BidQty3Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 3, 13, "102", true, this.BidPrice3Text, ref this.BidQty3Text, ref this.BidQty3Elapsed);
 }else
 if(itemParts[1] =="最良買気配数量４"){
-ApplyOrderValue(itemParts, code, valueParts, 3, 14, "112", true, this.BidPrice4Text, ref this.BidQty4Text, ref this.BidQty4Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 3, 14, "112", true, this.BidPrice4Text, ref this.BidQty4Text, ref this.BidQty4Elapsed);
 }else
 if(itemParts[1] =="最良買気配数量５"){
-ApplyOrderValue(itemParts, code, valueParts, 3, 15, "122", true, this.BidPrice5Text, ref this.BidQty5Text, ref this.BidQty5Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 3, 15, "122", true, this.BidPrice5Text, ref this.BidQty5Text, ref this.BidQty5Elapsed);
 }else
 if(itemParts[1] =="最良買気配数量６"){
-ApplyOrderValue(itemParts, code, valueParts, 3, 16, "132", true, this.BidPrice6Text, ref this.BidQty6Text, ref this.BidQty6Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 3, 16, "132", true, this.BidPrice6Text, ref this.BidQty6Text, ref this.BidQty6Elapsed);
 }else
 if(itemParts[1] =="最良買気配数量７"){
-ApplyOrderValue(itemParts, code, valueParts, 3, 17, "142", true, this.BidPrice7Text, ref this.BidQty7Text, ref this.BidQty7Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 3, 17, "142", true, this.BidPrice7Text, ref this.BidQty7Text, ref this.BidQty7Elapsed);
 }else
 if(itemParts[1] =="最良買気配数量８"){
-ApplyOrderValue(itemParts, code, valueParts, 3, 18, "152", true, this.BidPrice8Text, ref this.BidQty8Text, ref this.BidQty8Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 3, 18, "152", true, this.BidPrice8Text, ref this.BidQty8Text, ref this.BidQty8Elapsed);
 }else
 if(itemParts[1] =="最良買気配数量９"){
-ApplyOrderValue(itemParts, code, valueParts, 3, 19, "162", true, this.BidPrice9Text, ref this.BidQty9Text, ref this.BidQty9Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 3, 19, "162", true, this.BidPrice9Text, ref this.BidQty9Text, ref this.BidQty9Elapsed);
 }else
 if(itemParts[1] =="最良買気配数量１０"){
-ApplyOrderValue(itemParts, code, valueParts, 3, 20, "172", true, this.BidPrice10Text, ref this.BidQty10Text, ref this.BidQty10Elapsed);
+ApplyQuoteQuantity(itemParts, code, valueParts, 3, 20, "172", true, this.BidPrice10Text, ref this.BidQty10Text, ref this.BidQty10Elapsed);
 // 単位株数
 }else
 if(itemParts[1] =="単位株数"){
