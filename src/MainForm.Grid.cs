@@ -19,11 +19,11 @@ namespace App.Trading
         private void FillGridQuantities()
         {
 
-            foreach (EventRecord t in Orders)
+            foreach (EventRecord order in Orders)
             {
-                if (DateTime.Now >= t.OrderTime.AddMilliseconds(DelayMs))
+                if (DateTime.Now >= order.OrderTime.AddMilliseconds(DelayMs))
                 {
-                    if (!t.IsBuy)
+                    if (!order.IsBuy)
                     {
                         if (!FixedBoardCheckBox.Checked)
                         {
@@ -45,7 +45,7 @@ namespace App.Trading
                                     // it matches the row priced at LowerLimit. A non-zero Price
                                     // must equal the row price exactly, because both are doubles
                                     // parsed from the grid.
-                                    if ((acc != 0 && acc == t.Price) || (t.Price == 0 && acc == LowerLimit))
+                                    if ((acc != 0 && acc == order.Price) || (order.Price == 0 && acc == LowerLimit))
                                     {
                                         Int32 stock2 = 0;
                                         Int32.TryParse(stock, out stock2);
@@ -54,8 +54,8 @@ namespace App.Trading
                                         // shown plus a Quantity of 100 gives 400. A cell that is
                                         // blank or not numeric counts as 0. Columns 0 and 4 must
                                         // be blanked before each pass, or the totals keep growing.
-                                        orderGrid.Rows[l].Cells[0].Value = t.Quantity + stock2;
-                                        t.IsOnBoard = true;
+                                        orderGrid.Rows[l].Cells[0].Value = order.Quantity + stock2;
+                                        order.IsOnBoard = true;
                                         // Each order is written to at most one row, the first
                                         // one whose price matches.
                                         break;
@@ -80,12 +80,12 @@ namespace App.Trading
                                     {
                                         stock = orderGrid.Rows[l].Cells[0].Value.ToString();
                                     }
-                                    if ((acc != 0 && acc == t.Price) || (t.Price == 0 && acc == LowerLimit))
+                                    if ((acc != 0 && acc == order.Price) || (order.Price == 0 && acc == LowerLimit))
                                     {
                                         Int32 stock2 = 0;
                                         Int32.TryParse(stock, out stock2);
-                                        orderGrid.Rows[l].Cells[0].Value = t.Quantity + stock2;
-                                        t.IsOnBoard = true;
+                                        orderGrid.Rows[l].Cells[0].Value = order.Quantity + stock2;
+                                        order.IsOnBoard = true;
                                         break;
                                     }
 
@@ -93,7 +93,7 @@ namespace App.Trading
                             }
                         }
                     }
-                    else if (t.IsBuy)
+                    else if (order.IsBuy)
                     {
                         if (!FixedBoardCheckBox.Checked)
                         {
@@ -112,12 +112,12 @@ namespace App.Trading
 
                                     // 2000000000 stands for a sell order at the upper limit, so it
                                     // matches the row priced at UpperLimit.
-                                    if ((acc != 0 && acc == t.Price) || (t.Price == 2000000000 && acc == UpperLimit))
+                                    if ((acc != 0 && acc == order.Price) || (order.Price == 2000000000 && acc == UpperLimit))
                                     {
                                         Int32 stock2 = 0;
                                         Int32.TryParse(stock, out stock2);
-                                        orderGrid.Rows[l].Cells[4].Value = t.Quantity + stock2;
-                                        t.IsOnBoard = true;
+                                        orderGrid.Rows[l].Cells[4].Value = order.Quantity + stock2;
+                                        order.IsOnBoard = true;
                                         break;
                                     }
 
@@ -139,12 +139,12 @@ namespace App.Trading
                                         stock = orderGrid.Rows[l].Cells[4].Value.ToString();
                                     }
 
-                                    if ((acc != 0 && acc == t.Price) || (t.Price == 2000000000 && acc == UpperLimit))
+                                    if ((acc != 0 && acc == order.Price) || (order.Price == 2000000000 && acc == UpperLimit))
                                     {
                                         Int32 stock2 = 0;
                                         Int32.TryParse(stock, out stock2);
-                                        orderGrid.Rows[l].Cells[4].Value = t.Quantity + stock2;
-                                        t.IsOnBoard = true;
+                                        orderGrid.Rows[l].Cells[4].Value = order.Quantity + stock2;
+                                        order.IsOnBoard = true;
                                         break;
                                     }
 
@@ -186,10 +186,10 @@ namespace App.Trading
                             Orders.Remove(Orders[l]);
                         }
                     }
-                    foreach (MetricRecord j in Positions)
+                    foreach (MetricRecord position in Positions)
                     {
                         // This restores each trade's ClosableQuantity to its current Quantity.
-                        j.ClosableQuantity = j.Quantity;                      
+                        position.ClosableQuantity = position.Quantity;                      
                     }
                 }
             }
@@ -207,9 +207,9 @@ namespace App.Trading
                             Orders.Remove(Orders[l]);
                         }
                     }
-                    foreach (MetricRecord j in Positions)
+                    foreach (MetricRecord position in Positions)
                     {
-                        j.ClosableQuantity = j.Quantity;                      
+                        position.ClosableQuantity = position.Quantity;                      
                     }
                 }
             }
@@ -242,26 +242,26 @@ namespace App.Trading
         private void ProcessUpdates()
         {
             List<int> list4 = new List<int>();
-            foreach (CounterSample s in PendingUpdates)
+            foreach (CounterSample fill in PendingUpdates)
             {
-                foreach (EventRecord t in Orders)
+                foreach (EventRecord order in Orders)
                 {
-                    if (s.OrderId == t.Id)
+                    if (fill.OrderId == order.Id)
                     {
-                        if (s.FilledQuantity == 0L)
+                        if (fill.FilledQuantity == 0L)
                         {
                             // A FilledQuantity of 0 marks a reduction, not a fill: less quantity is left
                             // ahead of the order, which stays until it fills.
-                            t.QuantityAhead -= s.AheadReduction;
+                            order.QuantityAhead -= fill.AheadReduction;
                         }
-                        else if (t.IsNew)
+                        else if (order.IsNew)
                         {
                             TradeCount++;
                             int num2 = 1;
                             string str = "";
                             foreach (ReportSettings q in Quotes)
                             {
-                                if (t.Code == q.Code)
+                                if (order.Code == q.Code)
                                 {
                                     num2 = q.UnitShares;
                                     str = q.Name;
@@ -270,39 +270,39 @@ namespace App.Trading
                             // The trade starts with Quantity and ClosableQuantity both set to the filled Quantity.
                             // Later closes reduce Quantity, and the session roll resets ClosableQuantity back to
                             // Quantity.
-                            MetricRecord item = new MetricRecord(TradeCount, t.Code, str, t.IsBuy, t.OrderTime, DateTime.Now, t.Quantity, t.Quantity, t.Price, s.FillPrice, num2);
+                            MetricRecord item = new MetricRecord(TradeCount, order.Code, str, order.IsBuy, order.OrderTime, DateTime.Now, order.Quantity, order.Quantity, order.Price, fill.FillPrice, num2);
                             Positions.Add(item);
                             // -1000000000 is the profit value written for an opening fill, which
                             // has no realised profit yet.
-                            SummaryRecord item2 = new SummaryRecord(t.Code, str, t.IsBuy, true, t.OrderTime, DateTime.Now, t.Quantity, s.FilledQuantity, t.Price, s.FillPrice, num2, -1000000000, 0);
+                            SummaryRecord item2 = new SummaryRecord(order.Code, str, order.IsBuy, true, order.OrderTime, DateTime.Now, order.Quantity, fill.FilledQuantity, order.Price, fill.FillPrice, num2, -1000000000, 0);
                             Executions.Add(item2);
                             SystemSounds.Beep.Play();
-                            list4.Add(t.Id);
+                            list4.Add(order.Id);
                         }
-                        else if (!t.IsNew)
+                        else if (!order.IsNew)
                         {
                             double num4 = 0.0;
                             List<int> list5 = new List<int>();
-                            foreach (MetricRecord j2 in Positions)
+                            foreach (MetricRecord position in Positions)
                             {
-                                if (t.PositionId == j2.Id)
+                                if (order.PositionId == position.Id)
                                 {
                                     // A partial close reduces the trade's remaining Quantity. An exact
                                     // close marks the trade for removal after the loop, because
                                     // Trades cannot be changed while it is being enumerated.
-                                    if (j2.Quantity > t.Quantity)
+                                    if (position.Quantity > order.Quantity)
                                     {
-                                        j2.Quantity -= t.Quantity;
+                                        position.Quantity -= order.Quantity;
                                     }
-                                    else if (j2.Quantity == t.Quantity)
+                                    else if (position.Quantity == order.Quantity)
                                     {
-                                        list5.Add(j2.Id);
+                                        list5.Add(position.Id);
                                     }
                                     int num5 = 1;
                                     string str2 = "";
                                     foreach (ReportSettings q in Quotes)
                                     {
-                                        if (t.Code == q.Code)
+                                        if (order.Code == q.Code)
                                         {
                                             num5 = q.UnitShares;
                                             str2 = q.Name;
@@ -312,26 +312,26 @@ namespace App.Trading
                                     // the entry FillPrice. For example, entry 1000 and fill 1010 give
                                     // -10 per share, and with Quantity 100 that is -1000. A sell that
                                     // closes a long uses the opposite sign.
-                                    if (!t.IsBuy)
+                                    if (!order.IsBuy)
                                     {
-                                        num4 = s.FillPrice - j2.FillPrice;
+                                        num4 = fill.FillPrice - position.FillPrice;
                                     }
                                     else
                                     {
-                                        num4 = j2.FillPrice - s.FillPrice;
+                                        num4 = position.FillPrice - fill.FillPrice;
                                     }
                                     // Holding days are the difference between whole-day counts
                                     // from one fixed reference point. A trade ending on one
                                     // calendar day and closed the next gives 1, even if only
                                     // minutes passed.
-                                    TimeSpan span3 = j2.FillTime - new DateTime(2000L);
+                                    TimeSpan span3 = position.FillTime - new DateTime(2000L);
                                     int num6 = span3.Days;
                                     span3 = DateTime.Now - new DateTime(2000L);
                                     int num7 = span3.Days - num6;
-                                    SummaryRecord item3 = new SummaryRecord(t.Code, str2, t.IsBuy, false, t.OrderTime, DateTime.Now, t.Quantity, s.FilledQuantity, t.Price, s.FillPrice, num5, num4 * t.Quantity, num7);
+                                    SummaryRecord item3 = new SummaryRecord(order.Code, str2, order.IsBuy, false, order.OrderTime, DateTime.Now, order.Quantity, fill.FilledQuantity, order.Price, fill.FillPrice, num5, num4 * order.Quantity, num7);
                                     Executions.Add(item3);
                                     SystemSounds.Beep.Play();
-                                    list4.Add(t.Id);
+                                    list4.Add(order.Id);
                                 }
                             }
                             using (List<int>.Enumerator enumerator4 = list5.GetEnumerator())
@@ -401,30 +401,30 @@ namespace App.Trading
 
             }
 
-            foreach (EventRecord m in Orders)
+            foreach (EventRecord order in Orders)
             {
                 // Orders at the exact price are matched, and so are the limit sentinels
                 // 2000000000 and 0 when the row is at UpperLimit or LowerLimit. QuantityAhead can only go
                 // down here, never up.
-                if (m.Price == s)
+                if (order.Price == s)
                 {
-                    if (m.IsBuy == x && m.QuantityAhead > q)
+                    if (order.IsBuy == x && order.QuantityAhead > q)
                     {
-                        m.QuantityAhead = q;
+                        order.QuantityAhead = q;
                     }
                 }
-                else if (m.Price == 2000000000 && s == UpperLimit)
+                else if (order.Price == 2000000000 && s == UpperLimit)
                 {
-                    if (m.IsBuy == x && m.QuantityAhead > q)
+                    if (order.IsBuy == x && order.QuantityAhead > q)
                     {
-                        m.QuantityAhead = q;
+                        order.QuantityAhead = q;
                     }
                 }
-                else if (m.Price == 0 && s == LowerLimit)
+                else if (order.Price == 0 && s == LowerLimit)
                 {
-                    if (m.IsBuy == x && m.QuantityAhead > q)
+                    if (order.IsBuy == x && order.QuantityAhead > q)
                     {
-                        m.QuantityAhead = q;
+                        order.QuantityAhead = q;
                     }
                 }
 
@@ -689,14 +689,14 @@ namespace App.Trading
                             double.TryParse(this.orderGrid.Rows[this.DropRow].Cells[2].Value.ToString(), out num);
                             if (num != 0)
                             {
-                                foreach (EventRecord t in this.Orders)
+                                foreach (EventRecord order in this.Orders)
                                 {
-                                    if ((t.Price == this.DragPrice) && t.IsBuy)
+                                    if ((order.Price == this.DragPrice) && order.IsBuy)
                                     {
-                                        t.Price = num;
+                                        order.Price = num;
                                         // Resetting OrderTime makes the moved order wait DelayMs
                                         // again before FillGridQuantities shows it.
-                                        t.OrderTime = DateTime.Now;
+                                        order.OrderTime = DateTime.Now;
                                     }
                                 }
                             }
@@ -722,12 +722,12 @@ namespace App.Trading
                             double.TryParse(this.orderGrid.Rows[this.DropRow].Cells[2].Value.ToString(), out num2);
                             if (num2 != 0)
                             {
-                                foreach (EventRecord t in this.Orders)
+                                foreach (EventRecord order in this.Orders)
                                 {
-                                    if ((t.Price == this.DragPrice) && !t.IsBuy)
+                                    if ((order.Price == this.DragPrice) && !order.IsBuy)
                                     {
-                                        t.Price = num2;
-                                        t.OrderTime = DateTime.Now;
+                                        order.Price = num2;
+                                        order.OrderTime = DateTime.Now;
                                     }
                                 }
                             }

@@ -675,12 +675,12 @@ namespace App.Trading
             double afternoonOpenPrice = 0;
 
             // If several quotes share the title, the last one in the list wins.
-            foreach (ReportSettings ef in Quotes)
+            foreach (ReportSettings quote in Quotes)
             {
-                if (ef.Code == CurrentSymbol)
+                if (quote.Code == CurrentSymbol)
                 {
-                    openPrice = ef.OpenPrice;
-                    afternoonOpenPrice = ef.AfternoonOpenPrice;
+                    openPrice = quote.OpenPrice;
+                    afternoonOpenPrice = quote.AfternoonOpenPrice;
                 }
             }
             // Minutes since midnight, so 540 is 9:00, 690 is 11:30, 750 is 12:30 and 900 is 15:00;
@@ -731,42 +731,42 @@ namespace App.Trading
                 // unchanged, so nothing is queued.
                 System.DateTime upperLimitLeftAt = new System.DateTime(2000, 1, 1);
                 System.DateTime notSet = new System.DateTime(2000, 1, 1);
-                foreach (ReportSettings ef in Quotes)
+                foreach (ReportSettings quote in Quotes)
                 {
-                    if (ef.Code == CurrentSymbol)
+                    if (quote.Code == CurrentSymbol)
                     {
-                        upperLimitLeftAt = ef.UpperLimitLeftAt;
+                        upperLimitLeftAt = quote.UpperLimitLeftAt;
                     }
                 }
-                foreach (EventRecord ew in Orders)
+                foreach (EventRecord order in Orders)
                 {
                     //送信ならやらない
-                    if (QueueScheduledOrder(ew))
+                    if (QueueScheduledOrder(order))
                     {
                         continue;
                     }
-                    if (ew.IsBuy == true)
+                    if (order.IsBuy == true)
                     {
                         if (upperLimitLeftAt != notSet)
                         {
                             // Buy orders priced at or above UpperLimit and the others at or
                             // below it are all reset to exactly UpperLimit.
-                            if (ew.Price >= UpperLimit)
+                            if (order.Price >= UpperLimit)
                             {
                                 //送信宣言ステータスの更新
-                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, UpperLimit);
                                 PendingUpdates.Add(update);
                             }
                         }
                     }
-                    else if (ew.IsBuy == false)
+                    else if (order.IsBuy == false)
                     {
                         if (upperLimitLeftAt != notSet)
                         {
-                            if (ew.Price <= UpperLimit)
+                            if (order.Price <= UpperLimit)
                             {
                                 //送信宣言ステータスの更新
-                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, UpperLimit);
                                 PendingUpdates.Add(update);
                             }
                         }
@@ -774,11 +774,11 @@ namespace App.Trading
                 }
                 // The reset comes after the loop so every order sees the same stamp in this
                 // pass.
-                foreach (ReportSettings ef in Quotes)
+                foreach (ReportSettings quote in Quotes)
                 {
-                    if (ef.Code == CurrentSymbol)
+                    if (quote.Code == CurrentSymbol)
                     {
-                        ef.UpperLimitLeftAt = notSet;
+                        quote.UpperLimitLeftAt = notSet;
                     }
                 }
 
@@ -809,52 +809,52 @@ namespace App.Trading
             {
                 System.DateTime lowerLimitLeftAt = new System.DateTime(2000, 1, 1);
                 System.DateTime notSet = new System.DateTime(2000, 1, 1);
-                foreach (ReportSettings ef in Quotes)
+                foreach (ReportSettings quote in Quotes)
                 {
-                    if (ef.Code == this.CurrentSymbol)
+                    if (quote.Code == this.CurrentSymbol)
                     {
-                        lowerLimitLeftAt = ef.LowerLimitLeftAt;
+                        lowerLimitLeftAt = quote.LowerLimitLeftAt;
                     }
                 }
-                foreach (EventRecord ew in Orders)
+                foreach (EventRecord order in Orders)
                 {
                     //送信ならやらない
-                    if (QueueScheduledOrder(ew))
+                    if (QueueScheduledOrder(order))
                     {
                         continue;
                     }
-                    if (ew.IsBuy == true)
+                    if (order.IsBuy == true)
                     {
                         if (lowerLimitLeftAt != notSet)
                         {
                             // Buy orders at or above LowerLimit and the others at or below
                             // it are reset to LowerLimit.
-                            if (ew.Price >= LowerLimit)
+                            if (order.Price >= LowerLimit)
                             {
                                 //送信宣言ステータスの更新
-                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, LowerLimit);
                                 PendingUpdates.Add(update);
                             }
                         }
                     }
-                    else if (ew.IsBuy == false)
+                    else if (order.IsBuy == false)
                     {
                         if (lowerLimitLeftAt != notSet)
                         {
-                            if (ew.Price <= LowerLimit)
+                            if (order.Price <= LowerLimit)
                             {
                                 //送信宣言ステータスの更新
-                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, LowerLimit);
                                 PendingUpdates.Add(update);
                             }
                         }
                     }
                 }
-                foreach (ReportSettings ef in Quotes)
+                foreach (ReportSettings quote in Quotes)
                 {
-                    if (ef.Code == this.CurrentSymbol)
+                    if (quote.Code == this.CurrentSymbol)
                     {
-                        ef.LowerLimitLeftAt = notSet;
+                        quote.LowerLimitLeftAt = notSet;
                     }
                 }
 
@@ -877,40 +877,40 @@ namespace App.Trading
             {
                 return;
             }
-            foreach (ReportSettings ef in Quotes)
+            foreach (ReportSettings settings in Quotes)
             {
                 // Matching here uses Contains rather than equality, unlike the other loops. Only
                 // the first matching entry is handled because both paths return.
-                if (ef.Code.Contains(symbol))
+                if (settings.Code.Contains(symbol))
                 {
                     if (ReadSellPrice() == UpperLimit)
                     {
-                        ef.AtUpperLimit = true;
+                        settings.AtUpperLimit = true;
                     }
                     else
                     {
-                        if (ef.AtUpperLimit)
+                        if (settings.AtUpperLimit)
                         {
                             // The stamp must be set before QueueSellRules runs, because that
                             // method ignores orders while UpperLimitLeftAt still holds the marker.
-                            ef.UpperLimitLeftAt = DateTime.Now;
+                            settings.UpperLimitLeftAt = DateTime.Now;
                             QueueSellRules();
                         }
-                        ef.AtUpperLimit = false;
+                        settings.AtUpperLimit = false;
                     }
                     // Returning here skips the AtLowerLimit reset below, so the flag survives until a
                     // quote arrives with the row-10 price off LowerLimit.
                     if (ReadBuyPrice() == LowerLimit)
                     {
-                        ef.AtLowerLimit = true;
+                        settings.AtLowerLimit = true;
                         return;
                     }
-                    if (ef.AtLowerLimit)
+                    if (settings.AtLowerLimit)
                     {
-                        ef.LowerLimitLeftAt = DateTime.Now;
+                        settings.LowerLimitLeftAt = DateTime.Now;
                         QueueBuyRules();
                     }
-                    ef.AtLowerLimit = false;
+                    settings.AtLowerLimit = false;
                     return;
                 }
             }
@@ -938,24 +938,24 @@ namespace App.Trading
                 System.DateTime notSet = new System.DateTime(2000, 1, 1);
                 bool upper_flag = false;
                 bool lower_flag = false;
-                foreach (ReportSettings ef in Quotes)
+                foreach (ReportSettings quote in Quotes)
                 {
-                    if (ef.Code == CurrentSymbol)
+                    if (quote.Code == CurrentSymbol)
                     {
-                        end_time = ef.SpecialBuyEndedAt;
-                        start_time = ef.SpecialSellEndedAt;
-                        upper_flag = ef.SpecialBuyAtUpperLimit;
-                        lower_flag = ef.SpecialSellAtLowerLimit;
+                        end_time = quote.SpecialBuyEndedAt;
+                        start_time = quote.SpecialSellEndedAt;
+                        upper_flag = quote.SpecialBuyAtUpperLimit;
+                        lower_flag = quote.SpecialSellAtLowerLimit;
                     }
                 }
-                foreach (EventRecord ew in Orders)
+                foreach (EventRecord order in Orders)
                 {
                     //送信ならやらない
-                    if (QueueScheduledOrder(ew))
+                    if (QueueScheduledOrder(order))
                     {
                         continue;
                     }
-                    if (ew.IsBuy == true)
+                    if (order.IsBuy == true)
                     {
                         // SpecialBuyEndedAt takes precedence. SpecialSellEndedAt is only looked at when SpecialBuyEndedAt still
                         // holds the 2000-01-01 marker.
@@ -964,71 +964,71 @@ namespace App.Trading
                             // Buy orders go to UpperLimit when SpecialBuyAtUpperLimit is set and Price
                             // is at least UpperLimit. Otherwise they go to LastPrice when Price is
                             // at or above it, e.g. Price 1520 with LastPrice 1500 gives 1500.
-                            if (upper_flag && ew.Price >= UpperLimit)
+                            if (upper_flag && order.Price >= UpperLimit)
                             {
-                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, UpperLimit);
                                 PendingUpdates.Add(update);
                             }
-                            else if (ew.Price >= LastPrice)
+                            else if (order.Price >= LastPrice)
                             {
-                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
+                                CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, LastPrice);
                                 PendingUpdates.Add(update);
                             }
                         }
                         else if (start_time != notSet)
                         {
-                            if (lower_flag && ew.Price >= LowerLimit)
+                            if (lower_flag && order.Price >= LowerLimit)
                             {
-                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, LowerLimit);
                                 PendingUpdates.Add(update);
                             }
-                            else if (ew.Price >= LastPrice)
+                            else if (order.Price >= LastPrice)
                             {
-                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
+                                CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, LastPrice);
                                 PendingUpdates.Add(update);
                             }
                         }
                     }
-                    else if (ew.IsBuy == false)
+                    else if (order.IsBuy == false)
                     {
                         // The other side uses the opposite comparisons, so each order is only ever
                         // pulled toward the current price, never away from it.
                         if (end_time != notSet)
                         {
-                            if (upper_flag && ew.Price <= UpperLimit)
+                            if (upper_flag && order.Price <= UpperLimit)
                             {
-                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, UpperLimit);
                                 PendingUpdates.Add(update);
                             }
-                            else if (ew.Price <= LastPrice)
+                            else if (order.Price <= LastPrice)
                             {
-                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
+                                CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, LastPrice);
                                 PendingUpdates.Add(update);
                             }
                         }
                         else if (start_time != notSet)
                         {
-                            if (lower_flag && ew.Price <= LowerLimit)
+                            if (lower_flag && order.Price <= LowerLimit)
                             {
-                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, LowerLimit);
                                 PendingUpdates.Add(update);
                             }
-                            else if (ew.Price <= LastPrice)
+                            else if (order.Price <= LastPrice)
                             {
-                                CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LastPrice);
+                                CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, LastPrice);
                                 PendingUpdates.Add(update);
                             }
                         }
                     }
                 }
-                foreach (ReportSettings ef in Quotes)
+                foreach (ReportSettings quote in Quotes)
                 {
-                    if (ef.Code == CurrentSymbol)
+                    if (quote.Code == CurrentSymbol)
                     {
-                        ef.SpecialBuyEndedAt = notSet;
-                        ef.SpecialSellEndedAt = notSet;
-                        ef.SpecialBuyAtUpperLimit = false;
-                        ef.SpecialSellAtLowerLimit = false;
+                        quote.SpecialBuyEndedAt = notSet;
+                        quote.SpecialSellEndedAt = notSet;
+                        quote.SpecialBuyAtUpperLimit = false;
+                        quote.SpecialSellAtLowerLimit = false;
                     }
                 }
 
@@ -1045,9 +1045,9 @@ namespace App.Trading
         {
             if (LastPrice != 0)
             {
-                foreach (EventRecord ew in Orders)
+                foreach (EventRecord order in Orders)
                 {
-                    QueueScheduledOrder(ew);
+                    QueueScheduledOrder(order);
                 }
 
                 //リストと発注
@@ -1061,18 +1061,18 @@ namespace App.Trading
         /// auction price when that price is on the order's side of Price, and clears the order's
         /// flag when it is not.
         /// </summary>
-        public bool QueueScheduledOrder(EventRecord ew)
+        public bool QueueScheduledOrder(EventRecord order)
         {
             bool queued = false;
             double openPrice = 0;
             double afternoonOpenPrice = 0;
 
-            foreach (ReportSettings ef in Quotes)
+            foreach (ReportSettings quote in Quotes)
             {
-                if (ef.Code == CurrentSymbol)
+                if (quote.Code == CurrentSymbol)
                 {
-                    openPrice = ef.OpenPrice;
-                    afternoonOpenPrice = ef.AfternoonOpenPrice;
+                    openPrice = quote.OpenPrice;
+                    afternoonOpenPrice = quote.AfternoonOpenPrice;
                 }
             }
             int intTime = System.DateTime.Now.Hour * 60 + DateTime.Now.Minute;
@@ -1083,73 +1083,73 @@ namespace App.Trading
             {
                 // An auction price of 0 means it has not arrived yet, so the flag is left set and
                 // the order stays held back by the check below.
-                if (ew.AwaitsOpenPrice && openPrice != 0)
+                if (order.AwaitsOpenPrice && openPrice != 0)
                 {
-                    if (ew.IsBuy)
+                    if (order.IsBuy)
                     {
                         // Buy orders move to the auction price when it is at or below Price,
                         // e.g. auction 1500 and Price 1510. Otherwise the flag is dropped and the
                         // order goes back to normal re-pricing on later passes.
-                        if (openPrice <= ew.Price)
+                        if (openPrice <= order.Price)
                         {
-                            CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, openPrice);
+                            CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, openPrice);
                             PendingUpdates.Add(update);
                             queued = true;
                         }
                         else
                         {
-                            ew.AwaitsOpenPrice = false;
+                            order.AwaitsOpenPrice = false;
                         }
                     }
-                    else if (openPrice >= ew.Price)
+                    else if (openPrice >= order.Price)
                     {
-                        CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, openPrice);
+                        CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, openPrice);
                         PendingUpdates.Add(update);
                         queued = true;
                     }
                     else
                     {
-                        ew.AwaitsOpenPrice = false;
+                        order.AwaitsOpenPrice = false;
                     }
                 }
                 // Checked after the block above, so a flag that was just cleared releases the
                 // order in this same call, and a flag still waiting on a 0 auction price keeps
                 // it held.
-                if (ew.AwaitsOpenPrice)
+                if (order.AwaitsOpenPrice)
                 {
                     queued = true;
                 }
             }
             else if (750 <= intTime && intTime < 900)
             {
-                if (ew.AwaitsAfternoonOpenPrice && afternoonOpenPrice != 0)
+                if (order.AwaitsAfternoonOpenPrice && afternoonOpenPrice != 0)
                 {
-                    if (ew.IsBuy)
+                    if (order.IsBuy)
                     {
-                        if (afternoonOpenPrice <= ew.Price)
+                        if (afternoonOpenPrice <= order.Price)
                         {
-                            CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, afternoonOpenPrice);
+                            CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, afternoonOpenPrice);
                             PendingUpdates.Add(update);
                             queued = true;
                         }
                         else
                         {
-                            ew.AwaitsAfternoonOpenPrice = false;
+                            order.AwaitsAfternoonOpenPrice = false;
                         }
                     }
-                    else if (afternoonOpenPrice >= ew.Price)
+                    else if (afternoonOpenPrice >= order.Price)
                     {
-                        CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, afternoonOpenPrice);
+                        CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, afternoonOpenPrice);
                         PendingUpdates.Add(update);
                         queued = true;
                     }
                     else
                     {
-                        ew.AwaitsAfternoonOpenPrice = false;
+                        order.AwaitsAfternoonOpenPrice = false;
                     }
                 }
                 // Same release rule as the morning branch, using the afternoon flag.
-                if (ew.AwaitsAfternoonOpenPrice)
+                if (order.AwaitsAfternoonOpenPrice)
                 {
                     queued = true;
                 }
@@ -1189,22 +1189,22 @@ namespace App.Trading
             {
                 // This loop does not consult QueueScheduledOrder or DelayMs, so it applies even to
                 // orders held back elsewhere.
-                foreach (EventRecord ew in Orders)
+                foreach (EventRecord order in Orders)
                 {
-                    if (ew.IsBuy == false)
+                    if (order.IsBuy == false)
                     {
-                        CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                        CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, UpperLimit);
                         PendingUpdates.Add(update);
                     }
                 }
             }
             else if (kehai_buy == LowerLimit)
             {
-                foreach (EventRecord ew in Orders)
+                foreach (EventRecord order in Orders)
                 {
-                    if (ew.IsBuy == true)
+                    if (order.IsBuy == true)
                     {
-                        CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                        CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, LowerLimit);
                         PendingUpdates.Add(update);
                     }
                 }
@@ -1233,40 +1233,40 @@ namespace App.Trading
 
                 if (LastPrice != 0)
                 {
-                    foreach (EventRecord ew in Orders)
+                    foreach (EventRecord order in Orders)
                     {
                         //送信ならやらない
-                        if (QueueScheduledOrder(ew))
+                        if (QueueScheduledOrder(order))
                         {
                             continue;
                         }
-                        if (ew.IsBuy == true)
+                        if (order.IsBuy == true)
                         {
                             // DelayMs acts as a minimum wait after the order's OrderTime, e.g.
                             // OrderTime 10:00:00.000 with DelayMs 500 waits until 10:00:00.500.
-                            if (DateTime.Now >= ew.OrderTime.AddMilliseconds(DelayMs))
+                            if (DateTime.Now >= order.OrderTime.AddMilliseconds(DelayMs))
                             {
-                                if (ew.Price > LastPrice)
+                                if (order.Price > LastPrice)
                                 {
-                                    if (ew.IsOnBoard)
+                                    if (order.IsOnBoard)
                                     {
                                         // A buy order on the board may get two updates in one
                                         // pass: LowerLimit when LastPrice has reached LowerLimit,
                                         // then its own price below.
-                                        if (ew.Price > LowerLimit && LastPrice == LowerLimit)
+                                        if (order.Price > LowerLimit && LastPrice == LowerLimit)
                                         {
-                                            CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                            CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, LowerLimit);
                                             PendingUpdates.Add(update);
                                         }
                                         //送信宣言ステータスの更新
-                                        if (ew.Price == 2000000000 || ew.Price == UpperLimit)
+                                        if (order.Price == 2000000000 || order.Price == UpperLimit)
                                         {
-                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                            CounterSample update1 = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, UpperLimit);
                                             PendingUpdates.Add(update1);
                                         }
                                         else
                                         {
-                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
+                                            CounterSample update1 = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, order.Price);
                                             PendingUpdates.Add(update1);
                                         }
                                     }
@@ -1280,10 +1280,10 @@ namespace App.Trading
                                         double price = ReadBuyPrice();
                                         if (price != 0)
                                         {
-                                            if (price <= ew.Price)
+                                            if (price <= order.Price)
                                             {
                                                 //送信宣言ステータスの更新
-                                                CounterSample update2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
+                                                CounterSample update2 = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, price);
                                                 PendingUpdates.Add(update2);
                                             }
                                         }
@@ -1291,28 +1291,28 @@ namespace App.Trading
                                 }
                             }
                         }
-                        else if (ew.IsBuy == false)
+                        else if (order.IsBuy == false)
                         {
-                            if (DateTime.Now >= ew.OrderTime.AddMilliseconds(DelayMs))
+                            if (DateTime.Now >= order.OrderTime.AddMilliseconds(DelayMs))
                             {
-                                if (ew.Price < LastPrice)
+                                if (order.Price < LastPrice)
                                 {
-                                    if (ew.IsOnBoard)
+                                    if (order.IsOnBoard)
                                     {
-                                        if (ew.Price < UpperLimit && LastPrice == UpperLimit)
+                                        if (order.Price < UpperLimit && LastPrice == UpperLimit)
                                         {
-                                            CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                            CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, UpperLimit);
                                             PendingUpdates.Add(update);
                                         }
                                         //送信宣言ステータスの更新
-                                        if (ew.Price == 0 || ew.Price == LowerLimit)
+                                        if (order.Price == 0 || order.Price == LowerLimit)
                                         {
-                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                            CounterSample update1 = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, LowerLimit);
                                             PendingUpdates.Add(update1);
                                         }
                                         else
                                         {
-                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
+                                            CounterSample update1 = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, order.Price);
                                             PendingUpdates.Add(update1);
                                         }
                                     }
@@ -1323,10 +1323,10 @@ namespace App.Trading
                                         double price = ReadSellPrice();
                                         if (price != 0)
                                         {
-                                            if (price >= ew.Price)
+                                            if (price >= order.Price)
                                             {
                                                 //送信宣言ステータスの更新
-                                                CounterSample update2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
+                                                CounterSample update2 = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, price);
                                                 PendingUpdates.Add(update2);
                                             }
                                         }
@@ -1360,121 +1360,121 @@ namespace App.Trading
 
                 if (LastPrice != 0)
                 {
-                    foreach (EventRecord ew in Orders)
+                    foreach (EventRecord order in Orders)
                     {
                         //送信ならやらない
-                        if (QueueScheduledOrder(ew))
+                        if (QueueScheduledOrder(order))
                         {
                             continue;
                         }
-                        if (ew.IsBuy == true)
+                        if (order.IsBuy == true)
                         {
-                            if (DateTime.Now >= ew.OrderTime.AddMilliseconds(DelayMs))
+                            if (DateTime.Now >= order.OrderTime.AddMilliseconds(DelayMs))
                             {
-                                if (ew.Price > LastPrice)
+                                if (order.Price > LastPrice)
                                 {
-                                    if (ew.IsOnBoard)
+                                    if (order.IsOnBoard)
                                     {
-                                        if (ew.Price > LowerLimit && LastPrice == LowerLimit)
+                                        if (order.Price > LowerLimit && LastPrice == LowerLimit)
                                         {
-                                            CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                            CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, LowerLimit);
                                             PendingUpdates.Add(update);
                                         }
                                         //送信宣言ステータスの更新
-                                        if (ew.Price == 2000000000 || ew.Price == UpperLimit)
+                                        if (order.Price == 2000000000 || order.Price == UpperLimit)
                                         {
-                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                            CounterSample update1 = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, UpperLimit);
                                             PendingUpdates.Add(update1);
                                         }
                                         else
                                         {
-                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
+                                            CounterSample update1 = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, order.Price);
                                             PendingUpdates.Add(update1);
                                         }
                                     }
                                     else
                                     {
                                         double price = ReadBuyPrice();
-                                        if (price != 0 && price <= ew.Price)
+                                        if (price != 0 && price <= order.Price)
                                         {
-                                            CounterSample update2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
+                                            CounterSample update2 = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, price);
                                             PendingUpdates.Add(update2);
                                         }
                                     }
                                 }
-                                else if (ew.Price == LastPrice || (ew.Price == 2000000000 && LastPrice == UpperLimit))
+                                else if (order.Price == LastPrice || (order.Price == 2000000000 && LastPrice == UpperLimit))
                                 {
                                     // When the order's QuantityAhead is at or past tradedVolume,
                                     // the update carries tradedVolume with length and price
                                     // 0. Otherwise the order is re-sent unchanged with its own
                                     // QuantityAhead, Quantity and Price.
-                                    if (ew.QuantityAhead >= tradedVolume)
+                                    if (order.QuantityAhead >= tradedVolume)
                                     {
-                                        CounterSample update = new CounterSample(ew.Id, tradedVolume, 0, 0);
+                                        CounterSample update = new CounterSample(order.Id, tradedVolume, 0, 0);
                                         PendingUpdates.Add(update);
                                     }
-                                    else if (ew.QuantityAhead < tradedVolume)
+                                    else if (order.QuantityAhead < tradedVolume)
                                     {
                                         //送信宣言ステータスの更新
-                                        CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
+                                        CounterSample update1 = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, order.Price);
                                         PendingUpdates.Add(update1);
                                     }
                                 }
                             }
                         }
-                        else if (ew.IsBuy == false)
+                        else if (order.IsBuy == false)
                         {
-                            if (DateTime.Now >= ew.OrderTime.AddMilliseconds(DelayMs))
+                            if (DateTime.Now >= order.OrderTime.AddMilliseconds(DelayMs))
                             {
-                                if (ew.Price < LastPrice)
+                                if (order.Price < LastPrice)
                                 {
-                                    if (ew.IsOnBoard)
+                                    if (order.IsOnBoard)
                                     {
-                                        if (ew.Price < UpperLimit && LastPrice == UpperLimit)
+                                        if (order.Price < UpperLimit && LastPrice == UpperLimit)
                                         {
-                                            CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, UpperLimit);
+                                            CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, UpperLimit);
                                             PendingUpdates.Add(update);
                                         }
 
                                         //送信宣言ステータスの更新
-                                        if (ew.Price == 0 || ew.Price == LowerLimit)
+                                        if (order.Price == 0 || order.Price == LowerLimit)
                                         {
-                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, LowerLimit);
+                                            CounterSample update1 = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, LowerLimit);
                                             PendingUpdates.Add(update1);
                                         }
                                         else
                                         {
-                                            CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
+                                            CounterSample update1 = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, order.Price);
                                             PendingUpdates.Add(update1);
                                         }
                                     }
                                     else
                                     {
                                         double price = ReadSellPrice();
-                                        if (price != 0 && price >= ew.Price)
+                                        if (price != 0 && price >= order.Price)
                                         {
-                                            CounterSample update2 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, price);
+                                            CounterSample update2 = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, price);
                                             PendingUpdates.Add(update2);
                                         }
                                     }
                                 }
-                                else if (ew.Price == LastPrice || (ew.Price == 0 && LastPrice == LowerLimit))
+                                else if (order.Price == LastPrice || (order.Price == 0 && LastPrice == LowerLimit))
                                 {
-                                    if (ew.QuantityAhead >= tradedVolume)
+                                    if (order.QuantityAhead >= tradedVolume)
                                     {
-                                        CounterSample update = new CounterSample(ew.Id, tradedVolume, 0, 0);
+                                        CounterSample update = new CounterSample(order.Id, tradedVolume, 0, 0);
                                         PendingUpdates.Add(update);
                                     }
-                                    else if (ew.QuantityAhead < tradedVolume)
+                                    else if (order.QuantityAhead < tradedVolume)
                                     {
                                         //送信宣言ステータスの更新
-                                        CounterSample update1 = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, ew.Price);
+                                        CounterSample update1 = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, order.Price);
                                         PendingUpdates.Add(update1);
                                     }
                                 }
                                 else if (LastPrice == UpperLimit)
                                 {
-                                    CounterSample update1 = new CounterSample(ew.Id, tradedVolume, 0, UpperLimit);
+                                    CounterSample update1 = new CounterSample(order.Id, tradedVolume, 0, UpperLimit);
                                     PendingUpdates.Add(update1);
                                 }
                             }
@@ -1504,33 +1504,33 @@ namespace App.Trading
 
                 if (LastPrice != 0 && !IsOrderBlocked())
                 {
-                    foreach (EventRecord ew in Orders)
+                    foreach (EventRecord order in Orders)
                     {
                         // QueueScheduledOrder is evaluated first, so its auction updates are
                         // queued even for orders whose DelayMs has not passed.
-                        if (!QueueScheduledOrder(ew) && DateTime.Now >= ew.OrderTime.AddMilliseconds(DelayMs))
+                        if (!QueueScheduledOrder(order) && DateTime.Now >= order.OrderTime.AddMilliseconds(DelayMs))
                         {
-                            if (ew.IsBuy == true)
+                            if (order.IsBuy == true)
                             {
                                 double kehai_buy = ReadBuyPrice();
                                 double kehai_sell = ReadSellPrice();
                                 // No update is made when the two quoted prices are equal, when the
                                 // row-11 price is UpperLimit, or when the row-10 price is 0 (empty
                                 // or unparsable cell).
-                                if (ew.Price >= kehai_buy && kehai_buy != kehai_sell && kehai_sell != UpperLimit && kehai_buy != 0)
+                                if (order.Price >= kehai_buy && kehai_buy != kehai_sell && kehai_sell != UpperLimit && kehai_buy != 0)
                                 {
-                                    CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kehai_buy);
+                                    CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, kehai_buy);
                                     PendingUpdates.Add(update);
                                 }
                             }
-                            else if (ew.IsBuy == false)
+                            else if (order.IsBuy == false)
                             {
                                 double kehai_sell = ReadSellPrice();
                                 double kehai_buy = ReadBuyPrice();
                                 // The mirror check excludes a row-11 price at LowerLimit or 0.
-                                if (ew.Price <= kehai_sell && kehai_sell != kehai_buy && kehai_sell != LowerLimit && kehai_sell != 0)
+                                if (order.Price <= kehai_sell && kehai_sell != kehai_buy && kehai_sell != LowerLimit && kehai_sell != 0)
                                 {
-                                    CounterSample update = new CounterSample(ew.Id, ew.QuantityAhead, ew.Quantity, kehai_sell);
+                                    CounterSample update = new CounterSample(order.Id, order.QuantityAhead, order.Quantity, kehai_sell);
                                     PendingUpdates.Add(update);
                                 }
                             }

@@ -106,37 +106,37 @@ namespace App.Trading
 				}
 
 				int num = 0;
-				foreach (MetricRecord kZ in Store.Positions)
+				foreach (MetricRecord position in Store.Positions)
 				{
-					holdingsGrid.Rows[num].Cells[0].Value = kZ.Code;
-					holdingsGrid.Rows[num].Cells[1].Value = kZ.IssueName;
-					if (kZ.IsBuy)
+					holdingsGrid.Rows[num].Cells[0].Value = position.Code;
+					holdingsGrid.Rows[num].Cells[1].Value = position.IssueName;
+					if (position.IsBuy)
 					{
 						holdingsGrid.Rows[num].Cells[2].Value = "買";
 					}
-					else if (!kZ.IsBuy)
+					else if (!position.IsBuy)
 					{
 						holdingsGrid.Rows[num].Cells[2].Value = "売";
 					}
-					holdingsGrid.Rows[num].Cells[3].Value = kZ.OrderTime;
-					holdingsGrid.Rows[num].Cells[4].Value = kZ.FillTime;
-					holdingsGrid.Rows[num].Cells[5].Value = kZ.Quantity;
+					holdingsGrid.Rows[num].Cells[3].Value = position.OrderTime;
+					holdingsGrid.Rows[num].Cells[4].Value = position.FillTime;
+					holdingsGrid.Rows[num].Cells[5].Value = position.Quantity;
 					// Price sentinels: 0.0 is shown as a market sell and 2000000000.0 as a market
 					// buy. Any other value is shown as the price itself. The same mapping is used
 					// for orders and fills and in the CSV.
-					if (kZ.OrderPrice == 0.0)
+					if (position.OrderPrice == 0.0)
 					{
 						holdingsGrid.Rows[num].Cells[6].Value = "成行売";
 					}
-					else if (kZ.OrderPrice == 2000000000.0)
+					else if (position.OrderPrice == 2000000000.0)
 					{
 						holdingsGrid.Rows[num].Cells[6].Value = "成行買";
 					}
 					else
 					{
-						holdingsGrid.Rows[num].Cells[6].Value = kZ.OrderPrice;
+						holdingsGrid.Rows[num].Cells[6].Value = position.OrderPrice;
 					}
-					holdingsGrid.Rows[num].Cells[7].Value = kZ.FillPrice;
+					holdingsGrid.Rows[num].Cells[7].Value = position.FillPrice;
 					num++;
 				}
 
@@ -157,51 +157,51 @@ namespace App.Trading
 					}
 				}
 				int num2 = 0;
-				foreach (SummaryRecord item in Store.Executions)
+				foreach (SummaryRecord execution in Store.Executions)
 				{
-					executionsGrid.Rows[num2].Cells[0].Value = item.IssueName + item.Code;
-					if (item.IsBuy)
+					executionsGrid.Rows[num2].Cells[0].Value = execution.IssueName + execution.Code;
+					if (execution.IsBuy)
 					{
 						executionsGrid.Rows[num2].Cells[1].Value = "買";
 					}
-					else if (!item.IsBuy)
+					else if (!execution.IsBuy)
 					{
 						executionsGrid.Rows[num2].Cells[1].Value = "売";
 					}
-					if (item.IsNew)
+					if (execution.IsNew)
 					{
 						executionsGrid.Rows[num2].Cells[2].Value = "新規";
 					}
-					else if (!item.IsNew)
+					else if (!execution.IsNew)
 					{
 						executionsGrid.Rows[num2].Cells[2].Value = "返済";
 					}
-					executionsGrid.Rows[num2].Cells[3].Value = item.OrderTime;
-					executionsGrid.Rows[num2].Cells[4].Value = item.FillTime;
-					executionsGrid.Rows[num2].Cells[5].Value = item.OrderQuantity;
-					executionsGrid.Rows[num2].Cells[6].Value = item.FilledQuantity;
-					if (item.OrderPrice == 0.0)
+					executionsGrid.Rows[num2].Cells[3].Value = execution.OrderTime;
+					executionsGrid.Rows[num2].Cells[4].Value = execution.FillTime;
+					executionsGrid.Rows[num2].Cells[5].Value = execution.OrderQuantity;
+					executionsGrid.Rows[num2].Cells[6].Value = execution.FilledQuantity;
+					if (execution.OrderPrice == 0.0)
 					{
 						executionsGrid.Rows[num2].Cells[7].Value = "成行売";
 					}
-					else if (item.OrderPrice == 2000000000.0)
+					else if (execution.OrderPrice == 2000000000.0)
 					{
 						executionsGrid.Rows[num2].Cells[7].Value = "成行買";
 					}
 					else
 					{
-						executionsGrid.Rows[num2].Cells[7].Value = item.OrderPrice;
+						executionsGrid.Rows[num2].Cells[7].Value = execution.OrderPrice;
 					}
-					executionsGrid.Rows[num2].Cells[8].Value = item.FillPrice;
+					executionsGrid.Rows[num2].Cells[8].Value = execution.FillPrice;
 					// A Profit of -1000000000.0 leaves both profit cells blank.
-					if (item.Profit != -1000000000.0)
+					if (execution.Profit != -1000000000.0)
 					{
-						executionsGrid.Rows[num2].Cells[9].Value = item.Profit;
+						executionsGrid.Rows[num2].Cells[9].Value = execution.Profit;
 						// Profit after interest = Profit - (int)(FillPrice * FilledQuantity * rate% *
 						// (HeldDays + 1) * 0.01), truncated to int. Example: FillPrice 1000, FilledQuantity
 						// 100, rate 0.005, HeldDays 0 gives 5, so a Profit of 3000 shows 2995. HeldDays
 						// 2 triples the charge to 15.
-						executionsGrid.Rows[num2].Cells[10].Value = (int)(item.Profit - (int)(item.FillPrice * item.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (item.HeldDays + 1) * 0.01));
+						executionsGrid.Rows[num2].Cells[10].Value = (int)(execution.Profit - (int)(execution.FillPrice * execution.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (execution.HeldDays + 1) * 0.01));
 					}
 					else
 					{
@@ -231,39 +231,39 @@ namespace App.Trading
 					}
 				}
 				int num3 = 0;
-				foreach (EventRecord item2 in Store.Orders)
+				foreach (EventRecord order in Store.Orders)
 				{
-					ordersGrid.Rows[num3].Cells[0].Value = item2.Code;
-					ordersGrid.Rows[num3].Cells[1].Value = item2.IssueName;
-					if (item2.IsBuy)
+					ordersGrid.Rows[num3].Cells[0].Value = order.Code;
+					ordersGrid.Rows[num3].Cells[1].Value = order.IssueName;
+					if (order.IsBuy)
 					{
 						ordersGrid.Rows[num3].Cells[2].Value = "買";
 					}
-					else if (!item2.IsBuy)
+					else if (!order.IsBuy)
 					{
 						ordersGrid.Rows[num3].Cells[2].Value = "売";
 					}
-					if (item2.IsNew)
+					if (order.IsNew)
 					{
 						ordersGrid.Rows[num3].Cells[3].Value = "新規";
 					}
-					else if (!item2.IsNew)
+					else if (!order.IsNew)
 					{
 						ordersGrid.Rows[num3].Cells[3].Value = "返済";
 					}
-					ordersGrid.Rows[num3].Cells[4].Value = item2.OrderTime;
-					ordersGrid.Rows[num3].Cells[5].Value = item2.Quantity;
-					if (item2.Price == 0.0)
+					ordersGrid.Rows[num3].Cells[4].Value = order.OrderTime;
+					ordersGrid.Rows[num3].Cells[5].Value = order.Quantity;
+					if (order.Price == 0.0)
 					{
 						ordersGrid.Rows[num3].Cells[6].Value = "成行売";
 					}
-					else if (item2.Price == 2000000000.0)
+					else if (order.Price == 2000000000.0)
 					{
 						ordersGrid.Rows[num3].Cells[6].Value = "成行買";
 					}
 					else
 					{
-						ordersGrid.Rows[num3].Cells[6].Value = item2.Price;
+						ordersGrid.Rows[num3].Cells[6].Value = order.Price;
 					}
 					num3++;
 				}
@@ -484,13 +484,13 @@ namespace App.Trading
 						{
 							streamWriter.WriteLine("銘柄名称と銘柄コード,買/売,新規/返済,注文時刻,約定時刻,注文株数,株数,注文価格,約定価格,損益,損益金利込");
 						}
-						foreach (SummaryRecord item in Store.Executions)
+						foreach (SummaryRecord execution in Store.Executions)
 						{
-							string meigaraCode = item.Code;
-							string meigaraMei = item.IssueName;
+							string meigaraCode = execution.Code;
+							string meigaraMei = execution.IssueName;
                             
 							string str;
-                            if (item.IsBuy)
+                            if (execution.IsBuy)
 							{
 								str = "買";
 							}
@@ -499,7 +499,7 @@ namespace App.Trading
 								str = "売";
 							}
 							string str2;
-							if (item.IsNew)
+							if (execution.IsNew)
 							{
 								str2 = "新規";
 							}
@@ -507,21 +507,21 @@ namespace App.Trading
 							{
 								str2 = "返済";
 							}
-							string text = item.OrderTime.ToString();
-							string str3 = item.FillTime.ToString();
-							long num = item.FilledQuantity;
+							string text = execution.OrderTime.ToString();
+							string str3 = execution.FillTime.ToString();
+							long num = execution.FilledQuantity;
 							string text2;
-							if (item.OrderPrice == 0.0)
+							if (execution.OrderPrice == 0.0)
 							{
 								text2 = "成行売";
 							}
-							else if (item.OrderPrice == 2000000000.0)
+							else if (execution.OrderPrice == 2000000000.0)
 							{
 								text2 = "成行買";
 							}
 							else
 							{
-								text2 = item.OrderPrice.ToString();
+								text2 = execution.OrderPrice.ToString();
 							}
 							// NUL characters are stripped from names before they are written into
 							// the CSV line.
@@ -530,29 +530,29 @@ namespace App.Trading
 								meigaraMei = meigaraMei.Replace("\0", "");
 							}
 							string s = "";
-							num = item.FilledQuantity;
+							num = execution.FilledQuantity;
 							string value;
 							// Rows with the Profit sentinel get 9 fields instead of 11, with no
 							// profit columns.
-							if (item.Profit != -1000000000.0)
+							if (execution.Profit != -1000000000.0)
 							{
-								value = ((int)(item.Profit - (int)(item.FillPrice * item.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (item.HeldDays + 1) * 0.01))).ToString();
-								s = item.Profit.ToString();
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.OrderQuantity + "," + num + "," + text2 + "," + item.FillPrice + "," + s + "," + value);
+								value = ((int)(execution.Profit - (int)(execution.FillPrice * execution.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (execution.HeldDays + 1) * 0.01))).ToString();
+								s = execution.Profit.ToString();
+								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + execution.OrderQuantity + "," + num + "," + text2 + "," + execution.FillPrice + "," + s + "," + value);
 							}
 							else
 							{
 								value = "";
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.OrderQuantity + "," + num + "," + text2 + "," + item.FillPrice);
+								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + execution.OrderQuantity + "," + num + "," + text2 + "," + execution.FillPrice);
 							}
 						}
-						foreach (MetricRecord item2 in Store.Positions)
+						foreach (MetricRecord position in Store.Positions)
 						{
-							string meigaraCode2 = item2.Code;
-							string meigaraMei2 = item2.IssueName;
+							string meigaraCode2 = position.Code;
+							string meigaraMei2 = position.IssueName;
               
 							string str4;
-							if (item2.IsBuy)
+							if (position.IsBuy)
 							{
 								str4 = "買";
 							}
@@ -561,27 +561,27 @@ namespace App.Trading
 								str4 = "売";
 							}
 							string str5 = "新規";
-							string text3 = item2.OrderTime.ToString();
-							string str6 = item2.FillTime.ToString();
-							long num2 = item2.Quantity;
-							long num3 = item2.Quantity;
+							string text3 = position.OrderTime.ToString();
+							string str6 = position.FillTime.ToString();
+							long num2 = position.Quantity;
+							long num3 = position.Quantity;
 							string text4;
-							if (item2.OrderPrice == 0.0)
+							if (position.OrderPrice == 0.0)
 							{
 								text4 = "成行売";
 							}
-							else if (item2.OrderPrice == 2000000000.0)
+							else if (position.OrderPrice == 2000000000.0)
 							{
 								text4 = "成行買";
 							}
 							else
 							{
-								text4 = item2.OrderPrice.ToString();
+								text4 = position.OrderPrice.ToString();
 							}
-							double num4 = item2.FillPrice;
+							double num4 = position.FillPrice;
 							// Open positions get "-" as the profit field and their UnitShares in the
 							// last column.
-							string str7 = "未決済[" + item2.UnitShares + "]単位";
+							string str7 = "未決済[" + position.UnitShares + "]単位";
 							if (meigaraMei2.Contains("\0"))
 							{
 								meigaraMei2 = meigaraMei2.Replace("\0", "");
@@ -644,13 +644,13 @@ namespace App.Trading
 						{
 							streamWriter.WriteLine("銘柄名称と銘柄コード,買/売,新規/返済,注文時刻,約定時刻,注文株数,株数,注文価格,約定価格,損益,損益金利込");
 						}
-						foreach (SummaryRecord item in Store.Executions)
+						foreach (SummaryRecord execution in Store.Executions)
 						{
-							string meigaraCode = item.Code;
-							string meigaraMei = item.IssueName;
+							string meigaraCode = execution.Code;
+							string meigaraMei = execution.IssueName;
 
 							string str;
-							if (item.IsBuy)
+							if (execution.IsBuy)
 							{
 								str = "買";
 							}
@@ -659,7 +659,7 @@ namespace App.Trading
 								str = "売";
 							}
 							string str2;
-							if (item.IsNew)
+							if (execution.IsNew)
 							{
 								str2 = "新規";
 							}
@@ -667,39 +667,39 @@ namespace App.Trading
 							{
 								str2 = "返済";
 							}
-							string text = item.OrderTime.ToString();
-							string str3 = item.FillTime.ToString();
-							long num = item.FilledQuantity;
+							string text = execution.OrderTime.ToString();
+							string str3 = execution.FillTime.ToString();
+							long num = execution.FilledQuantity;
 							string text2;
-							if (item.OrderPrice == 0.0)
+							if (execution.OrderPrice == 0.0)
 							{
 								text2 = "成行売";
 							}
-							else if (item.OrderPrice == 2000000000.0)
+							else if (execution.OrderPrice == 2000000000.0)
 							{
 								text2 = "成行買";
 							}
 							else
 							{
-								text2 = item.OrderPrice.ToString();
+								text2 = execution.OrderPrice.ToString();
 							}
 							if (meigaraMei.Contains("\0"))
 							{
 								meigaraMei = meigaraMei.Replace("\0", "");
 							}
 							string s = "";
-							num = item.FilledQuantity;
+							num = execution.FilledQuantity;
 							string value;
-							if (item.Profit != -1000000000.0)
+							if (execution.Profit != -1000000000.0)
 							{
-								value = ((int)(item.Profit - (int)(item.FillPrice * item.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (item.HeldDays + 1) * 0.01))).ToString();
-								s = item.Profit.ToString();
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.OrderQuantity + "," + num + "," + text2 + "," + item.FillPrice + "," + s + "," + value);
+								value = ((int)(execution.Profit - (int)(execution.FillPrice * execution.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (execution.HeldDays + 1) * 0.01))).ToString();
+								s = execution.Profit.ToString();
+								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + execution.OrderQuantity + "," + num + "," + text2 + "," + execution.FillPrice + "," + s + "," + value);
 							}
 							else
 							{
 								value = "";
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.OrderQuantity + "," + num + "," + text2 + "," + item.FillPrice);
+								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + execution.OrderQuantity + "," + num + "," + text2 + "," + execution.FillPrice);
 							}
 						}
 					}
@@ -711,13 +711,13 @@ namespace App.Trading
 					}
 					using (StreamWriter streamWriter2 = new StreamWriter(Directory.GetCurrentDirectory() + "\\save\\posision.csv", append: true, Encoding.GetEncoding("shift_jis")))
 					{
-						foreach (MetricRecord item2 in Store.Positions)
+						foreach (MetricRecord position in Store.Positions)
 						{
-							string meigaraCode2 = item2.Code;
-							string meigaraMei2 = item2.IssueName;
+							string meigaraCode2 = position.Code;
+							string meigaraMei2 = position.IssueName;
                            
 							string str4;
-							if (item2.IsBuy)
+							if (position.IsBuy)
 							{
 								str4 = "買";
 							}
@@ -726,25 +726,25 @@ namespace App.Trading
 								str4 = "売";
 							}
 							string str5 = "新規";
-							string text3 = item2.OrderTime.ToString();
-							string str6 = item2.FillTime.ToString();
-							long num2 = item2.Quantity;
-							long num3 = item2.Quantity;
+							string text3 = position.OrderTime.ToString();
+							string str6 = position.FillTime.ToString();
+							long num2 = position.Quantity;
+							long num3 = position.Quantity;
 							string text4;
-							if (item2.OrderPrice == 0.0)
+							if (position.OrderPrice == 0.0)
 							{
 								text4 = "成行売";
 							}
-							else if (item2.OrderPrice == 2000000000.0)
+							else if (position.OrderPrice == 2000000000.0)
 							{
 								text4 = "成行買";
 							}
 							else
 							{
-								text4 = item2.OrderPrice.ToString();
+								text4 = position.OrderPrice.ToString();
 							}
-							double num4 = item2.FillPrice;
-							string str7 = "未決済[" + item2.UnitShares + "]単位";
+							double num4 = position.FillPrice;
+							string str7 = "未決済[" + position.UnitShares + "]単位";
 							if (meigaraMei2.Contains("\0"))
 							{
 								meigaraMei2 = meigaraMei2.Replace("\0", "");
@@ -804,13 +804,13 @@ namespace App.Trading
 						{
 							streamWriter.WriteLine("銘柄名称と銘柄コード,買/売,新規/返済,注文時刻,約定時刻,注文株数,株数,注文価格,約定価格,損益,損益金利込");
 						}
-						foreach (SummaryRecord item in Store.Executions)
+						foreach (SummaryRecord execution in Store.Executions)
 						{
-							string meigaraCode = item.Code;
-							string meigaraMei = item.IssueName;
+							string meigaraCode = execution.Code;
+							string meigaraMei = execution.IssueName;
                             
 							string str;
-							if (item.IsBuy)
+							if (execution.IsBuy)
 							{
 								str = "買";
 							}
@@ -819,7 +819,7 @@ namespace App.Trading
 								str = "売";
 							}
 							string str2;
-							if (item.IsNew)
+							if (execution.IsNew)
 							{
 								str2 = "新規";
 							}
@@ -827,39 +827,39 @@ namespace App.Trading
 							{
 								str2 = "返済";
 							}
-							string text = item.OrderTime.ToString();
-							string str3 = item.FillTime.ToString();
-							long num = item.FilledQuantity;
+							string text = execution.OrderTime.ToString();
+							string str3 = execution.FillTime.ToString();
+							long num = execution.FilledQuantity;
 							string text2;
-							if (item.OrderPrice == 0.0)
+							if (execution.OrderPrice == 0.0)
 							{
 								text2 = "成行売";
 							}
-							else if (item.OrderPrice == 2000000000.0)
+							else if (execution.OrderPrice == 2000000000.0)
 							{
 								text2 = "成行買";
 							}
 							else
 							{
-								text2 = item.OrderPrice.ToString();
+								text2 = execution.OrderPrice.ToString();
 							}
 							if (meigaraMei.Contains("\0"))
 							{
 								meigaraMei = meigaraMei.Replace("\0", "");
 							}
 							string s = "";
-							num = item.FilledQuantity;
+							num = execution.FilledQuantity;
 							string value;
-							if (item.Profit != -1000000000.0)
+							if (execution.Profit != -1000000000.0)
 							{
-								value = ((int)(item.Profit - (int)(item.FillPrice * item.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (item.HeldDays + 1) * 0.01))).ToString();
-								s = item.Profit.ToString();
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.OrderQuantity + "," + num + "," + text2 + "," + item.FillPrice + "," + s + "," + value);
+								value = ((int)(execution.Profit - (int)(execution.FillPrice * execution.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (execution.HeldDays + 1) * 0.01))).ToString();
+								s = execution.Profit.ToString();
+								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + execution.OrderQuantity + "," + num + "," + text2 + "," + execution.FillPrice + "," + s + "," + value);
 							}
 							else
 							{
 								value = "";
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + item.OrderQuantity + "," + num + "," + text2 + "," + item.FillPrice);
+								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + execution.OrderQuantity + "," + num + "," + text2 + "," + execution.FillPrice);
 							}
 						}
 					}
