@@ -241,7 +241,7 @@ namespace App.Trading
         /// </summary>
         private void ProcessUpdates()
         {
-            List<int> list4 = new List<int>();
+            List<int> filledOrderIds = new List<int>();
             foreach (CounterSample fill in PendingUpdates)
             {
                 foreach (EventRecord order in Orders)
@@ -257,55 +257,55 @@ namespace App.Trading
                         else if (order.IsNew)
                         {
                             TradeCount++;
-                            int num2 = 1;
-                            string str = "";
-                            foreach (ReportSettings q in Quotes)
+                            int unitShares = 1;
+                            string issueName = "";
+                            foreach (ReportSettings quote in Quotes)
                             {
-                                if (order.Code == q.Code)
+                                if (order.Code == quote.Code)
                                 {
-                                    num2 = q.UnitShares;
-                                    str = q.Name;
+                                    unitShares = quote.UnitShares;
+                                    issueName = quote.Name;
                                 }
                             }
                             // The trade starts with Quantity and ClosableQuantity both set to the filled Quantity.
                             // Later closes reduce Quantity, and the session roll resets ClosableQuantity back to
                             // Quantity.
-                            MetricRecord item = new MetricRecord(TradeCount, order.Code, str, order.IsBuy, order.OrderTime, DateTime.Now, order.Quantity, order.Quantity, order.Price, fill.FillPrice, num2);
-                            Positions.Add(item);
+                            MetricRecord position = new MetricRecord(TradeCount, order.Code, issueName, order.IsBuy, order.OrderTime, DateTime.Now, order.Quantity, order.Quantity, order.Price, fill.FillPrice, unitShares);
+                            Positions.Add(position);
                             // -1000000000 is the profit value written for an opening fill, which
                             // has no realised profit yet.
-                            SummaryRecord item2 = new SummaryRecord(order.Code, str, order.IsBuy, true, order.OrderTime, DateTime.Now, order.Quantity, fill.FilledQuantity, order.Price, fill.FillPrice, num2, -1000000000, 0);
-                            Executions.Add(item2);
+                            SummaryRecord execution = new SummaryRecord(order.Code, issueName, order.IsBuy, true, order.OrderTime, DateTime.Now, order.Quantity, fill.FilledQuantity, order.Price, fill.FillPrice, unitShares, -1000000000, 0);
+                            Executions.Add(execution);
                             SystemSounds.Beep.Play();
-                            list4.Add(order.Id);
+                            filledOrderIds.Add(order.Id);
                         }
                         else if (!order.IsNew)
                         {
-                            double num4 = 0.0;
-                            List<int> list5 = new List<int>();
+                            double profitPerShare = 0.0;
+                            List<int> closedPositionIds = new List<int>();
                             foreach (MetricRecord position in Positions)
                             {
                                 if (order.PositionId == position.Id)
                                 {
                                     // A partial close reduces the trade's remaining Quantity. An exact
                                     // close marks the trade for removal after the loop, because
-                                    // Trades cannot be changed while it is being enumerated.
+                                    // Positions cannot be changed while it is being enumerated.
                                     if (position.Quantity > order.Quantity)
                                     {
                                         position.Quantity -= order.Quantity;
                                     }
                                     else if (position.Quantity == order.Quantity)
                                     {
-                                        list5.Add(position.Id);
+                                        closedPositionIds.Add(position.Id);
                                     }
-                                    int num5 = 1;
-                                    string str2 = "";
-                                    foreach (ReportSettings q in Quotes)
+                                    int unitShares = 1;
+                                    string issueName = "";
+                                    foreach (ReportSettings quote in Quotes)
                                     {
-                                        if (order.Code == q.Code)
+                                        if (order.Code == quote.Code)
                                         {
-                                            num5 = q.UnitShares;
-                                            str2 = q.Name;
+                                            unitShares = quote.UnitShares;
+                                            issueName = quote.Name;
                                         }
                                     }
                                     // A buy that closes a short loses when the fill price is above
@@ -314,33 +314,33 @@ namespace App.Trading
                                     // closes a long uses the opposite sign.
                                     if (!order.IsBuy)
                                     {
-                                        num4 = fill.FillPrice - position.FillPrice;
+                                        profitPerShare = fill.FillPrice - position.FillPrice;
                                     }
                                     else
                                     {
-                                        num4 = position.FillPrice - fill.FillPrice;
+                                        profitPerShare = position.FillPrice - fill.FillPrice;
                                     }
                                     // Holding days are the difference between whole-day counts
                                     // from one fixed reference point. A trade ending on one
                                     // calendar day and closed the next gives 1, even if only
                                     // minutes passed.
                                     TimeSpan span3 = position.FillTime - new DateTime(2000L);
-                                    int num6 = span3.Days;
+                                    int fillDay = span3.Days;
                                     span3 = DateTime.Now - new DateTime(2000L);
-                                    int num7 = span3.Days - num6;
-                                    SummaryRecord item3 = new SummaryRecord(order.Code, str2, order.IsBuy, false, order.OrderTime, DateTime.Now, order.Quantity, fill.FilledQuantity, order.Price, fill.FillPrice, num5, num4 * order.Quantity, num7);
-                                    Executions.Add(item3);
+                                    int heldDays = span3.Days - fillDay;
+                                    SummaryRecord execution = new SummaryRecord(order.Code, issueName, order.IsBuy, false, order.OrderTime, DateTime.Now, order.Quantity, fill.FilledQuantity, order.Price, fill.FillPrice, unitShares, profitPerShare * order.Quantity, heldDays);
+                                    Executions.Add(execution);
                                     SystemSounds.Beep.Play();
-                                    list4.Add(order.Id);
+                                    filledOrderIds.Add(order.Id);
                                 }
                             }
-                            using (List<int>.Enumerator enumerator4 = list5.GetEnumerator())
+                            using (List<int>.Enumerator enumerator4 = closedPositionIds.GetEnumerator())
                             {
                                 while (enumerator4.MoveNext())
                                 {
                                     int index = enumerator4.Current;
                                     // The trade is removed by Id after the loop, to avoid changing
-                                    // Trades during its foreach.
+                                    // Positions during its foreach.
                                     Positions.RemoveAll(p => p.Id == index);
                                 }
                             }
@@ -351,7 +351,7 @@ namespace App.Trading
             // Every queued report has been applied by now, so the queue is emptied. Filled
             // orders are removed only afterwards, because Orders was being enumerated above.
             PendingUpdates.Clear();
-            using (List<int>.Enumerator enumerator4 = list4.GetEnumerator())
+            using (List<int>.Enumerator enumerator4 = filledOrderIds.GetEnumerator())
             {
                 while (enumerator4.MoveNext())
                 {
@@ -359,7 +359,7 @@ namespace App.Trading
                     Orders.RemoveAll(p => p.Id == index);
                 }
             }
-            list4.Clear();
+            filledOrderIds.Clear();
         }
 
         private void OnRefreshTick(object sender, EventArgs e)
@@ -367,32 +367,32 @@ namespace App.Trading
             RunScheduledChecks();
         }
         /// <summary>
-        /// Caps the open quantity of orders at the price in row trialday to the quantity shown on
-        /// that row. Buy orders (x false) read column 1, and sell orders read column 3.
+        /// Caps the quantity ahead of orders at the price in the given row to the quantity shown on
+        /// that row. Sell orders (isBuy false) read column 1, and buy orders read column 3.
         /// </summary>
-        private void SyncPositionSeconds(bool x, int trialday)
+        private void CapQuantityAhead(bool isBuy, int row)
         {
-            double s = 0;
-            long q = 0;
+            double price = 0;
+            long quantity = 0;
 
 
-            // A missing price or quantity cell leaves s and q both at 0.
+            // A missing price or quantity cell leaves price and quantity both at 0.
             try
             {
-                if (!x)
+                if (!isBuy)
                 {
-                    if (orderGrid.Rows[trialday].Cells[2].Value != null && orderGrid.Rows[trialday].Cells[1].Value != null)
+                    if (orderGrid.Rows[row].Cells[2].Value != null && orderGrid.Rows[row].Cells[1].Value != null)
                     {
-                        double.TryParse(orderGrid.Rows[trialday].Cells[2].Value.ToString(), out s);
-                        long.TryParse(orderGrid.Rows[trialday].Cells[1].Value.ToString(), out q);
+                        double.TryParse(orderGrid.Rows[row].Cells[2].Value.ToString(), out price);
+                        long.TryParse(orderGrid.Rows[row].Cells[1].Value.ToString(), out quantity);
                     }
                 }
-                else if (x)
+                else if (isBuy)
                 {
-                    if (orderGrid.Rows[trialday].Cells[2].Value != null && orderGrid.Rows[trialday].Cells[3].Value != null)
+                    if (orderGrid.Rows[row].Cells[2].Value != null && orderGrid.Rows[row].Cells[3].Value != null)
                     {
-                        double.TryParse(orderGrid.Rows[trialday].Cells[2].Value.ToString(), out s);
-                        long.TryParse(orderGrid.Rows[trialday].Cells[3].Value.ToString(), out q);
+                        double.TryParse(orderGrid.Rows[row].Cells[2].Value.ToString(), out price);
+                        long.TryParse(orderGrid.Rows[row].Cells[3].Value.ToString(), out quantity);
                     }
                 }
             }
@@ -406,25 +406,25 @@ namespace App.Trading
                 // Orders at the exact price are matched, and so are the limit sentinels
                 // 2000000000 and 0 when the row is at UpperLimit or LowerLimit. QuantityAhead can only go
                 // down here, never up.
-                if (order.Price == s)
+                if (order.Price == price)
                 {
-                    if (order.IsBuy == x && order.QuantityAhead > q)
+                    if (order.IsBuy == isBuy && order.QuantityAhead > quantity)
                     {
-                        order.QuantityAhead = q;
+                        order.QuantityAhead = quantity;
                     }
                 }
-                else if (order.Price == 2000000000 && s == UpperLimit)
+                else if (order.Price == 2000000000 && price == UpperLimit)
                 {
-                    if (order.IsBuy == x && order.QuantityAhead > q)
+                    if (order.IsBuy == isBuy && order.QuantityAhead > quantity)
                     {
-                        order.QuantityAhead = q;
+                        order.QuantityAhead = quantity;
                     }
                 }
-                else if (order.Price == 0 && s == LowerLimit)
+                else if (order.Price == 0 && price == LowerLimit)
                 {
-                    if (order.IsBuy == x && order.QuantityAhead > q)
+                    if (order.IsBuy == isBuy && order.QuantityAhead > quantity)
                     {
-                        order.QuantityAhead = q;
+                        order.QuantityAhead = quantity;
                     }
                 }
 
@@ -437,7 +437,7 @@ namespace App.Trading
         }
         private void OnRefreshButtonClick(object sender, EventArgs e)
         {
-            // The refresh button only calls ll.
+            // The refresh button only calls RedrawBoard.
             RedrawBoard();
         }
 
@@ -458,7 +458,7 @@ namespace App.Trading
 
 
 
-            // A plain click always passes 0 as trialday.
+            // A plain click always passes 0 as row.
             HandleCellClick(sender, e, n);
         }
         private void HandleCellClick(object sender, DataGridViewCellEventArgs e, int trialday)

@@ -1281,46 +1281,46 @@ namespace App.Trading
 			{
 				return;
 			}
-			long num = 0L;
-			long num2 = 0L;
-			double num3 = 0.0;
-			double num4 = 0.0;
-			double num5 = 0.0;
-			double num6 = 0.0;
-			double num7 = 0.0;
-			double num8 = 0.0;
+			long longQuantity = 0L;
+			long shortQuantity = 0L;
+			double longCost = 0.0;
+			double shortCost = 0.0;
+			double longAverage = 0.0;
+			double shortAverage = 0.0;
+			double longPnl = 0.0;
+			double shortPnl = 0.0;
 			foreach (MetricRecord trade in Positions)
 			{
 				if (trade.Code.Contains(CodeLabel.Text))
 				{
 					if (trade.IsBuy)
 					{
-						num += trade.Quantity;
-						num3 += (double)trade.Quantity * trade.FillPrice;
+						longQuantity += trade.Quantity;
+						longCost += trade.Quantity * trade.FillPrice;
 					}
 					else if (!trade.IsBuy)
 					{
-						num2 += trade.Quantity;
-						num4 += (double)trade.Quantity * trade.FillPrice;
+						shortQuantity += trade.Quantity;
+						shortCost += trade.Quantity * trade.FillPrice;
 					}
 				}
 			}
-			if (num != 0)
+			if (longQuantity != 0)
 			{
-				num5 = num3 / (double)num;
-				num7 = (Convert.ToDouble(CurrentPriceLabel.Text) - num5) * (double)num;
+				longAverage = longCost / longQuantity;
+				longPnl = (Convert.ToDouble(CurrentPriceLabel.Text) - longAverage) * longQuantity;
 			}
-			if (num2 != 0)
+			if (shortQuantity != 0)
 			{
-				num6 = num4 / (double)num2;
-				num8 = (num6 - Convert.ToDouble(CurrentPriceLabel.Text)) * (double)num2;
+				shortAverage = shortCost / shortQuantity;
+				shortPnl = (shortAverage - Convert.ToDouble(CurrentPriceLabel.Text)) * shortQuantity;
 			}
-			LongQuantityLabel.Text = num.ToString();
-			ShortQuantityLabel.Text = num2.ToString();
-			LongAverageLabel.Text = num5.ToString();
-			ShortAverageLabel.Text = num6.ToString();
-			LongPnlLabel.Text = num7.ToString();
-			ShortPnlLabel.Text = num8.ToString();
+			LongQuantityLabel.Text = longQuantity.ToString();
+			ShortQuantityLabel.Text = shortQuantity.ToString();
+			LongAverageLabel.Text = longAverage.ToString();
+			ShortAverageLabel.Text = shortAverage.ToString();
+			LongPnlLabel.Text = longPnl.ToString();
+			ShortPnlLabel.Text = shortPnl.ToString();
 		}
 
 		private void OnPriceBoxChanged(object sender, EventArgs e)

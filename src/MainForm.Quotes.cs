@@ -148,14 +148,14 @@ namespace App.Trading
                         // In auto-register mode the row comes from the price, so the row and
                         // column arguments are not used.
                         rowIndex = MarkRow(priceValue, NormalizeNumber(values[1]), isBid, ActiveLevels, level);
-                        SyncPositionSeconds(isBid, rowIndex);
+                        CapQuantityAhead(isBid, rowIndex);
                     }
                     else
                     {
                         // Yellow marks a cell changed by the feed. ClearCell resets it to white.
                         orderGrid.Rows[row].Cells[column].Value = NormalizeNumber(values[1]);
                         orderGrid.Rows[row].Cells[column].Style.BackColor = Color.Yellow;
-                        SyncPositionSeconds(isBid, row);
+                        CapQuantityAhead(isBid, row);
                     }
                     // lastValue and lastTime are passed by ref, so the caller sees the latest
                     // depth and when it arrived.
