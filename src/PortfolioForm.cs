@@ -105,39 +105,39 @@ namespace App.Trading
 					}
 				}
 
-				int num = 0;
+				int positionRow = 0;
 				foreach (MetricRecord position in Store.Positions)
 				{
-					holdingsGrid.Rows[num].Cells[0].Value = position.Code;
-					holdingsGrid.Rows[num].Cells[1].Value = position.IssueName;
+					holdingsGrid.Rows[positionRow].Cells[0].Value = position.Code;
+					holdingsGrid.Rows[positionRow].Cells[1].Value = position.IssueName;
 					if (position.IsBuy)
 					{
-						holdingsGrid.Rows[num].Cells[2].Value = "買";
+						holdingsGrid.Rows[positionRow].Cells[2].Value = "買";
 					}
 					else if (!position.IsBuy)
 					{
-						holdingsGrid.Rows[num].Cells[2].Value = "売";
+						holdingsGrid.Rows[positionRow].Cells[2].Value = "売";
 					}
-					holdingsGrid.Rows[num].Cells[3].Value = position.OrderTime;
-					holdingsGrid.Rows[num].Cells[4].Value = position.FillTime;
-					holdingsGrid.Rows[num].Cells[5].Value = position.Quantity;
+					holdingsGrid.Rows[positionRow].Cells[3].Value = position.OrderTime;
+					holdingsGrid.Rows[positionRow].Cells[4].Value = position.FillTime;
+					holdingsGrid.Rows[positionRow].Cells[5].Value = position.Quantity;
 					// Price sentinels: 0.0 is shown as a market sell and 2000000000.0 as a market
 					// buy. Any other value is shown as the price itself. The same mapping is used
 					// for orders and fills and in the CSV.
 					if (position.OrderPrice == 0.0)
 					{
-						holdingsGrid.Rows[num].Cells[6].Value = "成行売";
+						holdingsGrid.Rows[positionRow].Cells[6].Value = "成行売";
 					}
 					else if (position.OrderPrice == 2000000000.0)
 					{
-						holdingsGrid.Rows[num].Cells[6].Value = "成行買";
+						holdingsGrid.Rows[positionRow].Cells[6].Value = "成行買";
 					}
 					else
 					{
-						holdingsGrid.Rows[num].Cells[6].Value = position.OrderPrice;
+						holdingsGrid.Rows[positionRow].Cells[6].Value = position.OrderPrice;
 					}
-					holdingsGrid.Rows[num].Cells[7].Value = position.FillPrice;
-					num++;
+					holdingsGrid.Rows[positionRow].Cells[7].Value = position.FillPrice;
+					positionRow++;
 				}
 
                 //約定状況画面
@@ -156,59 +156,59 @@ namespace App.Trading
 						executionsGrid.Rows.RemoveAt(0);
 					}
 				}
-				int num2 = 0;
+				int executionRow = 0;
 				foreach (SummaryRecord execution in Store.Executions)
 				{
-					executionsGrid.Rows[num2].Cells[0].Value = execution.IssueName + execution.Code;
+					executionsGrid.Rows[executionRow].Cells[0].Value = execution.IssueName + execution.Code;
 					if (execution.IsBuy)
 					{
-						executionsGrid.Rows[num2].Cells[1].Value = "買";
+						executionsGrid.Rows[executionRow].Cells[1].Value = "買";
 					}
 					else if (!execution.IsBuy)
 					{
-						executionsGrid.Rows[num2].Cells[1].Value = "売";
+						executionsGrid.Rows[executionRow].Cells[1].Value = "売";
 					}
 					if (execution.IsNew)
 					{
-						executionsGrid.Rows[num2].Cells[2].Value = "新規";
+						executionsGrid.Rows[executionRow].Cells[2].Value = "新規";
 					}
 					else if (!execution.IsNew)
 					{
-						executionsGrid.Rows[num2].Cells[2].Value = "返済";
+						executionsGrid.Rows[executionRow].Cells[2].Value = "返済";
 					}
-					executionsGrid.Rows[num2].Cells[3].Value = execution.OrderTime;
-					executionsGrid.Rows[num2].Cells[4].Value = execution.FillTime;
-					executionsGrid.Rows[num2].Cells[5].Value = execution.OrderQuantity;
-					executionsGrid.Rows[num2].Cells[6].Value = execution.FilledQuantity;
+					executionsGrid.Rows[executionRow].Cells[3].Value = execution.OrderTime;
+					executionsGrid.Rows[executionRow].Cells[4].Value = execution.FillTime;
+					executionsGrid.Rows[executionRow].Cells[5].Value = execution.OrderQuantity;
+					executionsGrid.Rows[executionRow].Cells[6].Value = execution.FilledQuantity;
 					if (execution.OrderPrice == 0.0)
 					{
-						executionsGrid.Rows[num2].Cells[7].Value = "成行売";
+						executionsGrid.Rows[executionRow].Cells[7].Value = "成行売";
 					}
 					else if (execution.OrderPrice == 2000000000.0)
 					{
-						executionsGrid.Rows[num2].Cells[7].Value = "成行買";
+						executionsGrid.Rows[executionRow].Cells[7].Value = "成行買";
 					}
 					else
 					{
-						executionsGrid.Rows[num2].Cells[7].Value = execution.OrderPrice;
+						executionsGrid.Rows[executionRow].Cells[7].Value = execution.OrderPrice;
 					}
-					executionsGrid.Rows[num2].Cells[8].Value = execution.FillPrice;
+					executionsGrid.Rows[executionRow].Cells[8].Value = execution.FillPrice;
 					// A Profit of -1000000000.0 leaves both profit cells blank.
 					if (execution.Profit != -1000000000.0)
 					{
-						executionsGrid.Rows[num2].Cells[9].Value = execution.Profit;
+						executionsGrid.Rows[executionRow].Cells[9].Value = execution.Profit;
 						// Profit after interest = Profit - (int)(FillPrice * FilledQuantity * rate% *
 						// (HeldDays + 1) * 0.01), truncated to int. Example: FillPrice 1000, FilledQuantity
 						// 100, rate 0.005, HeldDays 0 gives 5, so a Profit of 3000 shows 2995. HeldDays
 						// 2 triples the charge to 15.
-						executionsGrid.Rows[num2].Cells[10].Value = (int)(execution.Profit - (int)(execution.FillPrice * execution.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (execution.HeldDays + 1) * 0.01));
+						executionsGrid.Rows[executionRow].Cells[10].Value = (int)(execution.Profit - (int)(execution.FillPrice * execution.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (execution.HeldDays + 1) * 0.01));
 					}
 					else
 					{
-						executionsGrid.Rows[num2].Cells[9].Value = "";
-						executionsGrid.Rows[num2].Cells[10].Value = "";
+						executionsGrid.Rows[executionRow].Cells[9].Value = "";
+						executionsGrid.Rows[executionRow].Cells[10].Value = "";
 					}
-					num2++;
+					executionRow++;
 				}
 
                 //注文状況画面
@@ -230,42 +230,42 @@ namespace App.Trading
 						ordersGrid.Rows[k].Cells[l].Value = "";
 					}
 				}
-				int num3 = 0;
+				int orderRow = 0;
 				foreach (EventRecord order in Store.Orders)
 				{
-					ordersGrid.Rows[num3].Cells[0].Value = order.Code;
-					ordersGrid.Rows[num3].Cells[1].Value = order.IssueName;
+					ordersGrid.Rows[orderRow].Cells[0].Value = order.Code;
+					ordersGrid.Rows[orderRow].Cells[1].Value = order.IssueName;
 					if (order.IsBuy)
 					{
-						ordersGrid.Rows[num3].Cells[2].Value = "買";
+						ordersGrid.Rows[orderRow].Cells[2].Value = "買";
 					}
 					else if (!order.IsBuy)
 					{
-						ordersGrid.Rows[num3].Cells[2].Value = "売";
+						ordersGrid.Rows[orderRow].Cells[2].Value = "売";
 					}
 					if (order.IsNew)
 					{
-						ordersGrid.Rows[num3].Cells[3].Value = "新規";
+						ordersGrid.Rows[orderRow].Cells[3].Value = "新規";
 					}
 					else if (!order.IsNew)
 					{
-						ordersGrid.Rows[num3].Cells[3].Value = "返済";
+						ordersGrid.Rows[orderRow].Cells[3].Value = "返済";
 					}
-					ordersGrid.Rows[num3].Cells[4].Value = order.OrderTime;
-					ordersGrid.Rows[num3].Cells[5].Value = order.Quantity;
+					ordersGrid.Rows[orderRow].Cells[4].Value = order.OrderTime;
+					ordersGrid.Rows[orderRow].Cells[5].Value = order.Quantity;
 					if (order.Price == 0.0)
 					{
-						ordersGrid.Rows[num3].Cells[6].Value = "成行売";
+						ordersGrid.Rows[orderRow].Cells[6].Value = "成行売";
 					}
 					else if (order.Price == 2000000000.0)
 					{
-						ordersGrid.Rows[num3].Cells[6].Value = "成行買";
+						ordersGrid.Rows[orderRow].Cells[6].Value = "成行買";
 					}
 					else
 					{
-						ordersGrid.Rows[num3].Cells[6].Value = order.Price;
+						ordersGrid.Rows[orderRow].Cells[6].Value = order.Price;
 					}
-					num3++;
+					orderRow++;
 				}
 			}
 			catch (Exception)
@@ -430,12 +430,12 @@ namespace App.Trading
 		/// </summary>
 		private bool ValidateRate(string text, string caption)
 		{
-			double num;
-			if (double.TryParse(text, NumberStyles.Any, null, out num))
+			double rate;
+			if (double.TryParse(text, NumberStyles.Any, null, out rate))
 			{
-				if (num >= 0.0)
+				if (rate >= 0.0)
 				{
-					if (num >= 100.0)
+					if (rate >= 100.0)
 					{
 						MessageBox.Show("「" + caption + "」は100未満の値を指定してください。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 						return false;
@@ -458,7 +458,7 @@ namespace App.Trading
 			{
 				// The whole file is scanned for the header line. The header is written only if it
 				// is absent. A read failure leaves the flag false, so a header is appended.
-				bool flag = false;
+				bool hasHeader = false;
 				try
 				{
 					using (StreamReader streamReader = new StreamReader(csvPathTextBox.Text, Encoding.GetEncoding("shift_jis")))
@@ -467,7 +467,7 @@ namespace App.Trading
 						{
 							if (streamReader.ReadLine().Contains("銘柄名称と銘柄コード,買/売,新規/返済,注文時刻,約定時刻,注文株数,株数,注文価格,約定価格,損益,損益金利込"))
 							{
-								flag = true;
+								hasHeader = true;
 							}
 						}
 					}
@@ -480,113 +480,113 @@ namespace App.Trading
 				{
 					using (StreamWriter streamWriter = new StreamWriter(csvPathTextBox.Text, append: true, Encoding.GetEncoding("shift_jis")))
 					{
-						if (!flag)
+						if (!hasHeader)
 						{
 							streamWriter.WriteLine("銘柄名称と銘柄コード,買/売,新規/返済,注文時刻,約定時刻,注文株数,株数,注文価格,約定価格,損益,損益金利込");
 						}
 						foreach (SummaryRecord execution in Store.Executions)
 						{
-							string meigaraCode = execution.Code;
-							string meigaraMei = execution.IssueName;
+							string code = execution.Code;
+							string issueName = execution.IssueName;
                             
-							string str;
+							string side;
                             if (execution.IsBuy)
 							{
-								str = "買";
+								side = "買";
 							}
 							else
 							{
-								str = "売";
+								side = "売";
 							}
-							string str2;
+							string newOrClose;
 							if (execution.IsNew)
 							{
-								str2 = "新規";
+								newOrClose = "新規";
 							}
 							else
 							{
-								str2 = "返済";
+								newOrClose = "返済";
 							}
-							string text = execution.OrderTime.ToString();
-							string str3 = execution.FillTime.ToString();
-							long num = execution.FilledQuantity;
-							string text2;
+							string orderTime = execution.OrderTime.ToString();
+							string fillTime = execution.FillTime.ToString();
+							long filledQuantity = execution.FilledQuantity;
+							string orderPrice;
 							if (execution.OrderPrice == 0.0)
 							{
-								text2 = "成行売";
+								orderPrice = "成行売";
 							}
 							else if (execution.OrderPrice == 2000000000.0)
 							{
-								text2 = "成行買";
+								orderPrice = "成行買";
 							}
 							else
 							{
-								text2 = execution.OrderPrice.ToString();
+								orderPrice = execution.OrderPrice.ToString();
 							}
 							// NUL characters are stripped from names before they are written into
 							// the CSV line.
-							if (meigaraMei.Contains("\0"))
+							if (issueName.Contains("\0"))
 							{
-								meigaraMei = meigaraMei.Replace("\0", "");
+								issueName = issueName.Replace("\0", "");
 							}
-							string s = "";
-							num = execution.FilledQuantity;
-							string value;
+							string profit = "";
+							filledQuantity = execution.FilledQuantity;
+							string profitWithInterest;
 							// Rows with the Profit sentinel get 9 fields instead of 11, with no
 							// profit columns.
 							if (execution.Profit != -1000000000.0)
 							{
-								value = ((int)(execution.Profit - (int)(execution.FillPrice * execution.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (execution.HeldDays + 1) * 0.01))).ToString();
-								s = execution.Profit.ToString();
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + execution.OrderQuantity + "," + num + "," + text2 + "," + execution.FillPrice + "," + s + "," + value);
+								profitWithInterest = ((int)(execution.Profit - (int)(execution.FillPrice * execution.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (execution.HeldDays + 1) * 0.01))).ToString();
+								profit = execution.Profit.ToString();
+								streamWriter.WriteLine(issueName + code + "," + side + "," + newOrClose + "," + orderTime + "," + fillTime + "," + execution.OrderQuantity + "," + filledQuantity + "," + orderPrice + "," + execution.FillPrice + "," + profit + "," + profitWithInterest);
 							}
 							else
 							{
-								value = "";
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + execution.OrderQuantity + "," + num + "," + text2 + "," + execution.FillPrice);
+								profitWithInterest = "";
+								streamWriter.WriteLine(issueName + code + "," + side + "," + newOrClose + "," + orderTime + "," + fillTime + "," + execution.OrderQuantity + "," + filledQuantity + "," + orderPrice + "," + execution.FillPrice);
 							}
 						}
 						foreach (MetricRecord position in Store.Positions)
 						{
-							string meigaraCode2 = position.Code;
-							string meigaraMei2 = position.IssueName;
+							string code = position.Code;
+							string issueName = position.IssueName;
               
-							string str4;
+							string side;
 							if (position.IsBuy)
 							{
-								str4 = "買";
+								side = "買";
 							}
 							else
 							{
-								str4 = "売";
+								side = "売";
 							}
-							string str5 = "新規";
-							string text3 = position.OrderTime.ToString();
-							string str6 = position.FillTime.ToString();
-							long num2 = position.Quantity;
-							long num3 = position.Quantity;
-							string text4;
+							string newOrClose = "新規";
+							string orderTime = position.OrderTime.ToString();
+							string fillTime = position.FillTime.ToString();
+							long quantity = position.Quantity;
+							long filledQuantity = position.Quantity;
+							string orderPrice;
 							if (position.OrderPrice == 0.0)
 							{
-								text4 = "成行売";
+								orderPrice = "成行売";
 							}
 							else if (position.OrderPrice == 2000000000.0)
 							{
-								text4 = "成行買";
+								orderPrice = "成行買";
 							}
 							else
 							{
-								text4 = position.OrderPrice.ToString();
+								orderPrice = position.OrderPrice.ToString();
 							}
-							double num4 = position.FillPrice;
+							double fillPrice = position.FillPrice;
 							// Open positions get "-" as the profit field and their UnitShares in the
 							// last column.
-							string str7 = "未決済[" + position.UnitShares + "]単位";
-							if (meigaraMei2.Contains("\0"))
+							string unsettled = "未決済[" + position.UnitShares + "]単位";
+							if (issueName.Contains("\0"))
 							{
-								meigaraMei2 = meigaraMei2.Replace("\0", "");
+								issueName = issueName.Replace("\0", "");
 							}
-							streamWriter.WriteLine(meigaraMei2 +" "+meigaraCode2 + "," + str4 + "," + str5 + "," + text3 + "," + str6 + "," + num2 + "," + num3 + "," + text4 + "," + num4 + ",-," + str7);
+							streamWriter.WriteLine(issueName +" "+code + "," + side + "," + newOrClose + "," + orderTime + "," + fillTime + "," + quantity + "," + filledQuantity + "," + orderPrice + "," + fillPrice + ",-," + unsettled);
 						}
 					}
 					MessageBox.Show("トレード履歴(未決済含む)を保存しました。", "保存完了", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -611,7 +611,7 @@ namespace App.Trading
 		{
 			if (ValidateCsvPath(csvPathTextBox.Text, "約定状況保存csv名"))
 			{
-				bool flag = false;
+				bool hasHeader = false;
 				try
 				{
 					using (StreamReader streamReader = new StreamReader(csvPathTextBox.Text, Encoding.GetEncoding("shift_jis")))
@@ -620,7 +620,7 @@ namespace App.Trading
 						{
 							if (streamReader.ReadLine().Contains("銘柄名称と銘柄コード,買/売,新規/返済,注文時刻,約定時刻,注文株数,株数,注文価格,約定価格,損益,損益金利込"))
 							{
-								flag = true;
+								hasHeader = true;
 							}
 						}
 					}
@@ -631,75 +631,75 @@ namespace App.Trading
 				}
 				try
 				{
-					bool flag2 = false;
+					bool hasRecords = false;
 					// Captured before writing so the completion message appears only if something
 					// was there to save.
 					if (Store.Executions.Count != 0 || Store.Positions.Count != 0)
 					{
-						flag2 = true;
+						hasRecords = true;
 					}
 					using (StreamWriter streamWriter = new StreamWriter(csvPathTextBox.Text, append: true, Encoding.GetEncoding("shift_jis")))
 					{
-						if (!flag)
+						if (!hasHeader)
 						{
 							streamWriter.WriteLine("銘柄名称と銘柄コード,買/売,新規/返済,注文時刻,約定時刻,注文株数,株数,注文価格,約定価格,損益,損益金利込");
 						}
 						foreach (SummaryRecord execution in Store.Executions)
 						{
-							string meigaraCode = execution.Code;
-							string meigaraMei = execution.IssueName;
+							string code = execution.Code;
+							string issueName = execution.IssueName;
 
-							string str;
+							string side;
 							if (execution.IsBuy)
 							{
-								str = "買";
+								side = "買";
 							}
 							else
 							{
-								str = "売";
+								side = "売";
 							}
-							string str2;
+							string newOrClose;
 							if (execution.IsNew)
 							{
-								str2 = "新規";
+								newOrClose = "新規";
 							}
 							else
 							{
-								str2 = "返済";
+								newOrClose = "返済";
 							}
-							string text = execution.OrderTime.ToString();
-							string str3 = execution.FillTime.ToString();
-							long num = execution.FilledQuantity;
-							string text2;
+							string orderTime = execution.OrderTime.ToString();
+							string fillTime = execution.FillTime.ToString();
+							long filledQuantity = execution.FilledQuantity;
+							string orderPrice;
 							if (execution.OrderPrice == 0.0)
 							{
-								text2 = "成行売";
+								orderPrice = "成行売";
 							}
 							else if (execution.OrderPrice == 2000000000.0)
 							{
-								text2 = "成行買";
+								orderPrice = "成行買";
 							}
 							else
 							{
-								text2 = execution.OrderPrice.ToString();
+								orderPrice = execution.OrderPrice.ToString();
 							}
-							if (meigaraMei.Contains("\0"))
+							if (issueName.Contains("\0"))
 							{
-								meigaraMei = meigaraMei.Replace("\0", "");
+								issueName = issueName.Replace("\0", "");
 							}
-							string s = "";
-							num = execution.FilledQuantity;
-							string value;
+							string profit = "";
+							filledQuantity = execution.FilledQuantity;
+							string profitWithInterest;
 							if (execution.Profit != -1000000000.0)
 							{
-								value = ((int)(execution.Profit - (int)(execution.FillPrice * execution.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (execution.HeldDays + 1) * 0.01))).ToString();
-								s = execution.Profit.ToString();
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + execution.OrderQuantity + "," + num + "," + text2 + "," + execution.FillPrice + "," + s + "," + value);
+								profitWithInterest = ((int)(execution.Profit - (int)(execution.FillPrice * execution.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (execution.HeldDays + 1) * 0.01))).ToString();
+								profit = execution.Profit.ToString();
+								streamWriter.WriteLine(issueName + code + "," + side + "," + newOrClose + "," + orderTime + "," + fillTime + "," + execution.OrderQuantity + "," + filledQuantity + "," + orderPrice + "," + execution.FillPrice + "," + profit + "," + profitWithInterest);
 							}
 							else
 							{
-								value = "";
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + execution.OrderQuantity + "," + num + "," + text2 + "," + execution.FillPrice);
+								profitWithInterest = "";
+								streamWriter.WriteLine(issueName + code + "," + side + "," + newOrClose + "," + orderTime + "," + fillTime + "," + execution.OrderQuantity + "," + filledQuantity + "," + orderPrice + "," + execution.FillPrice);
 							}
 						}
 					}
@@ -713,46 +713,46 @@ namespace App.Trading
 					{
 						foreach (MetricRecord position in Store.Positions)
 						{
-							string meigaraCode2 = position.Code;
-							string meigaraMei2 = position.IssueName;
+							string code = position.Code;
+							string issueName = position.IssueName;
                            
-							string str4;
+							string side;
 							if (position.IsBuy)
 							{
-								str4 = "買";
+								side = "買";
 							}
 							else
 							{
-								str4 = "売";
+								side = "売";
 							}
-							string str5 = "新規";
-							string text3 = position.OrderTime.ToString();
-							string str6 = position.FillTime.ToString();
-							long num2 = position.Quantity;
-							long num3 = position.Quantity;
-							string text4;
+							string newOrClose = "新規";
+							string orderTime = position.OrderTime.ToString();
+							string fillTime = position.FillTime.ToString();
+							long quantity = position.Quantity;
+							long filledQuantity = position.Quantity;
+							string orderPrice;
 							if (position.OrderPrice == 0.0)
 							{
-								text4 = "成行売";
+								orderPrice = "成行売";
 							}
 							else if (position.OrderPrice == 2000000000.0)
 							{
-								text4 = "成行買";
+								orderPrice = "成行買";
 							}
 							else
 							{
-								text4 = position.OrderPrice.ToString();
+								orderPrice = position.OrderPrice.ToString();
 							}
-							double num4 = position.FillPrice;
-							string str7 = "未決済[" + position.UnitShares + "]単位";
-							if (meigaraMei2.Contains("\0"))
+							double fillPrice = position.FillPrice;
+							string unsettled = "未決済[" + position.UnitShares + "]単位";
+							if (issueName.Contains("\0"))
 							{
-								meigaraMei2 = meigaraMei2.Replace("\0", "");
+								issueName = issueName.Replace("\0", "");
 							}
-							streamWriter2.WriteLine(meigaraMei2 + " " + meigaraCode2 + "," + str4 + "," + str5 + "," + text3 + "," + str6 + "," + num2 + "," + num3 + "," + text4 + "," + num4 + ",-," + str7);
+							streamWriter2.WriteLine(issueName + " " + code + "," + side + "," + newOrClose + "," + orderTime + "," + fillTime + "," + quantity + "," + filledQuantity + "," + orderPrice + "," + fillPrice + ",-," + unsettled);
 						}
 					}
-					if (flag2)
+					if (hasRecords)
 					{
 						MessageBox.Show("トレード履歴(未決済含む)を保存しました。", "保存完了", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					}
@@ -778,7 +778,7 @@ namespace App.Trading
 		{
 			if (ValidateCsvPath(csvPathTextBox.Text, "約定状況保存csv名"))
 			{
-				bool flag = false;
+				bool hasHeader = false;
 				try
 				{
 					using (StreamReader streamReader = new StreamReader(csvPathTextBox.Text, Encoding.GetEncoding("shift_jis")))
@@ -787,7 +787,7 @@ namespace App.Trading
 						{
 							if (streamReader.ReadLine().Contains("銘柄名称と銘柄コード,買/売,新規/返済,注文時刻,約定時刻,注文株数,株数,注文価格,約定価格,損益,損益金利込"))
 							{
-								flag = true;
+								hasHeader = true;
 							}
 						}
 					}
@@ -800,66 +800,66 @@ namespace App.Trading
 				{
 					using (StreamWriter streamWriter = new StreamWriter(csvPathTextBox.Text, append: true, Encoding.GetEncoding("shift_jis")))
 					{
-						if (!flag)
+						if (!hasHeader)
 						{
 							streamWriter.WriteLine("銘柄名称と銘柄コード,買/売,新規/返済,注文時刻,約定時刻,注文株数,株数,注文価格,約定価格,損益,損益金利込");
 						}
 						foreach (SummaryRecord execution in Store.Executions)
 						{
-							string meigaraCode = execution.Code;
-							string meigaraMei = execution.IssueName;
+							string code = execution.Code;
+							string issueName = execution.IssueName;
                             
-							string str;
+							string side;
 							if (execution.IsBuy)
 							{
-								str = "買";
+								side = "買";
 							}
 							else
 							{
-								str = "売";
+								side = "売";
 							}
-							string str2;
+							string newOrClose;
 							if (execution.IsNew)
 							{
-								str2 = "新規";
+								newOrClose = "新規";
 							}
 							else
 							{
-								str2 = "返済";
+								newOrClose = "返済";
 							}
-							string text = execution.OrderTime.ToString();
-							string str3 = execution.FillTime.ToString();
-							long num = execution.FilledQuantity;
-							string text2;
+							string orderTime = execution.OrderTime.ToString();
+							string fillTime = execution.FillTime.ToString();
+							long filledQuantity = execution.FilledQuantity;
+							string orderPrice;
 							if (execution.OrderPrice == 0.0)
 							{
-								text2 = "成行売";
+								orderPrice = "成行売";
 							}
 							else if (execution.OrderPrice == 2000000000.0)
 							{
-								text2 = "成行買";
+								orderPrice = "成行買";
 							}
 							else
 							{
-								text2 = execution.OrderPrice.ToString();
+								orderPrice = execution.OrderPrice.ToString();
 							}
-							if (meigaraMei.Contains("\0"))
+							if (issueName.Contains("\0"))
 							{
-								meigaraMei = meigaraMei.Replace("\0", "");
+								issueName = issueName.Replace("\0", "");
 							}
-							string s = "";
-							num = execution.FilledQuantity;
-							string value;
+							string profit = "";
+							filledQuantity = execution.FilledQuantity;
+							string profitWithInterest;
 							if (execution.Profit != -1000000000.0)
 							{
-								value = ((int)(execution.Profit - (int)(execution.FillPrice * execution.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (execution.HeldDays + 1) * 0.01))).ToString();
-								s = execution.Profit.ToString();
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + execution.OrderQuantity + "," + num + "," + text2 + "," + execution.FillPrice + "," + s + "," + value);
+								profitWithInterest = ((int)(execution.Profit - (int)(execution.FillPrice * execution.FilledQuantity * Convert.ToDouble(interestTextBox.Text) * (execution.HeldDays + 1) * 0.01))).ToString();
+								profit = execution.Profit.ToString();
+								streamWriter.WriteLine(issueName + code + "," + side + "," + newOrClose + "," + orderTime + "," + fillTime + "," + execution.OrderQuantity + "," + filledQuantity + "," + orderPrice + "," + execution.FillPrice + "," + profit + "," + profitWithInterest);
 							}
 							else
 							{
-								value = "";
-								streamWriter.WriteLine(meigaraMei + meigaraCode + "," + str + "," + str2 + "," + text + "," + str3 + "," + execution.OrderQuantity + "," + num + "," + text2 + "," + execution.FillPrice);
+								profitWithInterest = "";
+								streamWriter.WriteLine(issueName + code + "," + side + "," + newOrClose + "," + orderTime + "," + fillTime + "," + execution.OrderQuantity + "," + filledQuantity + "," + orderPrice + "," + execution.FillPrice);
 							}
 						}
 					}
