@@ -33,7 +33,7 @@ namespace App.Trading
             InitializeComponent();
             Feed = new MessageQueue();
             LoadSettings();
-            LoadSettings2();
+            LoadRecordingSettings();
             LoadTopixCodes();
             LoadWarningFile();
             LoadOpenPositions();
@@ -92,7 +92,7 @@ namespace App.Trading
             }
             orderGrid.RowHeadersVisible = false;
             orderGrid.AllowDrop = true;
-            orderGrid.CellDoubleClick += OnGridCellClick2;
+            orderGrid.CellDoubleClick += OnGridOrderDoubleClick;
             orderGrid.CellClick += OnPriceGridCellSelect;
             orderGrid.MouseDown += OnGridMouseDown;
             orderGrid.MouseMove += OnGridMouseMove;
@@ -162,7 +162,7 @@ namespace App.Trading
             AddButton("scrollUpButton", "▲", 440, 380, 30).Click += OnScrollUpClick;
             AddButton("scrollDownButton", "▼", 474, 380, 30).Click += OnScrollDownClick;
             AddButton("bestAskButton", "最良売", 508, 380, 50).Click += ScrollToMarkedRow;
-            AddButton("centerButton", "中央", 508, 406, 50).Click += ScrollToRow00;
+            AddButton("centerButton", "中央", 508, 406, 50).Click += OnCenterClick;
 
             // 建玉
             AddLabel("longCaption", "買建", 360, 440);

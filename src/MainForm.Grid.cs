@@ -452,7 +452,7 @@ namespace App.Trading
             ScrollToMarkedRow(this, EventArgs.Empty);
         }
 
-        private void OnGridCellClick2(object sender, DataGridViewCellEventArgs e)
+        private void OnGridOrderDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
             int n = 0;
 
@@ -461,7 +461,7 @@ namespace App.Trading
             // A plain click always passes 0 as row.
             HandleCellClick(sender, e, n);
         }
-        private void HandleCellClick(object sender, DataGridViewCellEventArgs e, int trialday)
+        private void HandleCellClick(object sender, DataGridViewCellEventArgs e, int row)
         {
             CodeTextBox.Text = CurrentSymbol;
 
@@ -475,7 +475,7 @@ namespace App.Trading
                 if ((ValidateOrderRow(index, num2)))
                 {
 
-                    HandleGridOrder(sender, e, trialday);
+                    HandleGridOrder(sender, e, row);
                 }
             }
 

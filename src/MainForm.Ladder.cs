@@ -1183,7 +1183,7 @@ namespace App.Trading
 			return true;
 		}
 
-		private void ScrollToRow00(object sender, EventArgs e)
+		private void OnCenterClick(object sender, EventArgs e)
 		{
 			if (FixedBoardCheckBox.Checked)
 			{
@@ -1339,12 +1339,12 @@ namespace App.Trading
 
 		private void OnOpenOptionsClick(object sender, EventArgs e)
 		{
-			if (!SecondaryOpened)
+			if (!OptionsOpened)
 			{
 				OptionsForm optionsForm = new OptionsForm();
 				optionsForm.Show();
 				optionsForm.MainWindow = this;
-				SecondaryOpened = true;
+				OptionsOpened = true;
 			}
 		}
 

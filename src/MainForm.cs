@@ -183,7 +183,7 @@ public partial class MainForm:System.Windows.Forms.Form{
         public bool ForceRecording = false; // force_recording
         public bool ForceRecording2 = false; // force_recording2
         private bool ClosingRequested = false;
-        public bool SecondaryOpened = false; // 設定画面
+        public bool OptionsOpened = false; // 設定画面
         private bool hasOpenTrade = false;
         private bool tradingStopped = false;
         private bool ignoreSession = false;

@@ -69,12 +69,12 @@ namespace App.Trading
             mainWindow.SaveSetting("force_recording", forceRecordingCheckBox.Checked ? "true" : "false");
             mainWindow.SaveSetting("force_recording2", forceRecording2CheckBox.Checked ? "true" : "false");
             mainWindow.LoadSettings();
-            mainWindow.LoadSettings2();
+            mainWindow.LoadRecordingSettings();
         }
 
         private void OptionsForm_FormClosed(object sender, FormClosedEventArgs e)
         {
-            mainWindow.SecondaryOpened = false;
+            mainWindow.OptionsOpened = false;
         }
     }
 }
