@@ -66,7 +66,7 @@ namespace App.Trading
                         }
                         else
                         {
-                            // In the auto-register layout every row is scanned except the last.
+                            // In the 板固定 layout every row is scanned except the last.
                             // The grid keeps its new-row placeholder at the end.
                             for (int l = 0; l <= orderGrid.Rows.Count - 2; l++)
                             {
@@ -215,7 +215,7 @@ namespace App.Trading
             }
             if (!FixedBoardCheckBox.Checked)
             {
-                // The fixed layout has rows 0 to 20. The auto-register layout clears every row,
+                // The fixed layout has rows 0 to 20. The 板固定 layout clears every row,
                 // including the last.
                 for (int l = 0; l <= 20; l++)
                 {
@@ -933,7 +933,7 @@ namespace App.Trading
                     ColorizeGrid();
                     return;
                 }
-                // The auto-register layout places levels at computed row indexes. If any index is
+                // The 板固定 layout places levels at computed row indexes. If any index is
                 // past the last row, nothing is recoloured, which avoids an out-of-range row
                 // access.
                 int num = orderGrid.Rows.Count - 1;
@@ -1111,7 +1111,7 @@ namespace App.Trading
         {
             try
             {
-                // The last row is left out. In the auto-register layout it is greyed instead.
+                // The last row is left out. In the 板固定 layout it is greyed instead.
                 for (int i = 0; i < orderGrid.Rows.Count - 1; i++)
                 {
                     orderGrid.Rows[i].Cells[0].Style.BackColor = Color.SkyBlue;

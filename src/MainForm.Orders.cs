@@ -232,7 +232,7 @@ namespace App.Trading
 
                     else if (IsSellMode)
                     {
-                        // Closing walks Trades in list order and hands OrderQuantity out across
+                        // Closing walks Positions in list order and hands OrderQuantity out across
                         // matching trades until it is used up.
                         string 銘柄code = CurrentSymbol;
 

@@ -145,7 +145,7 @@ namespace App.Trading
                     {
                         double priceValue = 0;
                         Double.TryParse(price, out priceValue);
-                        // In auto-register mode the row comes from the price, so the row and
+                        // In 板固定 mode the row comes from the price, so the row and
                         // column arguments are not used.
                         rowIndex = MarkRow(priceValue, NormalizeNumber(values[1]), isBid, ActiveLevels, level);
                         CapQuantityAhead(isBid, rowIndex);

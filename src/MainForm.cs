@@ -432,7 +432,7 @@ if(PreviousClose != 0.0){
 double[] compareLimits = ComputeLimits(PreviousClose, CodeLabel.Text.ToString());
 UpperLimit = compareLimits[0];
 LowerLimit = compareLimits[1];
-// With auto-register on, a board group is built between the two limits for the code shown in
+// With 板固定 on, a board group is built between the two limits for the code shown in
 // CodeLabel.
 Group group = BuildBoard(compareLimits[0], compareLimits[1], CodeLabel.Text.ToString());
 // Groups are compared by Name to decide whether this one is already registered; a registered

@@ -95,7 +95,7 @@ namespace App.Trading
 					holdingsGrid.Rows.Add(1);
 				}
 
-                // Every cell is blanked before refilling so no stale values are left where Trades
+                // Every cell is blanked before refilling so no stale values are left where Positions
                 // has no entry.
                 for (int i = 0; i < holdingsGrid.Rows.Count; i++)
 				{
@@ -275,7 +275,7 @@ namespace App.Trading
 
 		/// <summary>
 		/// Blanks every cell but keeps the rows. The next tick resizes the grid to the now-empty
-		/// History.
+		/// Executions.
 		/// </summary>
 		private void ClearHistoryGrid()
 		{
@@ -450,7 +450,7 @@ namespace App.Trading
 		}
 
 		/// <summary>
-		/// Appends History and then the open Trades to the chosen CSV, and clears nothing.
+		/// Appends Executions and then the open Positions to the chosen CSV, and clears nothing.
 		/// </summary>
 		public void AppendResultsToCsv()
 		{
@@ -604,8 +604,8 @@ namespace App.Trading
         }
 
 		/// <summary>
-		/// Appends History to the chosen CSV and the open Trades to save\posision.csv, which has no
-		/// header. Then it clears History only; Trades are kept.
+		/// Appends Executions to the chosen CSV and the open Positions to save\posision.csv, which has no
+		/// header. Then it clears Executions only; Positions are kept.
 		/// </summary>
 		public void SaveTradeHistoryAndClear()
 		{
@@ -756,7 +756,7 @@ namespace App.Trading
 					{
 						MessageBox.Show("トレード履歴(未決済含む)を保存しました。", "保存完了", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					}
-					// Reached only after both files were written. On any exception, History is
+					// Reached only after both files were written. On any exception, Executions is
 					// kept, so a retry writes the same rows again.
 					Store.Executions.Clear();
 					ClearHistoryGrid();
@@ -772,7 +772,7 @@ namespace App.Trading
 		}
 
 		/// <summary>
-		/// Appends History only, then clears it. Bound to the save results button.
+		/// Appends Executions only, then clears it. Bound to the save results button.
 		/// </summary>
 		public void SaveExecutionsAndClear()
 		{
@@ -863,7 +863,7 @@ namespace App.Trading
 							}
 						}
 					}
-					// Shown even when History was empty and only a header, or nothing, was
+					// Shown even when Executions was empty and only a header, or nothing, was
 					// written.
 					MessageBox.Show("約定履歴を保存しました。", "保存完了", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					Store.Executions.Clear();
